@@ -1,0 +1,11 @@
+namespace VorbestellAPP.Controls;
+
+/// <summary>
+/// Adds no members to Entry, so it behaves exactly like Entry.
+/// </summary>
+public class EntryMaterialRenderer : Entry
+{
+    public EntryMaterialRenderer()
+    {
+    }
+}

@@ -1,0 +1,36 @@
+using CommunityToolkit.Maui.Converters;
+
+namespace VorbestellAPP.Converters;
+
+public class EnumToStringConverter : ICommunityToolkitValueConverter
+{
+    public object? DefaultConvertReturnValue => null;
+
+    public object? DefaultConvertBackReturnValue => null;
+
+    public Type ToType { get; } = typeof(string);
+
+    public Type? FromType => typeof(object);
+
+    public object? Convert(object? value, Type targetType, object? parameter, System.Globalization.CultureInfo culture)
+    {
+        try
+        {
+            
+            if (value == null) return "";
+            // Only a DayOfWeek value gives a day name, in the given culture, such as "Montag" for
+            // de-DE. Other values fail the cast and fall back to ToString().
+            return culture.DateTimeFormat.GetDayName((DayOfWeek)value);
+        }
+        catch
+        {
+            return value?.ToString();
+        }
+    }
+
+    public object? ConvertBack(object? value, Type targetType, object? parameter,
+        System.Globalization.CultureInfo culture)
+    {
+        throw new NotSupportedException();
+    }
+}

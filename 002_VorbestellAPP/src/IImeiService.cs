@@ -1,0 +1,54 @@
+namespace VorbestellAPP
+{
+    /// <summary>
+    /// IImeiService.cs
+    /// </summary>
+    public interface IImeiService
+    {
+        /// <summary>
+        /// build in IImeiService
+        /// </summary>
+        void ShowRequestAccessForMediaTypeVideo();
+
+        /// <summary>
+        /// build in IImeiService
+        /// </summary>
+        /// <returns></returns>
+        Task<bool> CameraRightsNotDetermined();
+
+        /// <summary>
+        /// build in IImeiService
+        /// </summary>
+        /// <returns></returns>
+        Task<bool> AskForCameraRightsIfNeeded();
+
+        /// <summary>
+        /// build in IImeiService
+        /// </summary>
+        /// <returns></returns>
+        bool HasCameraRights();
+
+        /// <summary>
+        /// build in IImeiService
+        /// </summary>
+        /// <returns></returns>
+        string GetVersion();
+
+        /// <summary>
+        /// build in IImeiService
+        /// </summary>
+        /// <returns></returns>
+        int GetBuild();
+
+        /// <summary>
+        /// build in IImeiService
+        /// </summary>
+        void SetStatusBarColors();
+
+        /// <summary>
+        /// build in IImeiService
+        /// </summary>
+        void ChangeScreenSize();
+
+    }
+}

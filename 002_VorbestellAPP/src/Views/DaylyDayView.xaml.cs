@@ -1,0 +1,194 @@
+using Microsoft.Maui.Controls.Internals;
+
+namespace VorbestellAPP.Views;
+
+public partial class DaylyDayView : ContentView
+{
+    /// <summary>
+    /// Builds the card in code; every child binds back to this view and taps run
+    /// DayBestellPageCommand with Xurl.
+    /// </summary>
+    private void InitializeComponent()
+    {
+        WidthRequest = new OnIdiom<double> { Phone = 350, Tablet = 630 };
+        Opacity = 0.9;
+
+        // Fügt einen TapGestureRecognizer hinzu, um auf den Tap zu reagieren
+        var tapGesture = new TapGestureRecognizer();
+        tapGesture.NumberOfTapsRequired = 1; // Legt fest, dass ein Tap ausreicht
+        tapGesture.SetBinding(TapGestureRecognizer.CommandParameterProperty, new Binding("Xurl", source: new RelativeBindingSource(RelativeBindingSourceMode.FindAncestor, typeof(DaylyDayView))));
+        tapGesture.SetBinding(TapGestureRecognizer.CommandProperty, new Binding("DayBestellPageCommand", source: new RelativeBindingSource(RelativeBindingSourceMode.FindAncestor, typeof(DaylyDayView))));
+        this.GestureRecognizers.Add(tapGesture);
+
+        var borderView = new Frame();
+        borderView.BorderColor = Colors.Black;
+        borderView.Margin = 2;
+        borderView.Padding = new Thickness(2, 2, 2, 2); // Innenabstand
+
+
+
+        var nameScope = NameScope.GetNameScope(this) ?? new NameScope();
+        NameScope.SetNameScope(this, nameScope);
+        nameScope.RegisterName("DaylyDayView_Unique", this);
+        StyleId ??= "DaylyDayView_Unique";
+        DaylyDayView_Unique = this;
+        borderView.SetBinding(Frame.BackgroundColorProperty, new Binding("BackgroundColor", source: this.FindByName<DaylyDayView>("DaylyDayView_Unique")));
+        borderView.CornerRadius = 0;
+
+
+        var tapGesture2 = new TapGestureRecognizer();
+        tapGesture2.NumberOfTapsRequired = 1; // Legt fest, dass ein Tap ausreicht
+        tapGesture2.SetBinding(TapGestureRecognizer.CommandParameterProperty, new Binding("Xurl", source: new RelativeBindingSource(RelativeBindingSourceMode.FindAncestor, typeof(DaylyDayView))));
+        tapGesture2.SetBinding(TapGestureRecognizer.CommandProperty, new Binding("DayBestellPageCommand", source: new RelativeBindingSource(RelativeBindingSourceMode.FindAncestor, typeof(DaylyDayView))));
+        borderView.GestureRecognizers.Add(tapGesture2);
+
+
+        var ImgKW_V_Grid = new VerticalStackLayout();
+        ImgKW_V_Grid.BackgroundColor = Colors.Transparent;
+
+        var Label_1_1 = new Label() { Text = "", Opacity = 1 };
+        Label_1_1.SetBinding(Label.TextProperty, new Binding("Text", source: this.FindByName<DaylyDayView>("DaylyDayView_Unique")));
+        Label_1_1.BackgroundColor = Colors.White;
+        Label_1_1.SetBinding(Label.FontSizeProperty, new Binding("FontSizeKW", source: this.FindByName<DaylyDayView>("DaylyDayView_Unique")));
+        Label_1_1.SetBinding(Label.FontFamilyProperty, new Binding("FontFamily", source: this.FindByName<DaylyDayView>("DaylyDayView_Unique")));
+        Label_1_1.IsVisible = true;
+        Label_1_1.Margin = new Thickness(3, 3, 0, 0);
+        ImgKW_V_Grid.Children.Add(Label_1_1);
+        nameScope.RegisterName("KalWoche", Label_1_1);
+        Label_1_1.StyleId ??= "KalWoche";
+        KalWoche = Label_1_1;
+
+
+        var fr_day = new Frame() { Padding = 0, Margin = 0, HasShadow = false, IsVisible = true, BorderColor = Colors.Transparent };
+        fr_day.SetBinding(Frame.BackgroundColorProperty, new Binding("BackgroundColor", source: this.FindByName<DaylyDayView>("DaylyDayView_Unique")));
+
+        var tapGesture3 = new TapGestureRecognizer();
+        tapGesture3.NumberOfTapsRequired = 1; // Legt fest, dass ein Tap ausreicht
+        tapGesture3.SetBinding(TapGestureRecognizer.CommandParameterProperty, new Binding("Xurl", source: new RelativeBindingSource(RelativeBindingSourceMode.FindAncestor, typeof(DaylyDayView))));
+        tapGesture3.SetBinding(TapGestureRecognizer.CommandProperty, new Binding("DayBestellPageCommand", source: new RelativeBindingSource(RelativeBindingSourceMode.FindAncestor, typeof(DaylyDayView))));
+        fr_day.GestureRecognizers.Add(tapGesture3);
+
+        var MenueCloseButton_V_Grid = new HorizontalStackLayout();
+        MenueCloseButton_V_Grid.BackgroundColor = Colors.Transparent;
+        MenueCloseButton_V_Grid.HorizontalOptions = LayoutOptions.Start;
+        MenueCloseButton_V_Grid.Padding = 0;
+        MenueCloseButton_V_Grid.Margin = new Thickness(0);
+        MenueCloseButton_V_Grid.HeightRequest = new OnIdiom<double> { Phone = 60, Tablet = 75 };
+
+        var x_day = new Label() { Text = "", Opacity = 1, };
+        x_day.SetBinding(Label.CharacterSpacingProperty, new Binding("CharacterSpacing", source: this.FindByName<DaylyDayView>("DaylyDayView_Unique")));
+        x_day.SetBinding(Label.FontAttributesProperty, new Binding("FontAttributes", source: this.FindByName<DaylyDayView>("DaylyDayView_Unique")));
+        x_day.SetBinding(Label.FontFamilyProperty, new Binding("FontFamily", source: this.FindByName<DaylyDayView>("DaylyDayView_Unique")));
+        x_day.SetBinding(Label.FontSizeProperty, new Binding("FontSize", source: this.FindByName<DaylyDayView>("DaylyDayView_Unique")));
+        x_day.SetBinding(Label.FormattedTextProperty, new Binding("FormattedText", source: this.FindByName<DaylyDayView>("DaylyDayView_Unique")));
+        x_day.SetBinding(Label.HorizontalTextAlignmentProperty, new Binding("HorizontalTextAlignment", source: this.FindByName<DaylyDayView>("DaylyDayView_Unique")));
+        x_day.SetBinding(Label.LineBreakModeProperty, new Binding("LineBreakMode", source: this.FindByName<DaylyDayView>("DaylyDayView_Unique")));
+        x_day.SetBinding(Label.LineHeightProperty, new Binding("LineHeight", source: this.FindByName<DaylyDayView>("DaylyDayView_Unique")));
+        x_day.SetBinding(Label.MaxLinesProperty, new Binding("MaxLines", source: this.FindByName<DaylyDayView>("DaylyDayView_Unique")));
+        x_day.SetBinding(Label.TextProperty, new Binding("Text", source: this.FindByName<DaylyDayView>("DaylyDayView_Unique")));
+        x_day.SetBinding(Label.TextColorProperty, new Binding("TextColor", source: this.FindByName<DaylyDayView>("DaylyDayView_Unique")));
+        x_day.SetBinding(Label.TextDecorationsProperty, new Binding("TextDecorations", source: this.FindByName<DaylyDayView>("DaylyDayView_Unique")));
+        x_day.SetBinding(Label.TextTransformProperty, new Binding("TextTransform", source: this.FindByName<DaylyDayView>("DaylyDayView_Unique")));
+        x_day.SetBinding(Label.TextTypeProperty, new Binding("TextType", source: this.FindByName<DaylyDayView>("DaylyDayView_Unique")));
+        x_day.SetBinding(Label.VerticalTextAlignmentProperty, new Binding("VerticalTextAlignment", source: this.FindByName<DaylyDayView>("DaylyDayView_Unique")));
+        x_day.BackgroundColor = Colors.Transparent;
+        x_day.WidthRequest = new OnIdiom<double> { Phone = 125, Tablet = 150 };
+        x_day.VerticalOptions = LayoutOptions.Center;
+        MenueCloseButton_V_Grid.Children.Add(x_day);
+        nameScope.RegisterName("XDay", x_day);
+        x_day.StyleId ??= "XDay";
+        XDay = x_day;
+
+
+        var imageButtonIMenu = new ImageButton();
+        imageButtonIMenu.SetBinding(ImageButton.SourceProperty, new Binding("ButtonImgSource", source: this.FindByName<DaylyDayView>("DaylyDayView_Unique")));
+        imageButtonIMenu.Scale = 0.5;
+        imageButtonIMenu.WidthRequest = new OnIdiom<double> { Phone = 40, Tablet = 150 };
+        imageButtonIMenu.BackgroundColor = Colors.Transparent;
+        imageButtonIMenu.BorderColor = Colors.DarkRed;
+
+        imageButtonIMenu.SetBinding(ImageButton.CommandParameterProperty, new Binding("Xurl", source: new RelativeBindingSource(RelativeBindingSourceMode.FindAncestor, typeof(DaylyDayView))));
+        imageButtonIMenu.SetBinding(ImageButton.CommandProperty, new Binding("DayBestellPageCommand", source: new RelativeBindingSource(RelativeBindingSourceMode.FindAncestor, typeof(DaylyDayView))));
+        MenueCloseButton_V_Grid.Children.Add(imageButtonIMenu);
+        nameScope.RegisterName("IMenueBut", imageButtonIMenu);
+        imageButtonIMenu.StyleId ??= "IMenueBut";
+        IMenueBut = imageButtonIMenu;
+
+
+        var buttonMenu = new Button { };
+        buttonMenu.SetBinding(Button.TextProperty, new Binding("ButtonText", source: this.FindByName<DaylyDayView>("DaylyDayView_Unique")));
+        buttonMenu.SetBinding(Button.FontSizeProperty, new Binding("FontSize", source: this.FindByName<DaylyDayView>("DaylyDayView_Unique")));
+        buttonMenu.SetBinding(Button.FontFamilyProperty, new Binding("FontFamily", source: this.FindByName<DaylyDayView>("DaylyDayView_Unique")));
+        buttonMenu.SetBinding(Button.TextColorProperty, new Binding("TextColor", source: this.FindByName<DaylyDayView>("DaylyDayView_Unique")));
+        buttonMenu.BackgroundColor = Colors.Transparent;
+        buttonMenu.WidthRequest = new OnIdiom<double> { Phone = 130, Tablet = 345 };
+        buttonMenu.BorderColor = Colors.WhiteSmoke;
+        buttonMenu.BorderWidth = 0;
+        buttonMenu.LineBreakMode = LineBreakMode.WordWrap;
+        buttonMenu.Padding = 0;
+        buttonMenu.HorizontalOptions = LayoutOptions.FillAndExpand;
+        buttonMenu.VerticalOptions = LayoutOptions.CenterAndExpand;
+        buttonMenu.SetBinding(Button.CommandParameterProperty, new Binding("Xurl", source: new RelativeBindingSource(RelativeBindingSourceMode.FindAncestor, typeof(DaylyDayView))));
+        buttonMenu.SetBinding(Button.CommandProperty, new Binding("DayBestellPageCommand", source: new RelativeBindingSource(RelativeBindingSourceMode.FindAncestor, typeof(DaylyDayView))));
+        MenueCloseButton_V_Grid.Children.Add(buttonMenu);
+        nameScope.RegisterName("MenueBut", buttonMenu);
+        buttonMenu.StyleId ??= "MenueBut";
+        MenueBut = buttonMenu;
+
+
+        fr_day.Content = MenueCloseButton_V_Grid;
+        ImgKW_V_Grid.Children.Add(fr_day);
+        nameScope.RegisterName("FrDay", fr_day);
+        fr_day.StyleId ??= "FrDay";
+        FrDay = fr_day;
+
+
+
+        var ImaAndLabelGrid = new HorizontalStackLayout();
+        ImaAndLabelGrid.Margin = new Thickness(3, 0, 0, 0);
+        ImaAndLabelGrid.HeightRequest = 15;
+        ImaAndLabelGrid.Spacing = 6;
+
+
+        var image_G = new Image { Source = ImageSource.FromFile("bestellschluss.png"), IsVisible = false };
+        ImaAndLabelGrid.Children.Add(image_G);
+        nameScope.RegisterName("IBestellschluss", image_G);
+        image_G.StyleId ??= "IBestellschluss";
+        IBestellschluss = image_G;
+
+
+        var label_G = new Label { BackgroundColor = Colors.White, FontSize = 12 };
+        label_G.SetBinding(Label.TextProperty, new Binding("Display_Order", source: this.FindByName<DaylyDayView>("DaylyDayView_Unique")));
+        label_G.SetBinding(Label.FontFamilyProperty, new Binding("FontFamily", source: this.FindByName<DaylyDayView>("DaylyDayView_Unique")));
+        label_G.IsVisible = true;
+        ImaAndLabelGrid.Children.Add(label_G);
+        nameScope.RegisterName("Bestellschluss", label_G);
+        label_G.StyleId ??= "Bestellschluss";
+        Bestellschluss = label_G;
+
+
+        var image_Storno = new Image { Source = ImageSource.FromFile("stornoschluss.png"), IsVisible = false };
+        ImaAndLabelGrid.Children.Add(image_Storno);
+        nameScope.RegisterName("IStornoschluss", image_Storno);
+        image_Storno.StyleId ??= "IStornoschluss";
+        IStornoschluss = image_Storno;
+
+
+        var label_Storno = new Label { BackgroundColor = Colors.White, FontSize = 12 };
+        label_Storno.SetBinding(Label.TextProperty, new Binding("Display_Cancel", source: this.FindByName<DaylyDayView>("DaylyDayView_Unique")));
+        label_Storno.SetBinding(Label.FontFamilyProperty, new Binding("FontFamily", source: this.FindByName<DaylyDayView>("DaylyDayView_Unique")));
+        label_Storno.IsVisible = true;
+        ImaAndLabelGrid.Children.Add(label_Storno);
+        nameScope.RegisterName("Stornoschluss", label_Storno);
+        label_Storno.StyleId ??= "Stornoschluss";
+        Stornoschluss = label_Storno;
+
+
+
+
+        ImgKW_V_Grid.Children.Add(ImaAndLabelGrid);
+
+        borderView.Content = ImgKW_V_Grid;
+        Content = borderView;
+    }
+}
