@@ -66,6 +66,11 @@ namespace VorbestellAPP
 
         public static int delaytime = 15;
 
+        /// <summary>
+        /// Remaining seconds of a card at or below which the card timer fetches it again.
+        /// </summary>
+        public static int timeDiffDownloadCardnr = delaytime - 5;
+
         public enum ArtUrl
         {
             APP,
@@ -277,7 +282,7 @@ namespace VorbestellAPP
 
 
 
-        public static DateTime XCardAblaufdatum = DateTime.Now.ToUniversalTime();
+        public static DateTime? XCardAblaufdatum = DateTime.Now.ToUniversalTime();
 
         public static GetKartenNrCommandPar Save_xCommand = null;
 
@@ -347,6 +352,38 @@ namespace VorbestellAPP
         public static float ScreenScale = 1.0f;
         public static float NativeScale = 1.0f;
         public static int AnzUser = 0;
+
+        #region Werte und Aufrufe des Mensa-Dienstes (IMensaGetSetService)
+        static readonly Dictionary<string, object> UniversalValues = new();
+
+        public static dynamic GetUniversalValue(string key) => UniversalValues.GetValueOrDefault(key);
+
+        public static void SetUniversalValue(string key, object value) => UniversalValues[key] = value;
+
+        public static double ScreenPresentationDensity => DeviceDisplay.Current.MainDisplayInfo.Density;
+
+        // The push token is kept where the rest of the app keeps it; the centre server takes it with the login.
+        public static Task<string?> SendTokenToServerAsync(string token)
+        {
+            PushNotificationHelpers.SendTokenToServer(token, DictionaryHelper.GetValueOfKey("security"));
+            return Task.FromResult<string?>(token);
+        }
+
+        public static async Task<string> SendPasswordLinkToEmail(List<EmailMessage> v)
+        {
+            foreach (EmailMessage message in v)
+                await Email.Default.ComposeAsync(message);
+            return "";
+        }
+
+        // The centre server of this app has no calls for these.
+        public static Task<string?> SendAgreementToServerAsync() => throw new NotImplementedException();
+        public static Task DeleteTeilnehmer(List<UserItem> users, int iPeID) => throw new NotImplementedException();
+        public static Task<List<UserItem>?> RegisterUser(UserInfo user) => throw new NotImplementedException();
+        public static Task<int> SendText() => throw new NotImplementedException();
+        public static Task<int> GetMensaPerson(int iPeID) => throw new NotImplementedException();
+        public static Task<UserItem?> GetMensaUser(int iPeID) => throw new NotImplementedException();
+        #endregion
 
         public static bool AppWurdeGestartet = true;
 

@@ -25,6 +25,20 @@ public partial class AppShell : Shell
     public static BrowserPopupPage XBrowserPopupPage = new BrowserPopupPage();
     public static ErklaerungLoginPage XErklaerungLoginPage = new ErklaerungLoginPage();
     public static KontoBearbeitenPage KontoBearbeitenPopupPage = new KontoBearbeitenPage();
+
+    //Merke ein Ticket (Projektnummer und Ticket), das die LoginPage beim Erscheinen übernimmt
+    static Tickets PNR_Ticket = null;
+    public static bool PNR_anstehend => PNR_Ticket != null;
+
+    /// <summary>
+    /// Hands the pending ticket over once: Item1 is the ticket, Item2 the project number.
+    /// </summary>
+    public static (string, string) GetPNRAnstehend()
+    {
+        Tickets t = PNR_Ticket;
+        PNR_Ticket = null;
+        return (t.Ticket, t.PROJEKTNUMMER);
+    }
     
     public AppShell()
     {

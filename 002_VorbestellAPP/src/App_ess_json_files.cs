@@ -238,6 +238,7 @@ namespace VorbestellAPP
         public string customername;
         public string zahlbetrag;
         public string textColorZB;
+        public string loginmode;
         public GetKartenNrCommandPar()
         {
 

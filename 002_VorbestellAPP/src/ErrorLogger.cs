@@ -265,7 +265,7 @@ namespace VorbestellAPP
       try
       {
         FileHelper fileHelper = new FileHelper();
-        string[] files = fileHelper.GetFiles();
+        string[] files = fileHelper.GetFiles().ToArray();
         foreach (var file in files)
         {
           if (fileHelper.IsLogFile(file) == false)
@@ -299,7 +299,7 @@ namespace VorbestellAPP
       {
         FileHelper fileHelper = new FileHelper();
 
-        string[] files = fileHelper.GetFiles();
+        string[] files = fileHelper.GetFiles().ToArray();
         foreach (var file in files)
         {
           if (fileHelper.IsLogFile(file) == false)

@@ -6,7 +6,6 @@ using System.Runtime.Serialization;
 using Microsoft.Maui.Controls;
 using static System.Net.Mime.MediaTypeNames;
 
-using VorbestellAPP.UserControls;
 using VorbestellAPP;
 
 namespace VorbestellAPP

@@ -1,7 +1,11 @@
+using System.Threading.Tasks;
+
 namespace VorbestellAPP
 {
     /// <summary>
     /// IImeiService.cs
+    /// Platform services for camera permission, app version and build number, and screen size. The
+    /// async members can show a system prompt, so they are awaited.
     /// </summary>
     public interface IImeiService
     {

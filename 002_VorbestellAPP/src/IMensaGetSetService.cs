@@ -34,7 +34,7 @@ namespace VorbestellAPP
         /// build in IMensaGetSetService
         /// </summary>
         /// <returns></returns>
-        Task<string> SendPasswordLinkToEmail(List<Models.Email> v);
+        Task<string> SendPasswordLinkToEmail(List<EmailMessage> v);
 
         /// <summary>
         /// build in IMensaGetSetService
@@ -45,13 +45,13 @@ namespace VorbestellAPP
         /// <summary>
         /// build in IMensaGetSetService
         /// </summary>
-        Task DeleteTeilnehmer(List<MensaListItem> objListMensaUser, int iPeIDDel);
+        Task DeleteTeilnehmer(List<UserItem> objListMensaUser, int iPeIDDel);
 
         /// <summary>
         /// build in IMensaGetSetService
         /// </summary>
         /// <param name="objRegister"></param>
-        Task<List<MensaListItem>?> RegisterUser(Register objRegister);
+        Task<List<UserItem>?> RegisterUser(UserInfo objRegister);
 
         /// <summary>
         /// build in IMensaGetSetService
@@ -68,11 +68,11 @@ namespace VorbestellAPP
         /// <summary>
         /// build in IMensaGetSetService
         /// </summary>
-        Task<MensaListItem?> GetMensaUser();
+        Task<UserItem?> GetMensaUser();
 
         /// <summary>
         /// build in IMensaGetSetService
         /// </summary>
-        void JavascriptBridgeFromNative(Legal objLegal);
+        void JavascriptBridgeFromNative(Views.Rechtliches objLegal);
     }
 }

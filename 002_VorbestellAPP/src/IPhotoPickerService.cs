@@ -1,15 +1,16 @@
 namespace VorbestellAPP
 {
+    /// <summary>
+    /// IPhotoPickerService.cs
+    /// Für Profilbild auf Konto Seite entfernt und neues erstellt
+    /// </summary>
     public interface IPhotoPickerService
     {
-        Task<Stream> GetImageStreamAsync();
+        Task<Stream?> GetImageStreamAsync();
 
         /// <summary>
-        /// The default body returns null. Implementations that resize images override it.
+        /// The Android version returns JPEG bytes fitted within width × height.
         /// </summary>
-        Task<byte[]> ResizeImage(byte[] imageData, float width, float height)
-        {
-            return null;
-        }
+        Task<byte[]?> ResizeImage(byte[]? imageData, float width, float height);
     }
 }

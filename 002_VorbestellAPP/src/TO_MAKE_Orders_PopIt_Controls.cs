@@ -370,6 +370,37 @@ namespace VorbestellAPP
         public string leasedateutc { get; set; }
     }
     /// <summary>
+    /// The reply of a successful login (password, ticket or auto-login). Callers compare its full
+    /// type name, so it stays in this namespace.
+    /// </summary>
+    public class Ess_ResponseLoginOK : Ess_base
+    {
+        [DataMember(Name = "version")]
+        public string version { get; set; }
+        [DataMember(Name = "guid")]
+        public string guid { get; set; }
+        [DataMember(Name = "url")]
+        public string url { get; set; }
+        [DataMember(Name = "token")]
+        public string token { get; set; }
+        [DataMember(Name = "customername")]
+        public string customername { get; set; }
+        [DataMember(Name = "projectname")]
+        public string projectname { get; set; }
+        [DataMember(Name = "locationname")]
+        public string locationname { get; set; }
+        [DataMember(Name = "locationshort")]
+        public string locationshort { get; set; }
+        [DataMember(Name = "classname")]
+        public string classname { get; set; }
+        [DataMember(Name = "groupname")]
+        public string groupname { get; set; }
+        [DataMember(Name = "qrcardEnabled")]
+        public bool qrcardEnabled { get; set; }
+        [DataMember(Name = "eBonEnabled")]
+        public bool eBonEnabled { get; set; }
+    }
+    /// <summary>
     /// The C# name _short is needed because "short" is a reserved word. The DataMember maps it back
     /// to the wire name "short".
     /// </summary>

@@ -522,7 +522,7 @@ namespace VorbestellAPP
                             AutoRowsIsConsistent = false,
 
                             DayHeightRequest = DeviceHelper.BSIsIOS() ? 10 : 15,
-                            ZBestellCommandPar = VorbestellAPP.Helpers.DiverseHelpers.ConvertTo<BestellCommandData>(XBestellCommandPar)
+                            ZBestellCommandPar = VorbestellAPP.Helpers.DiverseHelpers.ConvertTo(XBestellCommandPar)
                         };
 
 
@@ -552,7 +552,7 @@ namespace VorbestellAPP
                         // ConvertTo produces a BestellCommandData for the calendar from the
                         // current XBestellCommandPar, so the calendar takes the latest order
                         // parameter.
-                        Calendar.ZBestellCommandPar = VorbestellAPP.Helpers.DiverseHelpers.ConvertTo<BestellCommandData>(XBestellCommandPar);   ///priv.
+                        Calendar.ZBestellCommandPar = VorbestellAPP.Helpers.DiverseHelpers.ConvertTo(XBestellCommandPar);   ///priv.
                         Calendar.UpdateDay(OutsideCalendarDay, Calendar.NavigatedDate);   //Titelzeile z.B. "Februar 2023" und nächste/vorherige Monate Button  ///from Event
                         Calendar.UpdateDays(Calendar.NavigatedDate);  ///from event 
                     }

@@ -9,8 +9,8 @@ namespace VorbestellAPP
     /// SingleTop reuses an instance already on top.
     /// </summary>
     [Activity(NoHistory = true, LaunchMode = LaunchMode.SingleTop, Exported = true)]
-    [IntentFilter(new[] { Android.Content.Intent.ActionView },
-                       Categories = new[] { Android.Content.Intent.CategoryDefault, Android.Content.Intent.CategoryBrowsable },
+    [IntentFilter(new[] { global::Android.Content.Intent.ActionView },
+                       Categories = new[] { global::Android.Content.Intent.CategoryDefault, global::Android.Content.Intent.CategoryBrowsable },
                        DataScheme = "xamarinessentials")]
     public class WebAuthenticationCallbackActivity : WebAuthenticatorCallbackActivity
     {

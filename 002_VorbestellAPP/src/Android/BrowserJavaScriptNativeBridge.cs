@@ -7,7 +7,7 @@ namespace VorbestellAPP.Android
         /// <summary>
         /// Performs no action on Android; the Legal argument is ignored.
         /// </summary>
-        public void LoadDocumentURLFromBrowser(Legal objLegal)
+        public void LoadDocumentURLFromBrowser(Views.Rechtliches objLegal)
         {
         }
     }

@@ -11,7 +11,7 @@ namespace VorbestellAPP.Android
     public class MensaGetSetService : Java.Lang.Object, IMensaGetSetService
     {
         private static global::Android.Content.Context? _context;
-        private static MensaListItem? objMensaChoice;
+        private static UserItem? objMensaChoice;
 
         public static void Init(global::Android.Content.Context context)
         {
@@ -143,7 +143,7 @@ namespace VorbestellAPP.Android
         /// build in IMensaGetSetService
         /// </summary>
         /// <returns></returns>
-        public async Task<string> SendPasswordLinkToEmail(List<Models.Email> v)
+        public async Task<string> SendPasswordLinkToEmail(List<EmailMessage> v)
         {
             // Exceptions from App pass through to the caller; no logging here.
             return await App.SendPasswordLinkToEmail(v);
@@ -166,7 +166,7 @@ namespace VorbestellAPP.Android
         /// <summary>
         /// build in IMensaGetSetService
         /// </summary>
-        public async Task DeleteTeilnehmer(List<MensaListItem> objListMensaUser, int iPeIDDel)
+        public async Task DeleteTeilnehmer(List<UserItem> objListMensaUser, int iPeIDDel)
         {
             try
             {
@@ -184,7 +184,7 @@ namespace VorbestellAPP.Android
         /// build in IMensaGetSetService
         /// </summary>
         /// <param name="objRegister"></param>
-        public async Task<List<MensaListItem>?> RegisterUser(Register objRegister)
+        public async Task<List<UserItem>?> RegisterUser(UserInfo objRegister)
         {
             return await App.RegisterUser(objRegister);
         }
@@ -212,9 +212,9 @@ namespace VorbestellAPP.Android
         /// <summary>
         /// build in IMensaGetSetService
         /// </summary>
-        public async Task<MensaListItem?> GetMensaUser()
+        public async Task<UserItem?> GetMensaUser()
         {
-            MensaListItem? objUser = null;
+            UserItem? objUser = null;
             try
             {
                 // Throws if "iPeID" is not stored or not numeric. The catch then returns null, and
@@ -239,7 +239,7 @@ namespace VorbestellAPP.Android
         /// <summary>
         /// build in IMensaGetSetService
         /// </summary>
-        public void JavascriptBridgeFromNative(Legal objLegal)
+        public void JavascriptBridgeFromNative(Views.Rechtliches objLegal)
         {
             try
             {

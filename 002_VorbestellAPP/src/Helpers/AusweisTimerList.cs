@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using VorbestellAPP.Models;
-using VorbestellAPPCore;
 
 namespace VorbestellAPP.Helpers
 {
@@ -41,6 +40,11 @@ namespace VorbestellAPP.Helpers
         {
             // Returns null when no timer has this guid.
             return myAusweisTimers.Where(arg => arg.guid == guid).FirstOrDefault();
+        }
+
+        public static void DeleteTimer(string guid)
+        {
+            myAusweisTimers.RemoveAll(arg => arg.guid == guid);
         }
 
 

@@ -9,9 +9,7 @@ using Microsoft.Maui.Networking;
 using VorbestellAPP.Resources;
 using VorbestellAPP.Models;
 using VorbestellAPP.Views;
-using VorbestellAPPCore;
 using Microsoft.Maui.Controls;
-using VorbestellAPP.Views.UserControls;
 using Mopups.Services;
 
 
@@ -19,6 +17,14 @@ namespace VorbestellAPP.Helpers
 {
     public static class CheckFunctions
     {
+
+        /// <summary>
+        /// The portal address of the last login (url/?token), the start of every secure link.
+        /// </summary>
+        public static string GetStartUrl()
+        {
+            return Data.GetURL() ?? string.Empty;
+        }
 
         /// <summary>
         /// True only for text with at least one non-whitespace character; null and blanks give
@@ -39,7 +45,7 @@ namespace VorbestellAPP.Helpers
 
 
 
-        public static bool ProjectHasCalendarFunctionality(string version)
+        public static bool ProjectHasCalendarFunctionality(this string version)
         {
             // Only null and exactly "1.0" lack the calendar; any other text, even "1.00", counts
             // as having it.
@@ -135,7 +141,7 @@ namespace VorbestellAPP.Helpers
         /// Shape check only: Base64 alphabet and a length that is a multiple of four. Padding
         /// position is not checked, so "a=bc" passes.
         /// </summary>
-        public static bool CheckIfBase64String(string s)
+        public static bool CheckIfBase64String(this string s)
         {
             if (string.IsNullOrEmpty(s))
                 return false;

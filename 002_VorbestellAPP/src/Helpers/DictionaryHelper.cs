@@ -1,5 +1,5 @@
 using System.Text;
-using VorbestellAPP.Model;
+using VorbestellAPP.Models;
 
 namespace VorbestellAPP.Helpers;
 
@@ -121,7 +121,7 @@ public static class DictionaryHelper
     /// Looks only in the last merged dictionary of the page, matching keys and values by the same
     /// position. A match whose value is not a Color throws InvalidCastException.
     /// </summary>
-    public static Color GetColor(Page page,string whichColor,Color defaultColor)
+    public static Color GetColor(Page page,string whichColor,Color defaultColor = null)
     {
         ICollection<ResourceDictionary> rd = page.Resources.MergedDictionaries;
         if (rd.Count() > 0)

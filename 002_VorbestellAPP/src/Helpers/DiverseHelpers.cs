@@ -715,6 +715,17 @@ namespace VorbestellAPP.Helpers
         } // SetLastUpdate()
 
         //--------------------------
+        /// <summary>
+        /// Puts page between the address of startUrl and its query (the session token), so the
+        /// page opens inside the customer's session.
+        /// </summary>
+        public static string GenerateSecureLink(string startUrl, string page)
+        {
+            int q = startUrl.IndexOf('?');
+            string basis = q < 0 ? startUrl : startUrl.Substring(0, q);
+            return basis.TrimEnd('/') + "/" + page + (q < 0 ? "" : startUrl.Substring(q));
+        }
+
         public static XCalendar.Core.Models.BestellCommandData ConvertTo(BestellCommandData x)
         {
             // Copies the profile field by field into the calendar library's model. New profile

@@ -27,5 +27,7 @@ namespace VorbestellAPP.Models
         public bool isInvalid;
         [DataMember(Name = "noOffer", EmitDefaultValue = false)]
         public bool noOffer;
+        [DataMember(Name = "displayinweekview", EmitDefaultValue = false)]
+        public bool displayinweekview;
     }
 }

@@ -4,7 +4,7 @@ namespace VorbestellAPP.Models;
 /// Observable calendar entry; every setter returns early on an equal value so bindings see a change
 /// notification only when the value really changes.
 /// </summary>
-public class Event : BaseObservableModel
+public class Event : CommunityToolkit.Mvvm.ComponentModel.ObservableObject
 {
     private string? _title;
     public string? Title

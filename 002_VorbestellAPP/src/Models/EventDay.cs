@@ -9,7 +9,7 @@ namespace VorbestellAPP.Models;
 /// Bindable state of one calendar cell. Each setter skips equal values so a full refresh only
 /// notifies for fields that actually change.
 /// </summary>
-public class EventDay : BaseObservableModel, ICalendarDay, INotifyPropertyChanged
+public class EventDay : CommunityToolkit.Mvvm.ComponentModel.ObservableObject, ICalendarDay, INotifyPropertyChanged
 {
     private DateTime _dateTime;
     public DateTime DateTime

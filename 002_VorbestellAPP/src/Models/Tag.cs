@@ -5,7 +5,7 @@ namespace VorbestellAPP.Models;
 /// <summary>
 /// Observable label whose Title change check is ordinal, so case-only edits notify.
 /// </summary>
-public class Tag : BaseObservableModel
+public class Tag : CommunityToolkit.Mvvm.ComponentModel.ObservableObject
 {
 	private string title;
 	public string Title

@@ -53,7 +53,7 @@ namespace VorbestellAPP.Services
             {               
                 ServicePointManager.SecurityProtocol = SecurityProtocolType.SystemDefault;
 
-                _client = new HttpClient();
+                _client = new HttpClient(service.GetPlatformMessageHandler());
                 // Ninety seconds per request, across every call made on this shared client.
                 _client.Timeout = new TimeSpan(0, 1, 30);
                 // The key is sent as a default header on every request; the POST methods also
@@ -1087,5 +1087,19 @@ namespace VorbestellAPP.Services
                 ErrorLogger.ShowErrorLog(true, ex.Message, "CheckUrl", "RestService");
             }
         }      
+    }
+
+    /// <summary>
+    /// One customer's reply from HoleCustomerData, kept under the customer's key.
+    /// </summary>
+    public class SaveListElement
+    {
+        public string Key { get; set; }
+        public Ess_base element { get; set; }
+    }
+
+    public class ResponseError
+    {
+        public string ExceptionError { get; set; }
     }
 }

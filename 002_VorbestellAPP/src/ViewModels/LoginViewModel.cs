@@ -1179,7 +1179,7 @@ namespace VorbestellAPP.ViewModels
                             {
                                 // The cached customer answer is removed right after reading, so a
                                 // later login for the same guid fetches fresh data.
-                                _ = App._todoService.DeleteRetCustomerData(ess_Order.Guid);
+                                App._todoService.DeleteRetCustomerData(ess_Order.Guid);
 
                                 var kiostype = customer.GetType().ToString();
                                 if (kiostype.CompareTo("VorbestellAPP.Ess_ResponseError") != 0)

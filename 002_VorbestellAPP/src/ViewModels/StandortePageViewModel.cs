@@ -1,9 +1,9 @@
 namespace VorbestellAPP.ViewModels
 {
     /// <summary>
-    /// Locations page. All behavior comes from ViewPickerModelBase.
+    /// Locations page. All behavior comes from CoreBaseViewModel.
     /// </summary>
-    public class StandortePageViewModel : ViewPickerModelBase
+    public class StandortePageViewModel : VorbestellApp.Core.CoreBaseViewModel
     {
         public StandortePageViewModel() : base() { }
     }

@@ -3,7 +3,7 @@ using System.Windows.Input; // für ICommand
 
 namespace VorbestellAPP.ViewModels
 {
-    class VorbestellungModel : BaseViewModel
+    class VorbestellungModel : VorbestellApp.Core.CoreBaseViewModel
     {
         public ICommand OpenWebCommand { get; }
         public UrlWebViewSource WebViewSource { get; }

@@ -105,7 +105,7 @@ public partial class AvatarVerwaltenPage : PopupPage
             if (deviceIdiom_changed)
             {
                 xdevice = Microsoft.Maui.Devices.DeviceInfo.Idiom;
-                Context c = Microsoft.Maui.ApplicationModel.Platform.AppContext;
+                Context c = global::Android.App.Application.Context;
                 App.ScreenWidth = (float)c.Resources.DisplayMetrics.WidthPixels;
                 App.ScreenHeight = (float)c.Resources.DisplayMetrics.HeightPixels;
             }

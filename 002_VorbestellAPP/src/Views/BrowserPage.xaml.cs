@@ -179,7 +179,7 @@ public partial class BrowserPage : ContentPage
         {
             base.OnSizeAllocated(width, height);
 
-            orientation = width > height ? (int)screenorientation.Landscape : (int)screenorientation.Portrait;
+            orientation = width > height ? (int)App.DeviceOrientations.Landscape : (int)App.DeviceOrientations.Portrait;
             // On the first call there is no earlier orientation, so the current one counts as the
             // last and no change is reported.
             if (firstround) last_orientation = orientation;
@@ -199,8 +199,8 @@ public partial class BrowserPage : ContentPage
 
             // On iOS the allocated size is scaled up by App.ScreenScale; elsewhere the stored
             // screen size is used, and in landscape its swapped height becomes the width.
-            double realwidth = (DeviceHelper.BSIsIOS()) ? App.ScreenScale * width : (orientation == (int)screenorientation.Landscape) ? App.ScreenHeight : App.ScreenWidth;
-            double realheight = (DeviceHelper.BSIsIOS()) ? App.ScreenScale * height : (orientation == (int)screenorientation.Landscape) ? App.ScreenWidth : App.ScreenHeight;
+            double realwidth = (DeviceHelper.BSIsIOS()) ? App.ScreenScale * width : (orientation == (int)App.DeviceOrientations.Landscape) ? App.ScreenHeight : App.ScreenWidth;
+            double realheight = (DeviceHelper.BSIsIOS()) ? App.ScreenScale * height : (orientation == (int)App.DeviceOrientations.Landscape) ? App.ScreenWidth : App.ScreenHeight;
 
             // The stored width and height are only refreshed on the first call or after a turn;
             // other size passes reuse them.

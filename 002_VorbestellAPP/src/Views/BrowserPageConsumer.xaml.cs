@@ -467,7 +467,7 @@ public partial class BrowserPageConsumer : ContentPage
                 // metrics and the swap below is skipped. Platform.AppContext ties this branch to
                 // Android.
                 xdevice = DeviceInfo.Idiom;
-                var context = Platform.AppContext;
+                var context = global::Android.App.Application.Context;
                 App.ScreenWidth = context.Resources.DisplayMetrics.WidthPixels;
                 App.ScreenHeight = context.Resources.DisplayMetrics.HeightPixels;
             }

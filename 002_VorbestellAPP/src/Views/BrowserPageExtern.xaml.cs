@@ -30,7 +30,7 @@ namespace VorbestellAPP.Views
             {
                 if (sender == null)
                 {
-                    _ = ErrorLogger.ShowErrorLogAsync(true, VorbestellAPPRes.error_nonetwork, "OnNavigating", "BrowserPageExtern1");
+                    ErrorLogger.ShowErrorLogAsync(true, VorbestellAPPRes.error_nonetwork, "OnNavigating", "BrowserPageExtern1");
                 }
                 else
                 {
@@ -48,7 +48,7 @@ namespace VorbestellAPP.Views
             }
             catch (Exception ex)
             {
-                _ = ErrorLogger.ShowErrorLogAsync(true, ex.Message, "OnNavigating", "BrowserPageExtern2");
+                ErrorLogger.ShowErrorLogAsync(true, ex.Message, "OnNavigating", "BrowserPageExtern2");
             }
         }
         //################################################################################

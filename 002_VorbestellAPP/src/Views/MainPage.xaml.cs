@@ -5,7 +5,6 @@ using VorbestellAPP.Helpers;
 using VorbestellAPP.ViewModels;
 using VorbestellAPP.Resources;
 using System.Linq;
-using VorbestellAPP.DataService;
 using Microsoft.Maui.Controls.Shapes;
 using Microsoft.Maui.Layouts;
 using Microsoft.Maui.Devices;

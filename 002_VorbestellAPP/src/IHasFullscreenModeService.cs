@@ -1,0 +1,7 @@
+namespace VorbestellAPP
+{
+    public interface IHasFullscreenModeService
+    {
+        void FullscreenModeOnOff();
+    }
+}
