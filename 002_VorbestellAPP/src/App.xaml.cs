@@ -222,9 +222,9 @@ namespace VorbestellAPP
                     {
                         AppShell.LoginPage_IsOpen = true;
 
-                        // GoToAsync is not awaited, so the constructor returns before navigation
-                        // completes, and a navigation failure does not reach the catch below.
-                        Shell.Current?.GoToAsync("LoginPage?xBenutzername=&Projektnr=&Staysigned=true");
+                        // Shell.Current exists once the window does, so the navigation is queued
+                        // on the dispatcher; a navigation failure does not reach the catch below.
+                        Dispatcher.Dispatch(() => Shell.Current?.GoToAsync("LoginPage?xBenutzername=&Projektnr=&Staysigned=true"));
                     }
                 }
                 else
@@ -233,7 +233,7 @@ namespace VorbestellAPP
                     {
                         AppShell.MensaOrderPage_IsOpen = true;
 
-                        Shell.Current?.GoToAsync("MensaOrderPage");
+                        Dispatcher.Dispatch(() => Shell.Current?.GoToAsync("MensaOrderPage"));
                     }
                 }
 
