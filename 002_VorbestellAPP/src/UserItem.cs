@@ -1,6 +1,5 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
-using CommunityToolkit.Maui.Alerts;
 using System.Windows.Input;
 using VorbestellAPP.Helpers;
 using VorbestellAPP.Resources;

@@ -1,4 +1,3 @@
-using CommunityToolkit.Maui.Views;
 using Microsoft.Maui.Controls;
 using System;
 using System.Diagnostics.CodeAnalysis;

@@ -2,7 +2,6 @@ using System;
 using System.Windows.Input;
 using VorbestellApp.Core;
 using Microsoft.Maui.Controls;
-using CommunityToolkit.Maui.Views;
 using WebView = Microsoft.Maui.Controls.WebView;
 using System.Threading.Tasks;
 using VorbestellAPP.Helpers;

@@ -1,5 +1,4 @@
 using Microsoft.Maui.Controls;
-using CommunityToolkit.Maui.Views;
 using System.Diagnostics.CodeAnalysis;
 using System.Threading.Tasks;
 using VorbestellApp.Core;

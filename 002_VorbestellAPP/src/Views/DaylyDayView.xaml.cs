@@ -1,9 +1,75 @@
+using System.Windows.Input;
 using Microsoft.Maui.Controls.Internals;
 
 namespace VorbestellAPP.Views;
 
-public partial class DaylyDayView : ContentView
+/// <summary>
+/// A day of the order calendar (CreateCalendarPage): week, date, the day's text as a button and
+/// the order/cancel deadlines. A tap runs DayBestellPageCommand with the day's Xurl.
+/// </summary>
+public partial class DaylyDayView : DayViewBase
 {
+    public static readonly BindableProperty WeekOfYearProperty = Create<DaylyDayView, int>(nameof(WeekOfYear));
+    public static readonly BindableProperty ClosinggroupProperty = Create<DaylyDayView, string>(nameof(Closinggroup));
+    public static readonly BindableProperty ClosingdetailProperty = Create<DaylyDayView, string>(nameof(Closingdetail));
+    public static readonly BindableProperty ButtonImgSourceProperty = Create<DaylyDayView, ImageSource>(nameof(ButtonImgSource));
+    public static readonly BindableProperty ButtonTextProperty = Create<DaylyDayView, string>(nameof(ButtonText));
+    public static readonly BindableProperty Display_OrderProperty = Create<DaylyDayView, string>(nameof(Display_Order), null!, (b, o, n) => { if (((DaylyDayView)b).IBestellschluss is { } i) i.IsVisible = !string.IsNullOrEmpty((string)n); });
+    public static readonly BindableProperty Display_CancelProperty = Create<DaylyDayView, string>(nameof(Display_Cancel), null!, (b, o, n) => { if (((DaylyDayView)b).IStornoschluss is { } i) i.IsVisible = !string.IsNullOrEmpty((string)n); });
+    public static readonly BindableProperty XurlProperty = Create<DaylyDayView, string>(nameof(Xurl));
+    public static readonly BindableProperty DayBestellPageCommandProperty = Create<DaylyDayView, ICommand>(nameof(DayBestellPageCommand));
+    public static readonly BindableProperty FontSizeKWProperty = Create<DaylyDayView, double>(nameof(FontSizeKW), 10d);
+    public static readonly BindableProperty HorizontalTextAlignmentProperty = Create<DaylyDayView, TextAlignment>(nameof(HorizontalTextAlignment));
+    public static readonly BindableProperty VerticalTextAlignmentProperty = Create<DaylyDayView, TextAlignment>(nameof(VerticalTextAlignment));
+    public static readonly BindableProperty CharacterSpacingProperty = Create<DaylyDayView, double>(nameof(CharacterSpacing));
+    public static readonly BindableProperty FontAttributesProperty = Create<DaylyDayView, FontAttributes>(nameof(FontAttributes));
+    public static readonly BindableProperty FormattedTextProperty = Create<DaylyDayView, FormattedString>(nameof(FormattedText));
+    public static readonly BindableProperty LineBreakModeProperty = Create<DaylyDayView, LineBreakMode>(nameof(LineBreakMode), LineBreakMode.WordWrap);
+    public static readonly BindableProperty LineHeightProperty = Create<DaylyDayView, double>(nameof(LineHeight), -1d);
+    public static readonly BindableProperty MaxLinesProperty = Create<DaylyDayView, int>(nameof(MaxLines), -1);
+    public static readonly BindableProperty TextDecorationsProperty = Create<DaylyDayView, TextDecorations>(nameof(TextDecorations));
+    public static readonly BindableProperty TextTransformProperty = Create<DaylyDayView, TextTransform>(nameof(TextTransform));
+    public static readonly BindableProperty TextTypeProperty = Create<DaylyDayView, TextType>(nameof(TextType), TextType.Text);
+
+    public int WeekOfYear { get => (int)GetValue(WeekOfYearProperty); set => SetValue(WeekOfYearProperty, value); }
+    public string Closinggroup { get => (string)GetValue(ClosinggroupProperty); set => SetValue(ClosinggroupProperty, value); }
+    public string Closingdetail { get => (string)GetValue(ClosingdetailProperty); set => SetValue(ClosingdetailProperty, value); }
+    public ImageSource ButtonImgSource { get => (ImageSource)GetValue(ButtonImgSourceProperty); set => SetValue(ButtonImgSourceProperty, value); }
+    public string ButtonText { get => (string)GetValue(ButtonTextProperty); set => SetValue(ButtonTextProperty, value); }
+    /// <summary>Order deadline; its icon shows only while it is set (likewise Display_Cancel).</summary>
+    public string Display_Order { get => (string)GetValue(Display_OrderProperty); set => SetValue(Display_OrderProperty, value); }
+    public string Display_Cancel { get => (string)GetValue(Display_CancelProperty); set => SetValue(Display_CancelProperty, value); }
+    /// <summary>The day's order page, the parameter of DayBestellPageCommand.</summary>
+    public string Xurl { get => (string)GetValue(XurlProperty); set => SetValue(XurlProperty, value); }
+    public ICommand DayBestellPageCommand { get => (ICommand)GetValue(DayBestellPageCommandProperty); set => SetValue(DayBestellPageCommandProperty, value); }
+    public double FontSizeKW { get => (double)GetValue(FontSizeKWProperty); set => SetValue(FontSizeKWProperty, value); }
+    public TextAlignment HorizontalTextAlignment { get => (TextAlignment)GetValue(HorizontalTextAlignmentProperty); set => SetValue(HorizontalTextAlignmentProperty, value); }
+    public TextAlignment VerticalTextAlignment { get => (TextAlignment)GetValue(VerticalTextAlignmentProperty); set => SetValue(VerticalTextAlignmentProperty, value); }
+    public double CharacterSpacing { get => (double)GetValue(CharacterSpacingProperty); set => SetValue(CharacterSpacingProperty, value); }
+    public FontAttributes FontAttributes { get => (FontAttributes)GetValue(FontAttributesProperty); set => SetValue(FontAttributesProperty, value); }
+    public FormattedString FormattedText { get => (FormattedString)GetValue(FormattedTextProperty); set => SetValue(FormattedTextProperty, value); }
+    public LineBreakMode LineBreakMode { get => (LineBreakMode)GetValue(LineBreakModeProperty); set => SetValue(LineBreakModeProperty, value); }
+    public double LineHeight { get => (double)GetValue(LineHeightProperty); set => SetValue(LineHeightProperty, value); }
+    public int MaxLines { get => (int)GetValue(MaxLinesProperty); set => SetValue(MaxLinesProperty, value); }
+    public TextDecorations TextDecorations { get => (TextDecorations)GetValue(TextDecorationsProperty); set => SetValue(TextDecorationsProperty, value); }
+    public TextTransform TextTransform { get => (TextTransform)GetValue(TextTransformProperty); set => SetValue(TextTransformProperty, value); }
+    public TextType TextType { get => (TextType)GetValue(TextTypeProperty); set => SetValue(TextTypeProperty, value); }
+
+    // The named elements (x:Name), set by InitializeComponent.
+    DaylyDayView DaylyDayView_Unique;
+    Label KalWoche, XDay, Bestellschluss, Stornoschluss;
+    ImageButton IMenueBut;
+    Button MenueBut;
+    Frame FrDay;
+    Image IBestellschluss, IStornoschluss;
+
+    public DaylyDayView()
+    {
+        InitializeComponent();
+    }
+
+    protected override string DateText(DateTime date) => date.ToString("ddd dd.MM.yyyy");
+
     /// <summary>
     /// Builds the card in code; every child binds back to this view and taps run
     /// DayBestellPageCommand with Xurl.
@@ -21,7 +87,6 @@ public partial class DaylyDayView : ContentView
         this.GestureRecognizers.Add(tapGesture);
 
         var borderView = new Frame();
-        borderView.BorderColor = Colors.Black;
         borderView.Margin = 2;
         borderView.Padding = new Thickness(2, 2, 2, 2); // Innenabstand
 
@@ -32,7 +97,8 @@ public partial class DaylyDayView : ContentView
         nameScope.RegisterName("DaylyDayView_Unique", this);
         StyleId ??= "DaylyDayView_Unique";
         DaylyDayView_Unique = this;
-        borderView.SetBinding(Frame.BackgroundColorProperty, new Binding("BackgroundColor", source: this.FindByName<DaylyDayView>("DaylyDayView_Unique")));
+        borderView.SetBinding(VisualElement.BackgroundColorProperty, new Binding("BackgroundColor", source: this.FindByName<DaylyDayView>("DaylyDayView_Unique")));
+        borderView.SetBinding(Microsoft.Maui.Controls.Frame.BorderColorProperty, new Binding("DayBorderColor", source: this.FindByName<DaylyDayView>("DaylyDayView_Unique")));
         borderView.CornerRadius = 0;
 
 
@@ -47,7 +113,7 @@ public partial class DaylyDayView : ContentView
         ImgKW_V_Grid.BackgroundColor = Colors.Transparent;
 
         var Label_1_1 = new Label() { Text = "", Opacity = 1 };
-        Label_1_1.SetBinding(Label.TextProperty, new Binding("Text", source: this.FindByName<DaylyDayView>("DaylyDayView_Unique")));
+        Label_1_1.SetBinding(Label.TextProperty, new Binding("WeekOfYear", stringFormat: "KW {0}", source: this.FindByName<DaylyDayView>("DaylyDayView_Unique")));
         Label_1_1.BackgroundColor = Colors.White;
         Label_1_1.SetBinding(Label.FontSizeProperty, new Binding("FontSizeKW", source: this.FindByName<DaylyDayView>("DaylyDayView_Unique")));
         Label_1_1.SetBinding(Label.FontFamilyProperty, new Binding("FontFamily", source: this.FindByName<DaylyDayView>("DaylyDayView_Unique")));
@@ -60,7 +126,7 @@ public partial class DaylyDayView : ContentView
 
 
         var fr_day = new Frame() { Padding = 0, Margin = 0, HasShadow = false, IsVisible = true, BorderColor = Colors.Transparent };
-        fr_day.SetBinding(Frame.BackgroundColorProperty, new Binding("BackgroundColor", source: this.FindByName<DaylyDayView>("DaylyDayView_Unique")));
+        fr_day.SetBinding(VisualElement.BackgroundColorProperty, new Binding("BackgroundColor", source: this.FindByName<DaylyDayView>("DaylyDayView_Unique")));
 
         var tapGesture3 = new TapGestureRecognizer();
         tapGesture3.NumberOfTapsRequired = 1; // Legt fest, dass ein Tap ausreicht

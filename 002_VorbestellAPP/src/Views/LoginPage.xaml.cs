@@ -1,4 +1,3 @@
-using CommunityToolkit.Maui.Behaviors;
 using System.Text;
 using System.Windows.Input;
 using VorbestellAPP.Helpers;

@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics.CodeAnalysis;
 using System.IO;
 using System.Linq;
+using System.Security.Cryptography;
 using System.Text;
 using System.Windows.Input;
 using Microsoft.Maui.Storage;
@@ -16,22 +18,36 @@ using VorbestellAPP.ViewModels;
 using VorbestellAPP.Helpers;
 using VorbestellAPP.Resources;
 using VorbestellAPP.Models;
-using ZXing.QrCode.Internal;
-using ZXing.Rendering;
 using ZXing.Net.Maui;
+using ZXing.Net.Maui.Controls;
 using System.Net.NetworkInformation;
-using ZXing;
 using VorbestellAPP.Services;
 using Microsoft.Maui.Controls.Shapes;
-using VorbestellAPP.Styles;
 using VorbestellAPP.Themes;
 using System.Numerics;
+using XCalendar.Core.Models;
 
 namespace VorbestellAPP.Views
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MensaOrderPage : ContentPage
     {
+        // Named elements of the page, created in InitializeComponent.
+        private MensaOrderPage This;
+        private StackLayout wrapLayout;
+        private ImageButton BackButton;
+        private ImageButton CloseButton;
+        private VerticalStackLayout StLFQRCode;
+        private Microsoft.Maui.Controls.Frame FQRCode;
+        private VerticalStackLayout slErklaerung;
+        private Label lErklaerung;
+        private Button newTimespan;
+        private Label lCustomername;
+        private BarcodeGeneratorView BarcodeImageView;
+        private Label lZahlbetrag;
+        private RefreshView UserNameRV;
+        private CollectionView UserNameCV;
+        private DataTemplate UserDT;
         public double _width;
         public double _height;
         public Label AnmeldebuttonBezMensa;
@@ -166,7 +182,11 @@ namespace VorbestellAPP.Views
                 ToolbarItems.Clear();
             }
         }
-        public async Task GetKartenNrButton(GetKartenNrCommandPar xCommand)
+        /// <summary>
+        /// reload = true (renew button, card timer) fetches a new card even while the stored one
+        /// is still valid.
+        /// </summary>
+        public async Task GetKartenNrButton(GetKartenNrCommandPar xCommand, bool reload = false)
         {
             IDispatcherTimer? timer;
             try
@@ -217,10 +237,11 @@ namespace VorbestellAPP.Views
                                 // The cached card is reused only while more than App.delaytime
                                 // seconds remain and a card number is stored; otherwise a fresh
                                 // card is requested from the server below.
-                                if (DateDif.TotalSeconds >= App.delaytime && _userData.deserializedData.cardnr.Length > 0)
+                                if (!reload && DateDif.TotalSeconds >= App.delaytime && _userData.deserializedData.cardnr.Length > 0)
                                 {
                                     //ckeck if card is still valid
                                     DigAusweisEinAus(true);
+                                    BarcodeImageView.Value = _userData.deserializedData.cardnr;
                                     // The same date is rebuilt with Local kind for the countdown
                                     // text, while App.XCardAblaufdatum keeps the Unspecified-kind
                                     // value from above; both are compared against a UTC "now".
@@ -278,7 +299,7 @@ namespace VorbestellAPP.Views
                         }
                         else
                         {
-                            _ = ErrorLogger.ShowErrorLogAsync(true, ((Ess_ResponseError)_retdata!).title, "GetKartenNrButton", "MensaOrderPage-1");
+                            ErrorLogger.ShowErrorLogAsync(true, ((Ess_ResponseError)_retdata!).title, "GetKartenNrButton", "MensaOrderPage-1");
                             return;
                         }
                     }
@@ -319,7 +340,7 @@ namespace VorbestellAPP.Views
                         }
                         else
                         {
-                            _ = ErrorLogger.ShowErrorLogAsync(true, VorbestellAPPRes.getcard_error1, "GetKartenNrButton", "MensaOrderPage-2");
+                            ErrorLogger.ShowErrorLogAsync(true, VorbestellAPPRes.getcard_error1, "GetKartenNrButton", "MensaOrderPage-2");
                             Data.SetUrl("");
                         }
                     }
@@ -341,7 +362,7 @@ namespace VorbestellAPP.Views
             }
             catch (Exception ex)
             {
-                _ = ErrorLogger.ShowErrorLogAsync(true, ex.Message, "GetKartenNrButton", "MensaOrderPage-3");
+                ErrorLogger.ShowErrorLogAsync(true, ex.Message, "GetKartenNrButton", "MensaOrderPage-3");
             }
         }
         public string GetAblaufStr(TimeSpan DateDif)
@@ -460,6 +481,12 @@ namespace VorbestellAPP.Views
                 IDispatcherTimer xtimer = timer;
                 timer.Tick += (s, e) =>
                 {
+                    // While the card view is closed or shows another account's card, this
+                    // account's timer waits; opening its card again lets it go on.
+                    if (!StLFQRCode.IsVisible || App.GuidAktuellesProjekt != xCommand.Guid)
+                    {
+                        return;
+                    }
                     DateTime utc_today = DateTime.Now.ToUniversalTime();
                     // App.XCardAblaufdatum is set by GetKartenNrButton before this timer is ever
                     // started, so the tick reads the expiry of the most recently loaded card.
@@ -472,7 +499,7 @@ namespace VorbestellAPP.Views
                         SmartCardLoad_Timer(xCommand.loginmode, xCommand.Guid);
                     }
 
-                    viewmodel.Ablaufzeit = VorbestellAPPRes.ausweis_GueltigBis + " " + GetAblaufStr(DateDif);
+                    viewmodel.Ablaufzeit = VorbestellAPPRes.ausweis_Gueltig + " " + GetAblaufStr(DateDif);
                     // At or below App.timeDiffDownloadCardnr seconds a card that has not yet
                     // expired is fetched again, while an expired one hides the ID view and clears
                     // the URL; in both cases this timer stops and is removed from the list.
@@ -499,6 +526,7 @@ namespace VorbestellAPP.Views
                         // Removing the entry lets the next StartePruefungKarte for this Guid
                         // create a fresh timer instead of restarting this stopped one.
                         AusweisTimerList.DeleteTimer(xCommand.Guid);
+                        App.GuidAktuellesProjekt = "";
                     }
                 };
                 timer.Start();
@@ -524,7 +552,7 @@ namespace VorbestellAPP.Views
             catch (Exception ex)
             {
                 AppShell.AvatarVerwaltenPage_IsOpen = false;
-                _ = ErrorLogger.ShowErrorLogAsync(false, ex.Message!, "LoadAvatarVerwaltungsPage", "MensaOrderPage");
+                ErrorLogger.ShowErrorLogAsync(false, ex.Message!, "LoadAvatarVerwaltungsPage", "MensaOrderPage");
                 await Application.Current!.MainPage!.DisplayAlert(VorbestellAPPRes.error_error, ex.Message!, "OK");
             }
         }
@@ -542,7 +570,7 @@ namespace VorbestellAPP.Views
             catch (Exception ex)
             {
                 AppShell.KontoBearbeitenPage_IsOpen = false;
-                _ = ErrorLogger.ShowErrorLogAsync(false, ex.Message!, "LoadKontoBerabeitenPage", "MensaOrderPage");
+                ErrorLogger.ShowErrorLogAsync(false, ex.Message!, "LoadKontoBerabeitenPage", "MensaOrderPage");
                 await Application.Current!.MainPage!.DisplayAlert(VorbestellAPPRes.error_error, ex.Message!, "OK");
             }
         }
@@ -608,7 +636,7 @@ namespace VorbestellAPP.Views
             }
             catch (Exception ex)
             {
-                _ = ErrorLogger.ShowErrorLogAsync(false, ex.Message!, "LoadOrderPage", "MensaOrderPage");
+                ErrorLogger.ShowErrorLogAsync(false, ex.Message!, "LoadOrderPage", "MensaOrderPage");
                 await Application.Current!.MainPage!.DisplayAlert(VorbestellAPPRes.error_error, ex.Message!, "OK");
                 Data.SetUrl("");
             }
@@ -627,7 +655,7 @@ namespace VorbestellAPP.Views
             }
             catch (Exception ex)
             {
-                _ = ErrorLogger.ShowErrorLogAsync(false, ex.Message!, "LoadOrderDayPage", "MensaOrderPage");
+                ErrorLogger.ShowErrorLogAsync(false, ex.Message!, "LoadOrderDayPage", "MensaOrderPage");
                 await Application.Current!.MainPage!.DisplayAlert(VorbestellAPPRes.error_error, ex.Message.ToString()!, "OK");
                 Data.SetUrl("");
             }
@@ -656,7 +684,7 @@ namespace VorbestellAPP.Views
             }
             catch (Exception ex)
             {
-                _ = ErrorLogger.ShowErrorLogAsync(false, ex.Message!, "LoadOrderCustomerPage", "MensaOrderPage");
+                ErrorLogger.ShowErrorLogAsync(false, ex.Message!, "LoadOrderCustomerPage", "MensaOrderPage");
                 await Application.Current!.MainPage!.DisplayAlert(VorbestellAPPRes.error_error, ex.Message.ToString()!, "OK");
                 Data.SetUrl("");
             }
@@ -689,7 +717,7 @@ namespace VorbestellAPP.Views
             }
             catch (Exception ex)
             {
-                _ = ErrorLogger.ShowErrorLogAsync(false, ex.Message!, "LoadCalendarPage", "MensaOrderPage");
+                ErrorLogger.ShowErrorLogAsync(false, ex.Message!, "LoadCalendarPage", "MensaOrderPage");
                 await Application.Current!.MainPage!.DisplayAlert(VorbestellAPPRes.error_error, ex.Message.ToString()!, "OK");
                 Data.SetUrl("");
             }
@@ -758,6 +786,800 @@ namespace VorbestellAPP.Views
             {
                 ErrorLogger.ShowErrorLog(true, ex.Message, "UpdateFirebaseToken", "MensaOrderPage-3");
             }
+        }
+        /// <summary>
+        /// Shows (on = true) or hides the ID card part (StLFQRCode: explanation, validity bar,
+        /// renew button, name, QR code, amount) and the account list the other way round. With
+        /// the card shown the header's X closes the card (closeausweisview); hidden, the page
+        /// heading and the X go back to the account list's.
+        /// </summary>
+        public void DigAusweisEinAus(bool on)
+        {
+            viewmodel.Schalter_On = !on;
+            viewmodel.Schalter_Off = on;
+            if (on)
+            {
+                viewmodel.GoBackCommand = closeausweisview;
+            }
+            else
+            {
+                viewmodel.Ueberschrift = VorbestellAPPRes.meine_konten;
+                viewmodel.UebWR = 180;
+                viewmodel.GoBackCommand = goBackCommand;
+            }
+        }
+        /// <summary>
+        /// Called by the card timer shortly before the card expires: fetches a new card for the
+        /// account from the server, as the Ausweis button does, with the account's stored data.
+        /// </summary>
+        public async void SmartCardLoad_Timer(string loginmode, string guid)
+        {
+            try
+            {
+                GetKartenNrCommandPar xCommand = new GetKartenNrCommandPar(new SerializeJsonData<Ess_order>(DictionaryHelper.GetValueOfKey(guid)).deserializedData);
+                xCommand.loginmode = loginmode;
+                await GetKartenNrButton(xCommand, true);
+            }
+            catch (Exception ex)
+            {
+                ErrorLogger.ShowErrorLog(false, ex.Message, "SmartCardLoad_Timer", "MensaOrderPage");
+            }
+        }
+        /// <summary>
+        /// The renew button of the card: fetches a new card for the account shown.
+        /// </summary>
+        private async void GetNewTimespan(object? sender, EventArgs e)
+        {
+            await GetKartenNrButton(App.Save_xCommand, true);
+        }
+        /// <summary>
+        /// Push "updatecounter": writes the counters of the account with the pushed guid into its
+        /// UserItem in the data store and reloads the list, so its tile shows them.
+        /// </summary>
+        public void UpdateCounterWK(Dictionary<string, string> u)
+        {
+            try
+            {
+                UserItem? item = u.TryGetValue("guid", out string? guid) ? viewmodel.DataStore.GetItemsSync().FirstOrDefault(i => i.Key == guid) : null;
+                if (item == null)
+                {
+                    return;
+                }
+                if (u.TryGetValue("cntopenorder_today", out string? value))
+                {
+                    item.Cntopenorder_today = value;
+                    item.IsVisibleCntopenorder_today = value != "0";
+                }
+                if (u.TryGetValue("cntpendingorder", out value))
+                {
+                    item.CounterWK = value;
+                    item.XBestellCommandPar.WKCounter = value;
+                }
+                if (u.TryGetValue("cntreceipts_today", out value))
+                {
+                    item.Cntreceipts_today = value;
+                    item.IsVisibleCntreceipts_today = value != "0";
+                }
+                if (u.TryGetValue("cnt_notification_unread", out value))
+                {
+                    item.Cnt_notification_unread = value;
+                    item.IsVisibleCnt_notification_unread = value != "0";
+                }
+                viewmodel.DataStore.UpdateItemSync(item);
+                viewmodel.LoadItemsCommand.Execute(null);
+            }
+            catch (Exception ex)
+            {
+                ErrorLogger.ShowErrorLog(false, ex.Message, "UpdateCounterWK", "MensaOrderPage");
+            }
+        }
+        /// <summary>
+        /// Deletes the account with this guid after asking: the server removes the device link
+        /// (RemoveLinkedCustomer), then its card timer, stored profile and tile go. An answer other
+        /// than code 200 shows the error and keeps the account. Without accounts LoginPage opens.
+        /// </summary>
+        public async Task DeleteUserButton(string guid)
+        {
+            try
+            {
+                if (!await DisplayAlert("", VorbestellAPPRes.ques_del_teilnehmer, VorbestellAPPRes.wort_ja, VorbestellAPPRes.wort_nein))
+                {
+                    return;
+                }
+                Ess_order order = new SerializeJsonData<Ess_order>(DictionaryHelper.GetValueOfKey(guid)).deserializedData;
+                await App._todoService.DeleteDevice(order.pnr, order.typ, order.security, order.Guid);
+                if (App._todoService.GetRetAnwortDeldevice() is not Ess_ResponseDeleteDevice answer || answer.code != 200)
+                {
+                    ErrorLogger.ShowError("", (App._todoService.GetRetAnwortDeldevice() as Ess_ResponseDeleteDevice)?.title ?? VorbestellAPPRes.error_noresponding);
+                    return;
+                }
+                AusweisTimerList.getTimer(guid)?.ausweistimer?.Stop();
+                AusweisTimerList.DeleteTimer(guid);
+                if (App.GuidAktuellesProjekt == guid)
+                {
+                    App.GuidAktuellesProjekt = "";
+                    DigAusweisEinAus(false);
+                }
+                DeleteFromDictionary(order);
+                UserItem? item = viewmodel.DataStore.GetItemsSync().FirstOrDefault(i => i.Key == guid);
+                if (item != null)
+                {
+                    await viewmodel.DataStore.DeleteItemAsync(item.Id);
+                }
+                viewmodel.LoadItemsCommand.Execute(null);
+                if (viewmodel.DataStore.GetItemsSync().Count == 0)
+                {
+                    viewmodel.NavigateBack();
+                }
+            }
+            catch (Exception ex)
+            {
+                ErrorLogger.ShowErrorLog(true, ex.Message, "DeleteUserButton", "MensaOrderPage");
+            }
+        }
+        /// <summary>
+        /// "Bild neu": the photo picker returns an image, which is resized to JPEG and saved as
+        /// the account's avatar (SaveAvatar).
+        /// </summary>
+        public async Task ShowAuswahlAvatar(SendAvatarCommandPars x)
+        {
+            try
+            {
+                IPhotoPickerService picker = DependencyService.Get<IPhotoPickerService>();
+                using Stream? stream = await picker.GetImageStreamAsync();
+                if (stream == null)
+                {
+                    return;
+                }
+                using MemoryStream ms = new MemoryStream();
+                await stream.CopyToAsync(ms);
+                byte[]? jpeg = await picker.ResizeImage(ms.ToArray(), 200, 200);
+                if (jpeg != null)
+                {
+                    await SaveAvatar(x, Convert.ToBase64String(jpeg));
+                }
+            }
+            catch (Exception ex)
+            {
+                ErrorLogger.ShowErrorLog(true, ex.Message, "ShowAuswahlAvatar", "MensaOrderPage");
+            }
+        }
+        /// <summary>
+        /// "Bild löschen": after asking, saves an empty avatar, so the tile shows avatar.png again.
+        /// </summary>
+        public async Task DeleteAvatar(SendAvatarCommandPars x)
+        {
+            try
+            {
+                if (await DisplayAlert("", VorbestellAPPRes.avatar_fragebildloeschen, VorbestellAPPRes.wort_ja, VorbestellAPPRes.wort_nein))
+                {
+                    await SaveAvatar(x, "");
+                }
+            }
+            catch (Exception ex)
+            {
+                ErrorLogger.ShowErrorLog(true, ex.Message, "DeleteAvatar", "MensaOrderPage");
+            }
+        }
+        /// <summary>
+        /// Asks the server for the account's avatar permission and write code
+        /// (QueryDataPermissions), uploads the image (CustomerDataUpdate), then stores it in the
+        /// profile and the data store and reloads the list. No permission or a failed upload shows
+        /// an error and changes nothing.
+        /// </summary>
+        private async Task SaveAvatar(SendAvatarCommandPars x, string base64)
+        {
+            Ess_order order = new SerializeJsonData<Ess_order>(DictionaryHelper.GetValueOfKey(x.Guid)).deserializedData;
+            await App._todoService.HoleCustomerPermissions(order);
+            Ess_PermissionItem? permission = DictionaryHelper.GetPermission((App._todoService.GetRetCustomerPermissions() as Ess_ResponseCustomerData)?.permission_items, "Avatar");
+            if (permission == null || !permission.has_write_permission)
+            {
+                // "deaktiviert": the project does not let this account change its avatar.
+                ErrorLogger.ShowError("", VorbestellAPPRes.error_showwebside);
+                return;
+            }
+            x.update_code = permission.write_securecode;
+            x.profilimage = base64;
+            await App._todoService.SaveAvatarToServer(x);
+            Answer_SendAvatarData answer = App._todoService.GetRetAnswer_SendAvatarData();
+            if (answer != Answer_SendAvatarData.OK)
+            {
+                ErrorLogger.ShowError("", answer == Answer_SendAvatarData.AUTHORIZATION_ERROR ? VorbestellAPPRes.error_sessionends : VorbestellAPPRes.error_noresponding);
+                return;
+            }
+            x.profilimagehash = base64.Length > 0 ? Convert.ToHexString(MD5.HashData(Convert.FromBase64String(base64))) : "";
+            order.profilimage = base64;
+            order.profilimagehash = x.profilimagehash;
+            order.avatar_write_securecode = x.update_code;
+            await SaveEssOrder(order);
+            await viewmodel.DataStore.UpdateAvatarAsync(base64, x.Id, x.profilimagehash);
+            // The tile's popup and calendar read the image from these copies of the profile.
+            UserItem item = await viewmodel.DataStore.GetItemAsync(x.Id);
+            item.XSendAvatarCommandPar.profilimage = base64;
+            item.XBestellCommandPar.data_ess_order.profilimage = base64;
+            viewmodel.LoadItemsCommand.Execute(null);
+        }
+        //Buttons eines UserItem (BindingContext = UserItem)
+        private static VerticalStackLayout CreateUserItemButtons()
+        {
+            //Für das Profilbild
+            var avatarImageButton = new ImageButton { StyleId = "Avatar" };
+            avatarImageButton.SetBinding(ImageButton.SourceProperty, nameof(UserItem.AvatarSource));
+            avatarImageButton.SetBinding(ImageButton.CommandProperty, nameof(UserItem.PickPhotoCommand));
+            avatarImageButton.SetBinding(ImageButton.CommandParameterProperty, nameof(UserItem.XSendAvatarCommandPar));
+
+            //Für Name und Standort, der Name öffnet die Startseite des Portals
+            var userButton = new Button { StyleId = "Portal" };
+            userButton.SetBinding(Button.TextProperty, nameof(UserItem.UserZeile1));
+            userButton.SetBinding(Button.CommandProperty, nameof(UserItem.LoadOrderPageCommand));
+            userButton.SetBinding(Button.CommandParameterProperty, nameof(UserItem.XLoadOrderCommanPar));
+            var userZeile2Label = new Label();
+            userZeile2Label.SetBinding(Label.TextProperty, nameof(UserItem.UserZeile2));
+
+            //Für Konto bearbeiten
+            var kontoWorkButton = new Button { StyleId = "KontoBearbeiten" };
+            kontoWorkButton.SetBinding(Button.CommandProperty, nameof(UserItem.KontoWorkPageCommand));
+            kontoWorkButton.SetBinding(Button.CommandParameterProperty, nameof(UserItem.XKontoWorkCommanPar));
+
+            //Für den Bestellkalender
+            var calendarButton = new Button { StyleId = "Kalender" };
+            calendarButton.SetBinding(VisualElement.IsVisibleProperty, nameof(UserItem.IsVisibleCalendarButton));
+            calendarButton.SetBinding(Button.CommandProperty, nameof(UserItem.CreateCalendarPageCommand));
+            calendarButton.SetBinding(Button.CommandParameterProperty, nameof(UserItem.XBestellCommandPar));
+
+            //Für Benachrichtigungen
+            var notificationButton = new Button { StyleId = "Nachrichten" };
+            // nameof only checks at compile time that the name exists on UserItem. The path is still
+            // looked up on the runtime BindingContext, and a wrong context leaves the binding
+            // unresolved without throwing.
+            notificationButton.SetBinding(VisualElement.BackgroundColorProperty, nameof(UserItem.BG_Color_Cntopennotification));
+            notificationButton.SetBinding(Button.BorderColorProperty, nameof(UserItem.Border_Color_Cntopennotification));
+            notificationButton.SetBinding(VisualElement.IsVisibleProperty, nameof(UserItem.IsVisibleNachrichtenButton));
+            notificationButton.SetBinding(Button.TextProperty, nameof(UserItem.Cnt_notification_unread));
+            notificationButton.SetBinding(Button.CommandProperty, nameof(UserItem.NewsPageCommand));
+            notificationButton.SetBinding(Button.CommandParameterProperty, nameof(UserItem.XNewsPageCommanPar));
+
+            //Für offene Bestellungen heute
+            var foodButton = new Button { StyleId = "Bestellen" };
+            foodButton.SetBinding(VisualElement.WidthRequestProperty, nameof(UserItem.WR_FoodButton));
+            foodButton.SetBinding(VisualElement.IsVisibleProperty, nameof(UserItem.IsVisibleFoodButton));
+            foodButton.SetBinding(Button.TextProperty, nameof(UserItem.Cntopenorder_today));
+            foodButton.SetBinding(Button.CommandProperty, nameof(UserItem.BestellPageCommand));
+            foodButton.SetBinding(Button.CommandParameterProperty, nameof(UserItem.XBestellCommandPar));
+
+            //Für den Warenkorb
+            var warenkorbButton = new Button { StyleId = "Warenkorb" };
+            warenkorbButton.SetBinding(VisualElement.BackgroundColorProperty, nameof(UserItem.BG_Color_Warenkorb));
+            warenkorbButton.SetBinding(Button.BorderColorProperty, nameof(UserItem.Border_Color_Warenkorb));
+            warenkorbButton.SetBinding(VisualElement.WidthRequestProperty, nameof(UserItem.WR_OrderNotPayed));
+            // Visibility follows IsVisibleFoodButton, so the cart is shown or hidden together with
+            // today's open orders.
+            warenkorbButton.SetBinding(VisualElement.IsVisibleProperty, nameof(UserItem.IsVisibleFoodButton));
+            warenkorbButton.SetBinding(Button.CommandProperty, nameof(UserItem.WKTapCommand));
+            warenkorbButton.SetBinding(Button.CommandParameterProperty, nameof(UserItem.CounterWK));
+
+            var counterWKLabel = new Label();
+            counterWKLabel.SetBinding(Label.TextProperty, nameof(UserItem.CounterWK));
+            counterWKLabel.SetBinding(Label.TextColorProperty, nameof(UserItem.Color_CounterWK));
+
+            //Für den Speiseplan
+            var consumerImageButton = new ImageButton { StyleId = "SpeiseplanBild" };
+            consumerImageButton.SetBinding(VisualElement.IsVisibleProperty, nameof(UserItem.IsVisibleConsumerButton));
+            // The image and the text button bind the same command and parameter, so tapping either one
+            // opens the menu plan the same way.
+            consumerImageButton.SetBinding(ImageButton.CommandParameterProperty, nameof(UserItem.XMenuPlanCommandPar));
+            consumerImageButton.SetBinding(ImageButton.CommandProperty, nameof(UserItem.MenuPlanPageCommand));
+            consumerImageButton.SetBinding(ImageButton.SourceProperty, nameof(UserItem.ConsumerImageSource));
+
+            var consumerButton = new Button { StyleId = "Speiseplan" };
+            consumerButton.SetBinding(VisualElement.IsVisibleProperty, nameof(UserItem.IsVisibleConsumerButton));
+            consumerButton.SetBinding(VisualElement.WidthRequestProperty, nameof(UserItem.WidthRequestDefaultButton));
+            consumerButton.SetBinding(Button.CommandParameterProperty, nameof(UserItem.XMenuPlanCommandPar));
+            consumerButton.SetBinding(Button.CommandProperty, nameof(UserItem.MenuPlanPageCommand));
+            // This margin goes to consumerImageButton, not to consumerButton.
+            consumerImageButton.SetBinding(View.MarginProperty, nameof(UserItem.ImgButtonMargin));
+
+            //Für das Konto
+            var kontoImageButton = new ImageButton { StyleId = "KontoBild" };
+            kontoImageButton.SetBinding(ImageButton.CommandProperty, nameof(UserItem.KontoPageCommand));
+            kontoImageButton.SetBinding(ImageButton.CommandParameterProperty, nameof(UserItem.XLoadOrderCommanPar));
+
+            var kontoButton = new Button { StyleId = "Konto" };
+            kontoButton.SetBinding(VisualElement.WidthRequestProperty, nameof(UserItem.WidthRequestDefaultButton));
+            kontoButton.SetBinding(Button.CommandProperty, nameof(UserItem.KontoPageCommand));
+            kontoButton.SetBinding(Button.CommandParameterProperty, nameof(UserItem.XLoadOrderCommanPar));
+            // This margin goes to kontoImageButton, not to kontoButton.
+            kontoImageButton.SetBinding(View.MarginProperty, nameof(UserItem.ImgButtonMargin));
+
+            //Für UserZeile3
+            var userZeile3Frame = new Frame();
+            userZeile3Frame.SetBinding(VisualElement.BackgroundColorProperty, nameof(UserItem.BG_Color_UserZeile3));
+            userZeile3Frame.SetBinding(Microsoft.Maui.Controls.Frame.BorderColorProperty, nameof(UserItem.Border_Color_UserZeile3));
+
+            var userZeile3Label = new Label();
+            userZeile3Label.SetBinding(Label.TextProperty, nameof(UserItem.UserZeile3));
+            userZeile3Label.SetBinding(Label.TextColorProperty, nameof(UserItem.TextColorZeile3));
+            // The label sets no context of its own. It takes the Frame's, which in turn takes the
+            // item's.
+            userZeile3Frame.Content = userZeile3Label;
+
+            //für EBON
+            var ebonImageButton = new ImageButton { StyleId = "EbonBild" };
+            ebonImageButton.SetBinding(VisualElement.IsVisibleProperty, nameof(UserItem.IsVisibleEBonButton));
+            // The e-receipt and account buttons pass the same XLoadOrderCommanPar as their parameter.
+            ebonImageButton.SetBinding(ImageButton.CommandParameterProperty, nameof(UserItem.XLoadOrderCommanPar));
+            ebonImageButton.SetBinding(ImageButton.CommandProperty, nameof(UserItem.EbonPageCommand));
+
+            var ebonButton = new Button { StyleId = "Ebon" };
+            ebonButton.SetBinding(VisualElement.IsVisibleProperty, nameof(UserItem.IsVisibleEBonButton));
+            ebonButton.SetBinding(VisualElement.WidthRequestProperty, nameof(UserItem.WidthRequestDefaultButton));
+            ebonButton.SetBinding(Button.CommandParameterProperty, nameof(UserItem.XLoadOrderCommanPar));
+            ebonButton.SetBinding(Button.CommandProperty, nameof(UserItem.EbonPageCommand));
+            ebonImageButton.SetBinding(View.MarginProperty, nameof(UserItem.ImgButtonMargin));
+
+            //Für Bons heute
+            var cntreceiptsLabel = new Label();
+            // The width of the daily receipt counter comes from WR_EbonButton, and its visibility is
+            // separate from IsVisibleEBonButton.
+            cntreceiptsLabel.SetBinding(VisualElement.WidthRequestProperty, nameof(UserItem.WR_EbonButton));
+            cntreceiptsLabel.SetBinding(VisualElement.IsVisibleProperty, nameof(UserItem.IsVisibleCntreceipts_today));
+            cntreceiptsLabel.SetBinding(Label.TextProperty, nameof(UserItem.Cntreceipts_today));
+
+            // für den Ausweis-Button
+            var ausweisImageButton = new ImageButton { StyleId = "AusweisBild" };
+            ausweisImageButton.SetBinding(VisualElement.IsVisibleProperty, nameof(UserItem.IsVisibleAusweisButton));
+            ausweisImageButton.SetBinding(ImageButton.CommandParameterProperty, nameof(UserItem.XGetKartenNrCommandPar));
+            ausweisImageButton.SetBinding(ImageButton.CommandProperty, nameof(UserItem.GetKartenNrCommand));
+
+            var ausweisButton = new Button { StyleId = "Ausweis" };
+            ausweisButton.SetBinding(VisualElement.IsVisibleProperty, nameof(UserItem.IsVisibleAusweisButton));
+            ausweisButton.SetBinding(VisualElement.WidthRequestProperty, nameof(UserItem.WidthRequestDefaultButton));
+            ausweisButton.SetBinding(Button.CommandParameterProperty, nameof(UserItem.XGetKartenNrCommandPar));
+            ausweisButton.SetBinding(Button.CommandProperty, nameof(UserItem.GetKartenNrCommand));
+
+            // The order of Children is the top-to-bottom order on screen. No BindingContext is set
+            // here, so every binding above resolves only once the layout sits where a UserItem is the
+            // context. Each call builds new controls, so each item gets its own set.
+            return new VerticalStackLayout
+            {
+                Children =
+                {
+                    avatarImageButton,
+                    userButton,
+                    userZeile2Label,
+                    kontoWorkButton,
+                    calendarButton,
+                    notificationButton,
+                    foodButton,
+                    warenkorbButton,
+                    counterWKLabel,
+                    consumerImageButton,
+                    consumerButton,
+                    kontoImageButton,
+                    kontoButton,
+                    userZeile3Frame,
+                    ebonImageButton,
+                    ebonButton,
+                    cntreceiptsLabel,
+                    ausweisImageButton,
+                    ausweisButton
+                }
+            };
+        }
+        /// <summary>
+        /// Builds the cell template for the week view; each realized day gets its own DayView wrapped
+        /// in a Frame, so bindings resolve against that day's item.
+        /// </summary>
+        private DataTemplate CreateWeekViewDayTemplate()
+        {
+            return new DataTemplate(() =>
+            {
+                var dayView = new DayView
+                {
+                    HeightRequest = 15,
+                    Opacity = 0.85
+                };
+
+                dayView.SetBinding(DayView.CurrentMonthCommandParameterProperty, nameof(CalendarDay.DateTime));
+                dayView.SetBinding(DayView.DateTimeProperty, nameof(CalendarDay.DateTime));
+                dayView.SetBinding(DayView.IsCurrentMonthProperty, "IsCurrentMonth");
+                dayView.SetBinding(DayView.IsInvalidProperty, "IsInvalid");
+                dayView.SetBinding(DayView.IsSelectedProperty, "IsSelected");
+                dayView.SetBinding(DayView.IsTodayProperty, "IsToday");
+                dayView.SetBinding(DayView.IsBookedProperty, "IsBooked");
+                dayView.SetBinding(DayView.NoOfferProperty, "NoOffer");
+                dayView.SetValue(DayView.DisplayinweekviewProperty, true);
+                dayView.SetBinding(DayView.SelectedCommandParameterProperty, nameof(CalendarDay.DateTime));
+
+                // Page resources are checked first, so a page-level DefaultDayViewStyle overrides the
+                // application-wide one; if neither exists the cell keeps no style.
+                object? style = null;
+                if (!Resources.TryGetValue("DefaultDayViewStyle", out style))
+                    Application.Current?.Resources.TryGetValue("DefaultDayViewStyle", out style);
+                dayView.Style = style as Style;
+
+                // Every command parameter is the day's DateTime, so any tap passes the tapped date to
+                // the same command.
+                dayView.SetBinding(DayView.TodayCommandParameterProperty, nameof(CalendarDay.DateTime));
+                // These commands bind to the tile's UserItem (the nearest ancestor context of that
+                // type) rather than the day item, which holds no ChangeDateSelectionCommand.
+                var userItemSource = new RelativeBindingSource(RelativeBindingSourceMode.FindAncestorBindingContext, typeof(UserItem));
+                dayView.SetBinding(DayView.CurrentMonthCommandProperty, new Binding(nameof(UserItem.ChangeDateSelectionCommand), source: userItemSource));
+                dayView.SetBinding(DayView.SelectedCommandProperty, new Binding(nameof(UserItem.ChangeDateSelectionCommand), source: userItemSource));
+                dayView.SetBinding(DayView.TodayCommandProperty, new Binding(nameof(UserItem.ChangeDateSelectionCommand), source: userItemSource));
+                dayView.SetBinding(VisualElement.BackgroundColorProperty, "Bgcolor");
+                // Set after the style is applied, so these fixed values win over style setters.
+                dayView.SetValue(DayView.FontSizeProperty, 8d);
+                dayView.SetValue(DayView.FontFamilyProperty, "Nexa_Light");
+                dayView.SetBinding(DayView.TextColorProperty, "DayFontcolor");
+                dayView.SetBinding(DayView.YBestellCommandParProperty, "ZBestellCommandPar");
+
+                var frame = new Frame
+                {
+                    Margin = new Thickness(0),
+                    Padding = new Thickness(0),
+                    HasShadow = false,
+                    Opacity = 0.85
+                };
+                frame.SetBinding(Microsoft.Maui.Controls.Frame.CornerRadiusProperty, "DayCornerRadius");
+                frame.SetBinding(Microsoft.Maui.Controls.Frame.BorderColorProperty, "Bordercolor");
+                frame.Content = dayView;
+
+                return new ContentView { Content = frame };
+            });
+        }
+        [MemberNotNull("This")]
+        [MemberNotNull("wrapLayout")]
+        [MemberNotNull("BackButton")]
+        [MemberNotNull("CloseButton")]
+        [MemberNotNull("StLFQRCode")]
+        [MemberNotNull("FQRCode")]
+        [MemberNotNull("slErklaerung")]
+        [MemberNotNull("lErklaerung")]
+        [MemberNotNull("newTimespan")]
+        [MemberNotNull("lCustomername")]
+        [MemberNotNull("BarcodeImageView")]
+        [MemberNotNull("lZahlbetrag")]
+        [MemberNotNull("UserNameRV")]
+        [MemberNotNull("UserNameCV")]
+        [MemberNotNull("UserDT")]
+        private void InitializeComponent()
+        {
+            var pageScope = (Microsoft.Maui.Controls.Internals.NameScope)(Microsoft.Maui.Controls.Internals.NameScope.GetNameScope(this) ?? new Microsoft.Maui.Controls.Internals.NameScope());
+            Microsoft.Maui.Controls.Internals.NameScope.SetNameScope(this, pageScope);
+            Microsoft.Maui.Controls.Internals.INameScope names = pageScope;
+            names.RegisterName("This", this);
+            if (StyleId == null)
+                StyleId = "This";
+
+            void Register(string name, Element element)
+            {
+                names.RegisterName(name, element);
+                if (element.StyleId == null)
+                    element.StyleId = name;
+            }
+
+            wrapLayout = new StackLayout();
+            var headerGrid = new Grid();
+            BackButton = new ImageButton();
+            var logoFrame = new Frame();
+            var logoImage = new Image();
+            CloseButton = new ImageButton();
+            var titleFrame = new Frame();
+            var titleLabel = new Label();
+            StLFQRCode = new VerticalStackLayout();
+            FQRCode = new Frame();
+            slErklaerung = new VerticalStackLayout();
+            lErklaerung = new Label();
+            var passFrame = new Frame();
+            var passGrid = new Grid();
+            var expiryLabel = new Label();
+            newTimespan = new Button();
+            lCustomername = new Label();
+            BarcodeImageView = new BarcodeGeneratorView();
+            lZahlbetrag = new Label();
+            UserNameRV = new RefreshView();
+            UserNameCV = new CollectionView();
+            UserDT = new DataTemplate();
+
+            Register("wrapLayout", wrapLayout);
+            Register("BackButton", BackButton);
+            Register("CloseButton", CloseButton);
+            Register("StLFQRCode", StLFQRCode);
+            Register("FQRCode", FQRCode);
+            Register("slErklaerung", slErklaerung);
+            Register("lErklaerung", lErklaerung);
+            Register("newTimespan", newTimespan);
+            Register("lCustomername", lCustomername);
+            Register("BarcodeImageView", BarcodeImageView);
+            Register("lZahlbetrag", lZahlbetrag);
+            Register("UserNameRV", UserNameRV);
+            Register("UserNameCV", UserNameCV);
+            names.RegisterName("UserDT", UserDT);
+
+            This = this;
+
+            var resources = new ResourceDictionary();
+            Resources = resources;
+            resources.MergedDictionaries.Add(new ResourceDictionary());
+            resources.MergedDictionaries.Add(new VorbestellAPP.Themes.LightTheme());
+
+            resources.Add(new Style(typeof(ImageButton))
+            {
+                Class = "Ausweis",
+                Setters =
+                {
+                    new Setter { Property = ImageButton.BorderColorProperty, Value = App.RennoLioGruen },
+                    new Setter { Property = VisualElement.BackgroundColorProperty, Value = App.RennoLioGruen },
+                    new Setter { Property = ImageButton.BorderWidthProperty, Value = 0.5 },
+                    new Setter { Property = View.HorizontalOptionsProperty, Value = LayoutOptions.Start },
+                    new Setter { Property = View.VerticalOptionsProperty, Value = LayoutOptions.FillAndExpand },
+                }
+            });
+
+            resources.Add(new Style(typeof(Button))
+            {
+                Class = "Timespan",
+                Setters =
+                {
+                    new Setter { Property = Button.BorderColorProperty, Value = Colors.Black },
+                    new Setter { Property = VisualElement.BackgroundColorProperty, Value = App.RennoLioGruen },
+                    new Setter { Property = Button.TextColorProperty, Value = Colors.White },
+                    new Setter { Property = Button.BorderWidthProperty, Value = 0.5 },
+                    new Setter { Property = View.HorizontalOptionsProperty, Value = LayoutOptions.End },
+                    new Setter { Property = View.VerticalOptionsProperty, Value = LayoutOptions.FillAndExpand },
+                }
+            });
+
+            resources.Add(new Style(typeof(MyButtonClass))
+            {
+                Class = "Papierkorb",
+                Setters =
+                {
+                    new Setter { Property = Button.BorderColorProperty, Value = Colors.Red },
+                    new Setter { Property = VisualElement.BackgroundColorProperty, Value = Colors.Red },
+                    new Setter { Property = Button.TextColorProperty, Value = Colors.White },
+                    new Setter { Property = Button.BorderWidthProperty, Value = 0.5 },
+                    new Setter { Property = VisualElement.HeightRequestProperty, Value = 70d },
+                    new Setter { Property = VisualElement.WidthRequestProperty, Value = 70d },
+                }
+            });
+
+            resources.Add(new Style(typeof(Frame))
+            {
+                Class = "FrImgButtonStyle",
+                Setters =
+                {
+                    new Setter { Property = Microsoft.Maui.Controls.Frame.CornerRadiusProperty, Value = 10f },
+                    new Setter { Property = Microsoft.Maui.Controls.Compatibility.Layout.PaddingProperty, Value = new Thickness(0d) },
+                    new Setter { Property = VisualElement.OpacityProperty, Value = 0.85 },
+                    new Setter { Property = VisualElement.HeightRequestProperty, Value = 107d },
+                    new Setter { Property = VisualElement.WidthRequestProperty, Value = 85d },
+                    new Setter { Property = VisualElement.BackgroundColorProperty, Value = Colors.WhiteSmoke },
+                    new Setter { Property = Microsoft.Maui.Controls.Frame.BorderColorProperty, Value = Colors.Transparent },
+                }
+            });
+
+            resources.Add(new Style(typeof(Label))
+            {
+                Class = "LaImgStyle",
+                Setters =
+                {
+                    new Setter { Property = Label.TextColorProperty, Value = Colors.Black },
+                    new Setter { Property = Label.FontSizeProperty, Value = 12d },
+                    new Setter { Property = VisualElement.BackgroundColorProperty, Value = Colors.Transparent },
+                    new Setter { Property = VisualElement.OpacityProperty, Value = 0.9 },
+                    new Setter { Property = VisualElement.WidthRequestProperty, Value = -1d },
+                    new Setter { Property = Label.FontFamilyProperty, Value = "Nexa_Light" },
+                }
+            });
+
+            resources.Add(new Style(typeof(Label))
+            {
+                Setters =
+                {
+                    new Setter { Property = Label.FontSizeProperty, Value = 8d },
+                }
+            });
+
+            SetValue(Microsoft.Maui.Controls.PlatformConfiguration.iOSSpecific.Page.UseSafeAreaProperty, true);
+
+            if (Resources.TryGetValue("Page", out var pageStyle) || Application.Current?.Resources.TryGetValue("Page", out pageStyle) == true)
+                Style = pageStyle as Style;
+
+            this.SetBinding(Page.BackgroundImageSourceProperty, "BackgroundImage");
+            Visual = App.AppDesign;
+            Shell.SetNavBarIsVisible(this, false);
+
+            var backButtonBehavior = new BackButtonBehavior();
+            backButtonBehavior.SetValue(BackButtonBehavior.IsEnabledProperty, false);
+            backButtonBehavior.SetValue(BackButtonBehavior.IsVisibleProperty, false);
+            Shell.SetBackButtonBehavior(this, backButtonBehavior);
+
+            wrapLayout.Spacing = 0d;
+            wrapLayout.Margin = new Thickness(0d);
+            wrapLayout.Padding = new Thickness(0d);
+            wrapLayout.IsVisible = true;
+
+            headerGrid.BackgroundColor = Colors.Transparent;
+            headerGrid.ColumnSpacing = 0d;
+            headerGrid.Margin = new Thickness(0d, 15d, 0d, 0d);
+            headerGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(45d) });
+            headerGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1d, GridUnitType.Star) });
+            headerGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(4d, GridUnitType.Star) });
+            headerGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1d, GridUnitType.Star) });
+
+            Grid.SetRow(BackButton, 0);
+            Grid.SetColumn(BackButton, 0);
+            BackButton.Source = ImageSource.FromFile("dotts_bl.png");
+            BackButton.IsEnabled = true;
+            BackButton.IsVisible = true;
+            BackButton.Scale = 0.9;
+            BackButton.StyleClass = new List<string> { "ImageButtonStyle", "Dotts" };
+            BackButton.SetBinding(ImageButton.CommandProperty, "GoToMainCommand");
+            BackButton.SetBinding(ImageButton.CommandParameterProperty, ".");
+            headerGrid.Children.Add(BackButton);
+
+            Grid.SetRow(logoFrame, 0);
+            Grid.SetColumn(logoFrame, 1);
+            logoFrame.BackgroundColor = Colors.White;
+            logoFrame.Opacity = 0.7;
+            logoFrame.CornerRadius = 20f;
+            logoFrame.WidthRequest = 250d;
+            logoFrame.Margin = new Thickness(0d);
+            logoFrame.HorizontalOptions = LayoutOptions.Center;
+            logoImage.Source = ImageSource.FromFile("lunchtime.png");
+            logoImage.HorizontalOptions = LayoutOptions.Center;
+            logoImage.SetBinding(VisualElement.ScaleProperty, "ImgScale");
+            logoFrame.Content = logoImage;
+            headerGrid.Children.Add(logoFrame);
+
+            Grid.SetRow(CloseButton, 0);
+            Grid.SetColumn(CloseButton, 2);
+            CloseButton.Source = ImageSource.FromFile("close_bl.png");
+            CloseButton.IsEnabled = true;
+            CloseButton.SetBinding(VisualElement.IsVisibleProperty, "Schalter_Off");
+            CloseButton.StyleClass = new List<string> { "ImageButtonStyle", "Close" };
+            CloseButton.Scale = 0.9;
+            CloseButton.SetBinding(ImageButton.CommandProperty, "GoBackCommand");
+            CloseButton.SetBinding(ImageButton.CommandParameterProperty, ".");
+            headerGrid.Children.Add(CloseButton);
+            wrapLayout.Children.Add(headerGrid);
+
+            titleFrame.StyleClass = new List<string> { "Ueb1" };
+            titleFrame.SetBinding(VisualElement.WidthRequestProperty, "UebWR");
+            titleLabel.SetBinding(Label.TextProperty, "Ueberschrift");
+            titleLabel.TextColor = Colors.Black;
+            titleLabel.BackgroundColor = Colors.White;
+            titleLabel.SetBinding(Label.FontSizeProperty, "FZUeb1");
+            titleLabel.FontFamily = "Nexa_Bold";
+            titleLabel.VerticalOptions = LayoutOptions.Center;
+            titleLabel.HorizontalOptions = LayoutOptions.CenterAndExpand;
+            titleLabel.Opacity = 0.8;
+            titleLabel.Margin = new Thickness(0d);
+            titleFrame.Content = titleLabel;
+            wrapLayout.Children.Add(titleFrame);
+
+            StLFQRCode.SetBinding(VisualElement.IsVisibleProperty, "Schalter_Off");
+
+            FQRCode.HasShadow = false;
+            FQRCode.SetValue(Microsoft.Maui.Controls.Compatibility.Layout.PaddingProperty, new Thickness(0d, 0d, 0d, 0d));
+            FQRCode.Margin = new Thickness(0d, 25d, 0d, 0d);
+            FQRCode.HeightRequest = 80d;
+            slErklaerung.Spacing = 0d;
+            slErklaerung.VerticalOptions = LayoutOptions.Center;
+            lErklaerung.FontAttributes = FontAttributes.Italic;
+            lErklaerung.TextColor = Colors.White;
+            lErklaerung.SetBinding(Label.FontSizeProperty, "FZErklaerung");
+            lErklaerung.FontFamily = "Nexa_Light";
+            lErklaerung.Text = VorbestellAPPRes.mensa_erklaer1;
+            lErklaerung.LineBreakMode = LineBreakMode.WordWrap;
+            slErklaerung.Children.Add(lErklaerung);
+            FQRCode.Content = slErklaerung;
+            StLFQRCode.Children.Add(FQRCode);
+
+            passFrame.BackgroundColor = Colors.WhiteSmoke;
+            passFrame.SetBinding(VisualElement.WidthRequestProperty, "WidthAusweis");
+            passFrame.HeightRequest = 600d;
+
+            var timespanRow = new RowDefinition();
+            timespanRow.SetBinding(RowDefinition.HeightProperty, "HeightTimespanBT");
+            passGrid.RowDefinitions.Add(timespanRow);
+            passGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(40d) });
+            var qrCodeRow = new RowDefinition();
+            qrCodeRow.SetBinding(RowDefinition.HeightProperty, "HeightFQR");
+            passGrid.RowDefinitions.Add(qrCodeRow);
+            passGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(30d) });
+            passGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(4d, GridUnitType.Star) });
+            passGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
+
+            expiryLabel.SetBinding(Label.TextProperty, "Ablaufzeit");
+            expiryLabel.SetBinding(Label.FontSizeProperty, "FZAblaufzeit");
+            expiryLabel.BackgroundColor = App.RennoLioGruen;
+            expiryLabel.VerticalTextAlignment = TextAlignment.Center;
+            expiryLabel.Padding = new Thickness(5d, 0d, 15d, 0d);
+            expiryLabel.TextColor = Colors.White;
+            Grid.SetRow(expiryLabel, 0);
+            Grid.SetColumn(expiryLabel, 0);
+            expiryLabel.FontFamily = "Nexa_Light";
+            passGrid.Children.Add(expiryLabel);
+
+            newTimespan.SetBinding(Button.FontFamilyProperty, "TSFontfamily");
+            newTimespan.SetBinding(Button.FontSizeProperty, "FZTimespanBT");
+            newTimespan.Text = "\uE94C";
+            newTimespan.StyleClass = new List<string> { "Timespan" };
+            newTimespan.Padding = new Thickness(0d);
+            newTimespan.Clicked += GetNewTimespan;
+            Grid.SetRow(newTimespan, 0);
+            Grid.SetColumn(newTimespan, 1);
+            passGrid.Children.Add(newTimespan);
+
+            lCustomername.Padding = new Thickness(5d, 0d, 15d, 0d);
+            lCustomername.Margin = new Thickness(0d, 0d, 0d, 0d);
+            lCustomername.SetBinding(Label.TextProperty, "CustomerName");
+            lCustomername.SetBinding(Label.FontSizeProperty, "FZCustomername");
+            lCustomername.BackgroundColor = Colors.White;
+            lCustomername.TextColor = Colors.Black;
+            lCustomername.VerticalTextAlignment = TextAlignment.Center;
+            lCustomername.FontFamily = "Nexa_Light";
+            Grid.SetRow(lCustomername, 1);
+            Grid.SetColumn(lCustomername, 0);
+            Grid.SetColumnSpan(lCustomername, 2);
+            passGrid.Children.Add(lCustomername);
+
+            BarcodeImageView.HeightRequest = 300d;
+            BarcodeImageView.WidthRequest = 300d;
+            BarcodeImageView.SetValue(BarcodeGeneratorView.FormatProperty, BarcodeFormat.QrCode);
+            Grid.SetRow(BarcodeImageView, 2);
+            Grid.SetColumn(BarcodeImageView, 0);
+            Grid.SetColumnSpan(BarcodeImageView, 2);
+            passGrid.Children.Add(BarcodeImageView);
+
+            lZahlbetrag.Padding = new Thickness(5d, 0d, 15d, 0d);
+            lZahlbetrag.Margin = new Thickness(25d, 5d, 0d, 0d);
+            lZahlbetrag.SetBinding(Label.TextProperty, "Verfuegbetrag");
+            lZahlbetrag.SetBinding(Label.TextColorProperty, "TextcolorZB");
+            lZahlbetrag.SetBinding(Label.FontSizeProperty, "FZCustomername");
+            lZahlbetrag.FontFamily = "Nexa_Light";
+            Grid.SetRow(lZahlbetrag, 3);
+            Grid.SetColumn(lZahlbetrag, 0);
+            Grid.SetColumnSpan(lZahlbetrag, 2);
+            passGrid.Children.Add(lZahlbetrag);
+
+            passFrame.Content = passGrid;
+            StLFQRCode.Children.Add(passFrame);
+            wrapLayout.Children.Add(StLFQRCode);
+
+            UserNameRV.SetBinding(RefreshView.CommandProperty, "LoadItemsCommand", BindingMode.OneWay);
+            UserNameRV.SetBinding(RefreshView.IsRefreshingProperty, "IsBusy");
+            UserNameRV.SetValue(Microsoft.Maui.Controls.Compatibility.Layout.PaddingProperty, new Thickness(0d, 5d));
+            UserNameRV.RefreshColor = Colors.Teal;
+            UserNameRV.Margin = new Thickness(0d);
+            UserNameRV.SetBinding(VisualElement.IsVisibleProperty, "Schalter_On");
+
+            UserNameCV.SetBinding(ItemsView.ItemsSourceProperty, "Items");
+            UserNameCV.VerticalOptions = LayoutOptions.Start;
+            UserNameCV.HorizontalOptions = LayoutOptions.Start;
+
+            // The item template: the tile's buttons (CreateUserItemButtons) and below them its
+            // 4-week strip, the UserItem's Calendar days seven to a row (CreateWeekViewDayTemplate).
+            var weekViewDayTemplate = CreateWeekViewDayTemplate();
+            UserDT.LoadTemplate = () =>
+            {
+                var tile = CreateUserItemButtons();
+                var weekView = new CollectionView { ItemsLayout = new GridItemsLayout(7, ItemsLayoutOrientation.Vertical), ItemTemplate = weekViewDayTemplate };
+                weekView.SetBinding(ItemsView.ItemsSourceProperty, "Calendar.Days");
+                weekView.SetBinding(VisualElement.IsVisibleProperty, nameof(UserItem.IsVisibleCalendarButton));
+                weekView.SetBinding(View.MarginProperty, nameof(UserItem.CalViewPadding));
+                tile.Children.Add(weekView);
+                return tile;
+            };
+
+            UserNameCV.ItemTemplate = UserDT;
+            UserNameRV.Content = UserNameCV;
+            wrapLayout.Children.Add(UserNameRV);
+
+            Content = wrapLayout;
         }
     }
 }
