@@ -1,5 +1,4 @@
 using System.Windows.Input;
-using XCalendar.Core.Models;
 
 namespace VorbestellAPP.Views;
 
@@ -32,7 +31,7 @@ public class DayViewBase : ContentView
     public static readonly BindableProperty FontSizeProperty = Create<DayViewBase, double>(nameof(FontSize), 14d);
     public static readonly BindableProperty FontFamilyProperty = Create<DayViewBase, string>(nameof(FontFamily));
     public static readonly BindableProperty TextColorProperty = Create<DayViewBase, Color>(nameof(TextColor));
-    public static readonly BindableProperty YBestellCommandParProperty = Create<DayViewBase, BestellCommandData>(nameof(YBestellCommandPar));
+    public static readonly BindableProperty YBestellCommandParProperty = Create<DayViewBase, XCalendar.Core.Models.BestellCommandData>(nameof(YBestellCommandPar));
     public static readonly BindableProperty CurrentMonthTextColorProperty = Create<DayViewBase, Color>(nameof(CurrentMonthTextColor));
     public static readonly BindableProperty TodayTextColorProperty = Create<DayViewBase, Color>(nameof(TodayTextColor));
     public static readonly BindableProperty InvalidTextColorProperty = Create<DayViewBase, Color>(nameof(InvalidTextColor));
@@ -62,7 +61,7 @@ public class DayViewBase : ContentView
     public string FontFamily { get => (string)GetValue(FontFamilyProperty); set => SetValue(FontFamilyProperty, value); }
     public Color TextColor { get => (Color)GetValue(TextColorProperty); set => SetValue(TextColorProperty, value); }
     /// <summary>The account's order parameter (CalendarDay.ZBestellCommandPar).</summary>
-    public BestellCommandData YBestellCommandPar { get => (BestellCommandData)GetValue(YBestellCommandParProperty); set => SetValue(YBestellCommandParProperty, value); }
+    public XCalendar.Core.Models.BestellCommandData YBestellCommandPar { get => (XCalendar.Core.Models.BestellCommandData)GetValue(YBestellCommandParProperty); set => SetValue(YBestellCommandParProperty, value); }
     public Color CurrentMonthTextColor { get => (Color)GetValue(CurrentMonthTextColorProperty); set => SetValue(CurrentMonthTextColorProperty, value); }
     public Color TodayTextColor { get => (Color)GetValue(TodayTextColorProperty); set => SetValue(TodayTextColorProperty, value); }
     public Color InvalidTextColor { get => (Color)GetValue(InvalidTextColorProperty); set => SetValue(InvalidTextColorProperty, value); }
