@@ -23,6 +23,9 @@ namespace Microsoft.Maui
             PhoneState.Dispatcher.RunOnUiThread(() =>
             {
                 PhoneEssentials.Install();
+#pragma warning disable CS0612 // the app's XAML still uses named font sizes
+                DependencyService.Register<IFontNamedSizeService, AndroidFontNamedSizes>();
+#pragma warning restore CS0612
                 DispatcherProvider.SetCurrent(new PhoneDispatcherProvider());
                 IPlatformApplication.Current = this;
                 Services = CreateMauiApp().Services;
@@ -31,6 +34,26 @@ namespace Microsoft.Maui
             });
             base.OnCreate();
         }
+
+#pragma warning disable CS0612
+        // The text sizes (sp) Android's type scale gives the named font sizes of XAML (FontSize="Medium").
+        sealed class AndroidFontNamedSizes : IFontNamedSizeService
+        {
+            public double GetNamedSize(NamedSize size, Type targetElementType, bool useOldSizes) => size switch
+            {
+                NamedSize.Micro => 10,
+                NamedSize.Small => 14,
+                NamedSize.Medium => 17,
+                NamedSize.Large => 22,
+                NamedSize.Body => 16,
+                NamedSize.Header => 96,
+                NamedSize.Title => 24,
+                NamedSize.Subtitle => 16,
+                NamedSize.Caption => 12,
+                _ => 14,
+            };
+        }
+#pragma warning restore CS0612
 
         sealed class PhoneDispatcherProvider : IDispatcherProvider
         {

@@ -1,0 +1,73 @@
+using System.Diagnostics;
+using System.Text;
+using Microsoft.AspNetCore.Builder;
+
+namespace VorbestellAPP.Tests;
+
+/// <summary>
+/// A fresh phone (its own process and storage) against an in-process centre server stand-in on
+/// 127.0.0.1, driven with the phone's commands as a user types them.
+/// </summary>
+public abstract class PhoneTestBase : IAsyncLifetime
+{
+    protected WebApplication Server = null!;
+    protected string ServerUrl = "";
+    protected readonly string DataDir = Directory.CreateTempSubdirectory("phone-").FullName;
+    Process? phone;
+
+    public async Task InitializeAsync()
+    {
+        Server = EssServer.EssServerApp.Create(new[] { "--urls", "http://127.0.0.1:0" });
+        await Server.StartAsync();
+        ServerUrl = Server.Urls.First();
+    }
+
+    public async Task DisposeAsync()
+    {
+        if (phone != null && !phone.HasExited)
+            phone.Kill(true);
+        await Server.StopAsync();
+    }
+
+    /// <summary>Starts the phone and returns its first screen.</summary>
+    protected string StartPhone()
+    {
+        string root = AppContext.BaseDirectory;
+        while (!File.Exists(Path.Combine(root, "VorbestellAPP.sln")))
+            root = Path.GetDirectoryName(root.TrimEnd(Path.DirectorySeparatorChar))!;
+        string config = AppContext.BaseDirectory.Contains("Release") ? "Release" : "Debug";
+        string dll = Path.Combine(root, "stubs", "PhoneHost", "bin", config, "net10.0", "PhoneHost.dll");
+        var info = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, UseShellExecute = false, StandardOutputEncoding = Encoding.UTF8 };
+        foreach (string a in new[] { dll, "--server", ServerUrl, "--data", DataDir })
+            info.ArgumentList.Add(a);
+        phone = Process.Start(info)!;
+        return ReadScreen();
+    }
+
+    /// <summary>Runs one phone command and returns the screen after it.</summary>
+    protected string Run(string command)
+    {
+        phone!.StandardInput.WriteLine(command);
+        return ReadScreen();
+    }
+
+    protected void Quit()
+    {
+        phone!.StandardInput.WriteLine("quit");
+        phone.WaitForExit(30000);
+    }
+
+    string ReadScreen()
+    {
+        var screen = new StringBuilder();
+        var output = phone!.StandardOutput;
+        while (!(screen.Length >= 2 && screen[^2] == '>' && screen[^1] == ' ' && (screen.Length == 2 || screen[^3] == '\n')))
+        {
+            int c = output.Read();
+            if (c < 0)
+                throw new InvalidOperationException("the phone ended:\n" + screen);
+            screen.Append((char)c);
+        }
+        return screen.ToString(0, screen.Length - 2);
+    }
+}
