@@ -15,6 +15,9 @@ namespace Microsoft.Maui
 
         public IApplication Application { get; private set; } = null!;
 
+        // As on a phone, the platform's services (Essentials) work from the start of the process.
+        protected MauiApplication() => PhoneEssentials.Install();
+
         protected abstract MauiApp CreateMauiApp();
 
         public override void OnCreate()
@@ -22,7 +25,6 @@ namespace Microsoft.Maui
             PhoneState.Reset();
             PhoneState.Dispatcher.RunOnUiThread(() =>
             {
-                PhoneEssentials.Install();
 #pragma warning disable CS0612 // the app's XAML still uses named font sizes
                 DependencyService.Register<IFontNamedSizeService, AndroidFontNamedSizes>();
 #pragma warning restore CS0612

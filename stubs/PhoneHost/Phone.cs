@@ -2,7 +2,6 @@
 // shows its screen as text and takes the user's input.
 using System.Collections.Concurrent;
 using System.Net;
-using System.Runtime.CompilerServices;
 using Microsoft.Maui.Devices;
 using PhoneStandIn;
 
@@ -48,30 +47,15 @@ public sealed class Phone : IDisposable
         {
             VorbestellAPP.App.MTCnterUrl = server + "/CenterService/Zentrale/Rest/Api";
             VorbestellAPP.App.EbonUrl = server + "/Publish/BON/BON_VIEW.aspx";
-            // Constants' static initializer reads DeviceInfo.Platform, which works only once the
-            // platform has set Essentials; touching Constants earlier would break it for good.
-            bool essentialsReady = EssentialsReady();
-            if (essentialsReady)
-                SetConstantsUrl(VorbestellAPP.App.MTCnterUrl);
             var app = new VorbestellAPP.MainApplication();
+            VorbestellAPP.Constants.MTCnterUrl = VorbestellAPP.App.MTCnterUrl;
             app.OnCreate();
-            if (!essentialsReady)
-                SetConstantsUrl(VorbestellAPP.App.MTCnterUrl);
             var activity = new VorbestellAPP.MainActivity();
             activity.OnCreate(null);
         });
         phone.Settle();
         return phone;
     }
-
-    static bool EssentialsReady()
-    {
-        try { _ = DeviceInfo.Current.Platform; return true; }
-        catch (Exception) { return false; }
-    }
-
-    [MethodImpl(MethodImplOptions.NoInlining)]
-    static void SetConstantsUrl(string url) => VorbestellAPP.Constants.MTCnterUrl = url;
 
     /// <summary>Executes one command, waits until the app has settled and returns the screen.</summary>
     public string Run(string command)
