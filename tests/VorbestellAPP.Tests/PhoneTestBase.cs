@@ -17,9 +17,24 @@ public abstract class PhoneTestBase : IAsyncLifetime
 
     public async Task InitializeAsync()
     {
-        Server = EssServer.EssServerApp.Create(new[] { "--urls", "http://127.0.0.1:0" });
+        Server = EssServer.EssServerApp.Create(new[] { "--urls", "http://127.0.0.1:0" }.Concat(ServerArguments).ToArray());
         await Server.StartAsync();
         ServerUrl = Server.Urls.First();
+    }
+
+    /// <summary>More arguments for the server stand-in, e.g. "--seed" FILE.</summary>
+    protected virtual IEnumerable<string> ServerArguments => Array.Empty<string>();
+
+    /// <summary>The server removes the link of a customer to this phone (as RemoveLinkedCustomer does).</summary>
+    protected async Task RemoveDeviceLink(string guid)
+    {
+        using var preferences = System.Text.Json.JsonDocument.Parse(File.ReadAllText(Path.Combine(DataDir, "preferences.json")));
+        string security = preferences.RootElement.GetProperty("").GetProperty("security").GetString()!;
+        using var client = new HttpClient();
+        var content = new StringContent(System.Text.Json.JsonSerializer.Serialize(new { guid_customer = guid, security }));
+        content.Headers.Add("ESS_KEY", "YOUR_ESS_SERVICE_KEY");
+        var answer = await client.PostAsync(ServerUrl + "/CenterService/Zentrale/Rest/Api/App/RemoveLinkedCustomer", content);
+        answer.EnsureSuccessStatusCode();
     }
 
     public async Task DisposeAsync()

@@ -1,0 +1,64 @@
+namespace VorbestellAPP.Tests;
+
+public class IdCardTests : PhoneTestBase
+{
+    const string MaxGuid = "3f2b8c1e-5a47-4d0b-9a6e-1c2d3e4f5a01";
+    readonly string seed = Path.Combine(Directory.CreateTempSubdirectory("seed-").FullName, "seed.json");
+
+    // A card lease of 30 s, so the card timer renews it within a test.
+    protected override IEnumerable<string> ServerArguments
+    {
+        get
+        {
+            string original = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "seed.json"));
+            File.WriteAllText(seed, original.Replace("\"cardLeaseSeconds\": 300", "\"cardLeaseSeconds\": 30"));
+            return new[] { "--seed", seed };
+        }
+    }
+
+    string LogIn(string projekt, string user, string password)
+    {
+        StartPhone();
+        Run("type ProjektNrEntry " + projekt);
+        Run("type BenutzernameEntry " + user);
+        Run("type PasswortEntry " + password);
+        return Run("tap Anmelden_Button");
+    }
+
+    static string Card(string screen) => screen.Split('\n').Single(l => l.StartsWith("[QR BarcodeImageView]"));
+
+    [Fact]
+    public void CardIsShownKeptRenewedAndClosed()
+    {
+        LogIn("4711", "max.muster", "geheim1");
+
+        string fresh = Run("tap Ausweis");
+        Assert.Contains("[Label lCustomername] Max Muster", fresh);
+        Assert.Contains("gültig bis: 0 min", fresh);
+        Assert.DoesNotContain("[QR", Run("tap CloseButton"));
+        Assert.Equal(Card(fresh), Card(Run("tap Ausweis")));
+        string renewed = Run("wait 20");
+        Assert.NotEqual(Card(fresh), Card(renewed));
+        Assert.NotEqual(Card(renewed), Card(Run("tap newTimespan")));
+    }
+
+    [Fact]
+    public void ProjectWithoutIdCardHasNoAusweisButton()
+    {
+        Assert.DoesNotContain("[Button Ausweis]", LogIn("4712", "paul.klein", "geheim5"));
+    }
+
+    [Fact]
+    public async Task EndedSessionShowsItsAlertAndLoginPage()
+    {
+        LogIn("4711", "max.muster", "geheim1");
+        await RemoveDeviceLink(MaxGuid);
+
+        string screen = Run("tap Ausweis");
+
+        Assert.Contains("ALERT Info: Sitzung beendet", screen);
+        Assert.Contains("== LoginPage", screen);
+        Assert.Contains("[Entry BenutzernameEntry] max.muster", screen);
+        Assert.DoesNotContain("[QR", screen);
+    }
+}
