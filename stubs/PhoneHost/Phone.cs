@@ -28,6 +28,7 @@ public sealed class Phone : IDisposable
     long lastActivity = Environment.TickCount64;
     long nextDueMs = -1;
     int openDialogs;
+    int openOperations;
 
     Phone()
     {
@@ -173,7 +174,9 @@ public sealed class Phone : IDisposable
             var due = Interlocked.Read(ref nextDueMs);
             if (idle >= quiet && Volatile.Read(ref openDialogs) > 0)
                 return;
-            if (idle >= quiet && HttpWatch.InFlight == 0 && (due < 0 || due > quiet))
+            if (idle >= quiet && PhoneState.PendingActivityRequest != null)
+                return;
+            if (idle >= quiet && HttpWatch.InFlight == 0 && Volatile.Read(ref openOperations) == 0 && (due < 0 || due > quiet))
                 return;
         }
     }
@@ -194,6 +197,11 @@ public sealed class Phone : IDisposable
             else
                 phone.Invoke(() => d(state));
         }
+
+        // Async void work of the app (a tap handler waiting for the server) counts as not settled.
+        public override void OperationStarted() => Interlocked.Increment(ref phone.openOperations);
+
+        public override void OperationCompleted() => Interlocked.Decrement(ref phone.openOperations);
 
         public override SynchronizationContext CreateCopy() => this;
     }
