@@ -365,6 +365,7 @@ public sealed class Phone : IDisposable
             url = new Uri(page, url).ToString();
         if (!Uri.TryCreate(url, UriKind.Absolute, out var uri) || !uri.Scheme.StartsWith("http"))
             throw new CommandException($"'{url}' is no web address");
+        var part = WebViewPart.Of(webView);
         var source = new UrlWebViewSource { Url = url };
         var controller = (IWebViewController)webView;
         var navigating = new WebNavigatingEventArgs(WebNavigationEvent.NewPage, source, url);
@@ -384,6 +385,7 @@ public sealed class Phone : IDisposable
             output.AddRange(HtmlText.Lines(html, final));
             if (!response.IsSuccessStatusCode)
                 result = WebNavigationResult.Failure;
+            part.Location = final.ToString();
         }
         catch (HttpRequestException e)
         {

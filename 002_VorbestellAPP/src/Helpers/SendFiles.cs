@@ -23,12 +23,13 @@ public class SendFiles
     public Ess_base AnswerSendLogdata { get; set; }
 
     /// <summary>
-    /// Die Daten asynchrone versenden
+    /// Die Daten versenden und auf die Antwort warten; der Versand läuft auf einem Pool-Thread,
+    /// weil seine Fortsetzungen sonst auf den hier wartenden UI-Thread angewiesen wären
     /// </summary>
     /// <param name="data"></param>
-    private async void XSendfiles(ess_logsenden data)
+    private void XSendfiles(ess_logsenden data)
     {
-        await App._todoService.SendFiles(data);
+        Task.Run(() => App._todoService.SendFiles(data)).Wait();
     }
 
     /// <summary>

@@ -489,6 +489,7 @@ public partial class Selbstregistrierung : ContentPage
                             string projectID = App._todoService.GetRetString();
                             if(projectID.Length > 0)
                             {
+                                tProjektNr = projectID;
                                 ProjektNrEntry.Text = projectID;
                                 ProjektNrEntry.TextColor=App.Black;
                             }

@@ -1,0 +1,112 @@
+using System.Text.RegularExpressions;
+
+namespace VorbestellAPP.Tests;
+
+public class AccountListTests : PhoneTestBase
+{
+    const string Max = "3f2b8c1e-5a47-4d0b-9a6e-1c2d3e4f5a01";
+    const string Paul = "3f2b8c1e-5a47-4d0b-9a6e-1c2d3e4f5a05";
+
+    string LogIn(string projekt, string user, string password)
+    {
+        StartPhone();
+        Run("type ProjektNrEntry " + projekt);
+        Run("type BenutzernameEntry " + user);
+        Run("type PasswortEntry " + password);
+        string screen = Run("tap Anmelden_Button");
+        // The first login of a test run can outlast the phone's settling.
+        for (int i = 0; i < 10 && !screen.TrimStart().StartsWith("== MensaOrderPage"); i++)
+            screen = Run("wait 1");
+        return screen;
+    }
+
+    static string WebViewUrl(string screen) => Regex.Match(screen, @"\[WebView webView\] (\S+)").Groups[1].Value;
+
+    [Fact]
+    public void TileShowsTheButtonsItsProjectAllowsAndTheFourWeekStrip()
+    {
+        string max = LogIn("4711", "max.muster", "geheim1");
+
+        Assert.StartsWith("== MensaOrderPage", max.TrimStart());
+        foreach (string button in new[] { "[Button Portal] Max Muster", "[Button Kalender]", "[Button Nachrichten]", "[Button Konto]", "[Button Ebon]", "[Button Ausweis]" })
+            Assert.Contains(button, max);
+        Assert.DoesNotContain("[Button Speiseplan]", max);
+        Assert.Equal(28, Regex.Matches(max, @"^\[Label\] [1-9]\d?$", RegexOptions.Multiline).Count);
+        Assert.StartsWith("== MensaOrderPage", Run("refresh").TrimStart());
+    }
+
+    [Fact]
+    public void OrderInThePortalBooksTheDayAndDefaultAspxClosesTheBrowser()
+    {
+        LogIn("4711", "max.muster", "geheim1");
+
+        string browser = Run("tap Portal");
+        Assert.True(browser.TrimStart().StartsWith("== BrowserPage"), browser);
+        string url = WebViewUrl(browser);
+        Assert.Matches(@"/Portal/4711/\?\w+$", url);
+        string portal = Run("web");
+        string order = Regex.Match(portal, @"\(([^()\s]+&order=[\d-]+&menu=1)\)").Groups[1].Value;
+        Assert.Contains("Bestellt für", Run("web " + order));
+        string list = Run("web /Default.aspx");
+        Assert.StartsWith("== MensaOrderPage", list.TrimStart());
+        Assert.Contains("[Button Portal] Max Muster", list);
+    }
+
+    [Theory]
+    [InlineData("KontoBild", @"/Portal/4711/\?\w+&target=KONTO$")]
+    [InlineData("Nachrichten", @"/Portal/4711/\?\w+&target=Mitteilung$")]
+    [InlineData("Ebon", @"/Publish/BON/BON_VIEW\.aspx\?cid=" + Max + "&pid=4711&dev=APP$")]
+    public void TileButtonOpensItsPortalPageThroughAutomaticLogin(string button, string url)
+    {
+        LogIn("4711", "max.muster", "geheim1");
+
+        string screen = Run("tap " + button);
+
+        Assert.StartsWith("== BrowserPage", screen.TrimStart());
+        Assert.Matches(url, WebViewUrl(screen));
+        Assert.Contains("WEB ", Run("web"));
+    }
+
+    [Fact]
+    public void MenuPlanOpensTheConsumerPageAndDefaultAspxReturnsToTheList()
+    {
+        string paul = LogIn("4712", "paul.klein", "geheim5");
+        Assert.Contains("[Button Speiseplan]", paul);
+        Assert.DoesNotContain("[Button Kalender]", paul);
+        Assert.DoesNotContain("[Button Ebon]", paul);
+
+        string screen = Run("tap Speiseplan");
+
+        Assert.StartsWith("== BrowserPageConsumer", screen.TrimStart());
+        Assert.EndsWith("/Speiseplan/4712", WebViewUrl(screen));
+        Assert.Contains("Speiseplan", Run("web"));
+        Assert.StartsWith("== MensaOrderPage", Run("web /Default.aspx").TrimStart());
+    }
+
+    [Fact]
+    public void ErrorPageReturnsToTheListWithItsAlert()
+    {
+        LogIn("4711", "max.muster", "geheim1");
+        Run("tap Portal");
+        Run("web");
+
+        string screen = Run("web /Error.html");
+
+        Assert.Contains("ALERT Fehler: deaktiviert [OK]", screen);
+        Assert.Contains("== MensaOrderPage", Run("answer OK"));
+    }
+
+    [Fact]
+    public void RemovedDeviceLinkEndsTheSessionAndOpensLoginPagePrefilled()
+    {
+        LogIn("4712", "paul.klein", "geheim5");
+        RemoveDeviceLink(Paul).GetAwaiter().GetResult();
+
+        string screen = Run("tap Portal");
+
+        Assert.Contains("ALERT Info: Sitzung beendet [OK]", screen);
+        Assert.Contains("== LoginPage", screen);
+        Assert.Contains("[Entry ProjektNrEntry] 4712", screen);
+        Assert.Contains("[Entry BenutzernameEntry] paul.klein", screen);
+    }
+}
