@@ -81,6 +81,8 @@ namespace Microsoft.Maui
                 // Each page the window shows gets its platform part, as the phone's renderers give it one.
                 window.DescendantAdded += (_, e) => ConnectPage(e.Element, context);
                 ((Application)platform.Application).PageAppearing += (_, page) => ConnectPage(page, context);
+                // Android lays a shown page out to the screen's size when it appears (OnSizeAllocated).
+                ((Application)platform.Application).PageAppearing += (_, page) => LayOut(page);
                 foreach (var element in window.GetVisualTreeDescendants())
                     ConnectPage(element, context);
                 PhoneState.Window = window;
@@ -93,6 +95,14 @@ namespace Microsoft.Maui
         {
             if (element is Page { Handler: null } page)
                 Connect(page, new PhoneViewHandler(), context);
+        }
+
+        static void LayOut(Page page)
+        {
+            var screen = Devices.DeviceDisplay.Current.MainDisplayInfo;
+            var size = new Graphics.Size(screen.Width / screen.Density, screen.Height / screen.Density);
+            ((IView)page).Measure(size.Width, size.Height);
+            ((IView)page).Arrange(new Graphics.Rect(Graphics.Point.Zero, size));
         }
 
         static void Connect(Element element, IElementHandler handler, IMauiContext context)

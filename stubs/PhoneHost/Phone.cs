@@ -444,16 +444,18 @@ public sealed class Phone : IDisposable
     static string Unquote(string text) =>
         text.Length >= 2 && text[0] == '"' && text[^1] == '"' ? text[1..^1] : text;
 
-    /// <summary>Splits on spaces outside double quotes and drops the quotes.</summary>
+    /// <summary>Splits on spaces outside quotes ("..." or '...', the other kind is kept inside) and drops the quotes.</summary>
     static List<string> Words(string text)
     {
         var words = new List<string>();
         var word = new System.Text.StringBuilder();
-        bool quoted = false, any = false;
+        char quote = '\0';
+        bool any = false;
         foreach (var c in text)
         {
-            if (c == '"') { quoted = !quoted; any = true; }
-            else if (c == ' ' && !quoted)
+            if (quote == '\0' && (c == '"' || c == '\'')) { quote = c; any = true; }
+            else if (c == quote) quote = '\0';
+            else if (c == ' ' && quote == '\0')
             {
                 if (any) words.Add(word.ToString());
                 word.Clear();

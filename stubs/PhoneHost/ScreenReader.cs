@@ -14,6 +14,8 @@ sealed class ScreenReader
     readonly List<Spot> spots = new();
     // Item views of a CollectionView, made once per item, as the platform's item recycler would.
     readonly ConditionalWeakTable<ItemsView, List<(object Item, View View)>> realized = new();
+    // A new ItemsSource gets a new adapter on the platform: every item is bound again.
+    readonly ConditionalWeakTable<ItemsView, object> shownSource = new();
 
     /// <summary>The screen, top first: dialogs, popups (newest first), the page, then the command's output lines.</summary>
     public string Read(List<string> output)
@@ -198,6 +200,14 @@ sealed class ScreenReader
                 lines.Add(Line("Label", null, view.EmptyView.ToString()));
         }
         var old = realized.GetOrCreateValue(view);
+        if (shownSource.TryGetValue(view, out var source) && !ReferenceEquals(source, view.ItemsSource))
+        {
+            foreach (var gone in old)
+                view.RemoveLogicalChild(gone.View);
+            old.Clear();
+        }
+        if (view.ItemsSource != null)
+            shownSource.AddOrUpdate(view, view.ItemsSource);
         var now = new List<(object Item, View View)>();
         foreach (var item in items)
         {

@@ -1,4 +1,5 @@
 using System.Collections;
+using Mopups.Services;
 using VorbestellAPP.Views;
 
 namespace VorbestellAPP.Helpers;
@@ -55,12 +56,12 @@ public static class PushNotificationHelpers
 
     public static void ShowBrowserPopup()
     {
-        var x = new BrowserPopupPage();
+        MainThread.BeginInvokeOnMainThread(() => MopupService.Instance.PushAsync(new BrowserPopupPage()));
     }
 
     public static void ShowBrowserPopup(string message, string customer_guid)
     {
-        var x = new BrowserPopupPage(message, customer_guid);
+        MainThread.BeginInvokeOnMainThread(() => MopupService.Instance.PushAsync(new BrowserPopupPage(message, customer_guid)));
     }
 
     public static void ConsumeData(IDictionary<string, object> d)

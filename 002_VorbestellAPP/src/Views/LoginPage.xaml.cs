@@ -279,7 +279,7 @@ public partial class LoginPage : ContentPage
 		try
 		{
 
-			status = await Permission.CheckStatusAsync();
+			status = DependencyService.Get<IImeiService>().HasCameraRights() ? PermissionStatus.Granted : PermissionStatus.Denied;
 
 			// Already granted: no dialog is shown.
 			if (status == PermissionStatus.Granted)
@@ -654,6 +654,8 @@ public partial class LoginPage : ContentPage
 		{
 			ShowPW.BackgroundColor = Colors.Transparent;
 			ShowPW.HeightRequest = _heigtrequest;
+			// The layout runs on appearing and again on the first size allocation; a second handler would undo each toggle.
+			ShowPW.Clicked -= ShowPW_Clicked;
 			ShowPW.Clicked += ShowPW_Clicked;
 		}
 		catch (Exception e)
@@ -1454,14 +1456,14 @@ public partial class LoginPage : ContentPage
 						}
 						if (pararr[0].Equals("NAME"))
 						{
-							MainThread.BeginInvokeOnMainThread(delegate
+							await MainThread.InvokeOnMainThreadAsync(delegate
 							{
 								BenutzernameEntry.Text = pararr[1];
 							});
 						}
 						if (pararr[0].Equals("PWD"))
 						{
-							MainThread.BeginInvokeOnMainThread(delegate
+							await MainThread.InvokeOnMainThreadAsync(delegate
 							{
 								PasswortEntry.Text = pararr[1];
 								PasswortEntry.TextColor = App.Black;
@@ -1470,7 +1472,7 @@ public partial class LoginPage : ContentPage
 					}
 					if (projectNr2.Length > 0)
 					{
-						MainThread.BeginInvokeOnMainThread(delegate
+						await MainThread.InvokeOnMainThreadAsync(delegate
 						{
 							ProjektNrEntry.Text = projectNr2;
 							ProjektNrEntry.TextColor = EntryfieldTextColor;
@@ -1485,7 +1487,7 @@ public partial class LoginPage : ContentPage
 						projectNr2 = App._todoService.GetRetString();
 						if (projectNr2.Length > 0)
 						{
-							MainThread.BeginInvokeOnMainThread(delegate
+							await MainThread.InvokeOnMainThreadAsync(delegate
 							{
 								ProjektNrEntry.Text = projectNr2;
 								ProjektNrEntry.TextColor = EntryfieldTextColor;

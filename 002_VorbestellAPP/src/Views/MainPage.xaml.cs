@@ -411,7 +411,7 @@ public partial class MainPage : ContentPage
 
         try
         {
-            status = await Permission.CheckStatusAsync();
+            status = DependencyService.Get<IImeiService>().HasCameraRights() ? PermissionStatus.Granted : PermissionStatus.Denied;
             if (status == PermissionStatus.Granted) { return status; }
 
             // On iOS a denied camera permission is returned without a new request, because the

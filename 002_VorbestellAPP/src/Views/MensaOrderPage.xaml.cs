@@ -728,6 +728,11 @@ namespace VorbestellAPP.Views
             {
                 viewmodel.Initialize();
                 App._viewModel = viewmodel;
+                if (App.Update_firebasetoken)
+                {
+                    App.Update_firebasetoken = false;
+                    UpdateFirebaseToken();
+                }
                 base.OnAppearing();
             }
             catch (Exception ex)

@@ -1,0 +1,89 @@
+using System.Text.Json;
+
+namespace VorbestellAPP.Tests;
+
+public class PushTests : PhoneTestBase
+{
+    const string MaxGuid = "3f2b8c1e-5a47-4d0b-9a6e-1c2d3e4f5a01";
+    readonly string state = Path.Combine(Directory.CreateTempSubdirectory("state-").FullName, "state.json");
+
+    protected override IEnumerable<string> ServerArguments => new[] { "--state", state };
+
+    string LogIn()
+    {
+        StartPhone();
+        Run("type ProjektNrEntry 4711");
+        Run("type BenutzernameEntry max.muster");
+        Run("type PasswortEntry geheim1");
+        return Run("tap Anmelden_Button");
+    }
+
+    static string Popup(string screen) => screen.Split("== MensaOrderPage")[0];
+
+    [Fact]
+    public void TokenIsSavedAndSentWithTheLogin()
+    {
+        LogIn();
+
+        using var preferences = JsonDocument.Parse(File.ReadAllText(Path.Combine(DataDir, "preferences.json")));
+        string token = preferences.RootElement.GetProperty("").GetProperty("firebasetoken").GetString()!;
+        using var server = JsonDocument.Parse(File.ReadAllText(state));
+        var link = server.RootElement.GetProperty("links").EnumerateArray().Single();
+        Assert.NotEmpty(token);
+        Assert.Equal(token, link.GetProperty("notifyToken").GetString());
+    }
+
+    [Fact]
+    public void BodyShowsTheAlertUnlessShowpopupSaysOtherwise()
+    {
+        LogIn();
+
+        Assert.Contains("ALERT Pushmitteilung1: Essen ist fertig [OK]", Run("push \"body=Essen ist fertig\""));
+        Assert.DoesNotContain("ALERT", Run("answer OK"));
+        Assert.DoesNotContain("ALERT", Run("push body=leise showpopup=false"));
+    }
+
+    [Theory]
+    [InlineData("/Default.aspx", true)]
+    [InlineData("/gibtsnicht", false)]
+    public void OpenUrlShowsThePopupOnlyForAReachableUrl(string path, bool shown)
+    {
+        LogIn();
+        string url = ServerUrl + path;
+
+        Run($"push body=x title=Neuigkeit action_key=OPEN_URL action_data='{{\"url\":\"{url}\",\"customer_guid\":\"{MaxGuid}\"}}' showpopup=false");
+        string popup = Popup(Run("wait 6"));
+
+        if (shown)
+        {
+            Assert.Contains("== Popup BrowserPopupPage", popup);
+            Assert.Contains("[Label PushMessageTitel] Neuigkeit", popup);
+            Assert.Contains("[Label] Max Muster", popup);
+            Assert.Contains("[WebView PopupWebView] " + url, popup);
+            Assert.DoesNotContain("== Popup", Run("tap CloseButton"));
+        }
+        else
+            Assert.DoesNotContain("== Popup", popup);
+    }
+
+    [Fact]
+    public void OpenLinkShowsThePopupAndABackgroundTapClosesIt()
+    {
+        LogIn();
+
+        string screen = Run($"push body=x function=openlink gotolink={ServerUrl}/Default.aspx showpopup=false");
+
+        Assert.Contains("[WebView PopupWebView] " + ServerUrl + "/Default.aspx", Popup(screen));
+        Assert.DoesNotContain("== Popup", Run("tap background"));
+    }
+
+    [Fact]
+    public void UpdateCounterChangesTheTilesCounters()
+    {
+        LogIn();
+
+        string screen = Run($"push body=x showpopup=false function=updatecounter guid={MaxGuid} cntpendingorder=5 cnt_notification_unread=3");
+
+        Assert.Contains("[Button Nachrichten] 3\n[Label] 5\n", screen);
+    }
+}
