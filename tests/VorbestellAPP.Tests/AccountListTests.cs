@@ -7,13 +7,10 @@ public class AccountListTests : PhoneTestBase
     const string Max = "3f2b8c1e-5a47-4d0b-9a6e-1c2d3e4f5a01";
     const string Paul = "3f2b8c1e-5a47-4d0b-9a6e-1c2d3e4f5a05";
 
-    string LogIn(string projekt, string user, string password)
+    string StartAndLogIn(string projekt, string user, string password)
     {
         StartPhone();
-        Run("type ProjektNrEntry " + projekt);
-        Run("type BenutzernameEntry " + user);
-        Run("type PasswortEntry " + password);
-        string screen = Run("tap Anmelden_Button");
+        string screen = LogIn(projekt, user, password);
         // The first login of a test run can outlast the phone's settling.
         for (int i = 0; i < 10 && !screen.TrimStart().StartsWith("== MensaOrderPage"); i++)
             screen = Run("wait 1");
@@ -25,7 +22,7 @@ public class AccountListTests : PhoneTestBase
     [Fact]
     public void TileShowsTheButtonsItsProjectAllowsAndTheFourWeekStrip()
     {
-        string max = LogIn("4711", "max.muster", "geheim1");
+        string max = StartAndLogIn("4711", "max.muster", "geheim1");
 
         Assert.StartsWith("== MensaOrderPage", max.TrimStart());
         foreach (string button in new[] { "[Button Portal] Max Muster", "[Button Kalender]", "[Button Nachrichten]", "[Button Konto]", "[Button Ebon]", "[Button Ausweis]" })
@@ -38,7 +35,7 @@ public class AccountListTests : PhoneTestBase
     [Fact]
     public void OrderInThePortalBooksTheDayAndDefaultAspxClosesTheBrowser()
     {
-        LogIn("4711", "max.muster", "geheim1");
+        StartAndLogIn("4711", "max.muster", "geheim1");
 
         string browser = Run("tap Portal");
         Assert.True(browser.TrimStart().StartsWith("== BrowserPage"), browser);
@@ -58,7 +55,7 @@ public class AccountListTests : PhoneTestBase
     [InlineData("Ebon", @"/Publish/BON/BON_VIEW\.aspx\?cid=" + Max + "&pid=4711&dev=APP$")]
     public void TileButtonOpensItsPortalPageThroughAutomaticLogin(string button, string url)
     {
-        LogIn("4711", "max.muster", "geheim1");
+        StartAndLogIn("4711", "max.muster", "geheim1");
 
         string screen = Run("tap " + button);
 
@@ -70,7 +67,7 @@ public class AccountListTests : PhoneTestBase
     [Fact]
     public void MenuPlanOpensTheConsumerPageAndDefaultAspxReturnsToTheList()
     {
-        string paul = LogIn("4712", "paul.klein", "geheim5");
+        string paul = StartAndLogIn("4712", "paul.klein", "geheim5");
         Assert.Contains("[Button Speiseplan]", paul);
         Assert.DoesNotContain("[Button Kalender]", paul);
         Assert.DoesNotContain("[Button Ebon]", paul);
@@ -86,7 +83,7 @@ public class AccountListTests : PhoneTestBase
     [Fact]
     public void ErrorPageReturnsToTheListWithItsAlert()
     {
-        LogIn("4711", "max.muster", "geheim1");
+        StartAndLogIn("4711", "max.muster", "geheim1");
         Run("tap Portal");
         Run("web");
 
@@ -99,7 +96,7 @@ public class AccountListTests : PhoneTestBase
     [Fact]
     public void RemovedDeviceLinkEndsTheSessionAndOpensLoginPagePrefilled()
     {
-        LogIn("4712", "paul.klein", "geheim5");
+        StartAndLogIn("4712", "paul.klein", "geheim5");
         RemoveDeviceLink(Paul).GetAwaiter().GetResult();
 
         string screen = Run("tap Portal");

@@ -16,13 +16,10 @@ public class IdCardTests : PhoneTestBase
         }
     }
 
-    string LogIn(string projekt, string user, string password)
+    string StartAndLogIn(string projekt, string user, string password)
     {
         StartPhone();
-        Run("type ProjektNrEntry " + projekt);
-        Run("type BenutzernameEntry " + user);
-        Run("type PasswortEntry " + password);
-        return Run("tap Anmelden_Button");
+        return LogIn(projekt, user, password);
     }
 
     static string Card(string screen) => screen.Split('\n').Single(l => l.StartsWith("[QR BarcodeImageView]"));
@@ -30,7 +27,7 @@ public class IdCardTests : PhoneTestBase
     [Fact]
     public void CardIsShownKeptRenewedAndClosed()
     {
-        LogIn("4711", "max.muster", "geheim1");
+        StartAndLogIn("4711", "max.muster", "geheim1");
 
         string fresh = Run("tap Ausweis");
         Assert.Contains("[Label lCustomername] Max Muster", fresh);
@@ -45,13 +42,13 @@ public class IdCardTests : PhoneTestBase
     [Fact]
     public void ProjectWithoutIdCardHasNoAusweisButton()
     {
-        Assert.DoesNotContain("[Button Ausweis]", LogIn("4712", "paul.klein", "geheim5"));
+        Assert.DoesNotContain("[Button Ausweis]", StartAndLogIn("4712", "paul.klein", "geheim5"));
     }
 
     [Fact]
     public async Task EndedSessionShowsItsAlertAndLoginPage()
     {
-        LogIn("4711", "max.muster", "geheim1");
+        StartAndLogIn("4711", "max.muster", "geheim1");
         await RemoveDeviceLink(MaxGuid);
 
         string screen = Run("tap Ausweis");

@@ -22,13 +22,7 @@ public class LoginPageTests : PhoneTestBase
         return AnswerAlerts(Run("scan " + code));
     }
 
-    string LogIn(string projekt, string user, string password)
-    {
-        Run("type ProjektNrEntry " + projekt);
-        Run("type BenutzernameEntry " + user);
-        Run("type PasswortEntry " + password);
-        return AnswerAlerts(Run("tap Anmelden_Button"));
-    }
+    string LogInAnswered(string projekt, string user, string password) => AnswerAlerts(LogIn(projekt, user, password));
 
     [Fact]
     public void MainMenuButtonsReachTheirPages()
@@ -56,7 +50,7 @@ public class LoginPageTests : PhoneTestBase
     {
         StartPhone();
 
-        string screens = LogIn(projekt, user, password);
+        string screens = LogInAnswered(projekt, user, password);
 
         Assert.Contains(alert, screens);
         Assert.StartsWith("== LoginPage", Run("screen").TrimStart());

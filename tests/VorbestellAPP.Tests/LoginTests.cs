@@ -2,14 +2,6 @@ namespace VorbestellAPP.Tests;
 
 public class LoginTests : PhoneTestBase
 {
-    string LogIn(string projekt, string user, string password)
-    {
-        Run("type ProjektNrEntry " + projekt);
-        Run("type BenutzernameEntry " + user);
-        Run("type PasswortEntry " + password);
-        return Run("tap Anmelden_Button");
-    }
-
     [Fact]
     public void SeededCustomerLogsInAndTheNextStartOpensTheAccountList()
     {

@@ -59,6 +59,15 @@ public abstract class PhoneTestBase : IAsyncLifetime
         return ReadScreen();
     }
 
+    /// <summary>Types the login data on LoginPage and taps Anmelden; returns the screen after it.</summary>
+    protected string LogIn(string projekt, string user, string password)
+    {
+        Run("type ProjektNrEntry " + projekt);
+        Run("type BenutzernameEntry " + user);
+        Run("type PasswortEntry " + password);
+        return Run("tap Anmelden_Button");
+    }
+
     /// <summary>Runs one phone command and returns the screen after it.</summary>
     protected string Run(string command)
     {

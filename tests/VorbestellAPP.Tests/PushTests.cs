@@ -9,13 +9,10 @@ public class PushTests : PhoneTestBase
 
     protected override IEnumerable<string> ServerArguments => new[] { "--state", state };
 
-    string LogIn()
+    string StartAndLogIn()
     {
         StartPhone();
-        Run("type ProjektNrEntry 4711");
-        Run("type BenutzernameEntry max.muster");
-        Run("type PasswortEntry geheim1");
-        return Run("tap Anmelden_Button");
+        return LogIn("4711", "max.muster", "geheim1");
     }
 
     static string Popup(string screen) => screen.Split("== MensaOrderPage")[0];
@@ -23,7 +20,7 @@ public class PushTests : PhoneTestBase
     [Fact]
     public void TokenIsSavedAndSentWithTheLogin()
     {
-        LogIn();
+        StartAndLogIn();
 
         using var preferences = JsonDocument.Parse(File.ReadAllText(Path.Combine(DataDir, "preferences.json")));
         string token = preferences.RootElement.GetProperty("").GetProperty("firebasetoken").GetString()!;
@@ -36,7 +33,7 @@ public class PushTests : PhoneTestBase
     [Fact]
     public void BodyShowsTheAlertUnlessShowpopupSaysOtherwise()
     {
-        LogIn();
+        StartAndLogIn();
 
         Assert.Contains("ALERT Pushmitteilung1: Essen ist fertig [OK]", Run("push \"body=Essen ist fertig\""));
         Assert.DoesNotContain("ALERT", Run("answer OK"));
@@ -48,7 +45,7 @@ public class PushTests : PhoneTestBase
     [InlineData("/gibtsnicht", false)]
     public void OpenUrlShowsThePopupOnlyForAReachableUrl(string path, bool shown)
     {
-        LogIn();
+        StartAndLogIn();
         string url = ServerUrl + path;
 
         Run($"push body=x title=Neuigkeit action_key=OPEN_URL action_data='{{\"url\":\"{url}\",\"customer_guid\":\"{MaxGuid}\"}}' showpopup=false");
@@ -69,7 +66,7 @@ public class PushTests : PhoneTestBase
     [Fact]
     public void OpenLinkShowsThePopupAndABackgroundTapClosesIt()
     {
-        LogIn();
+        StartAndLogIn();
 
         string screen = Run($"push body=x function=openlink gotolink={ServerUrl}/Default.aspx showpopup=false");
 
@@ -80,7 +77,7 @@ public class PushTests : PhoneTestBase
     [Fact]
     public void UpdateCounterChangesTheTilesCounters()
     {
-        LogIn();
+        StartAndLogIn();
 
         string screen = Run($"push body=x showpopup=false function=updatecounter guid={MaxGuid} cntpendingorder=5 cnt_notification_unread=3");
 
