@@ -24,8 +24,8 @@ namespace VorbestellAPP
         {
             try
             {
-                // Every command only acts while the shell's current page is a MensaOrderPage; from
-                // any other page a tap does nothing.
+                // Every command but DayBestellPageCommand (tapped on the calendar) only acts while
+                // the shell's current page is a MensaOrderPage; from any other page a tap does nothing.
                 GetKartenNrCommand = new Command<GetKartenNrCommandPar>(async (x) => await ExecuteGetKartenNrCommand(x));
                 LoadOrderPageCommand = new Command<Ess_order>(async (x) => await ExecuteLoadOrderPageCommand(x, "", 0, false, ""));
                 BestellPageCommand = new Command<BestellCommandData>(async (x) => await ExecuteLoadBestellPageCommand(x, "target=ORDER", 0, false, ""));
@@ -344,8 +344,8 @@ namespace VorbestellAPP
 
 
         /// <summary>
-        /// Opens ordering for a card holder. When the basket counter is not "0", the page load is
-        /// started and the basket notice is shown without waiting for the load.
+        /// Opens ordering for a card holder. When the basket counter is not "0", the basket notice
+        /// is shown and the page load started without waiting for the load.
         /// </summary>
         async Task ExecuteLoadBestellPageCommand(BestellCommandData x, string Param, int ArtURL, bool UebsEinAus, string tUeberschrift)
         {
@@ -374,8 +374,11 @@ namespace VorbestellAPP
                         }
                         else
                         {
+                            // The notice is opened first: it shows only while this page is current,
+                            // and the calendar page (ArtURL 2) replaces it at once.
+                            Task notice = ExcecuteWKtapCommand(x.WKCounter);
                             ((MensaOrderPage)((Shell)Application.Current.MainPage).CurrentPage).LoadOrderPage(x.data_ess_order, Param, ArtURL, UebsEinAus, tUeberschrift);
-                            await ExcecuteWKtapCommand(x.WKCounter);
+                            await notice;
                         }
                     }
                 }
@@ -396,9 +399,10 @@ namespace VorbestellAPP
             {
                 if (Application.Current.MainPage != null && x != null)
                 {
-                    if (Application.Current.MainPage.GetType().BaseType == typeof(Shell) && ((Shell)Application.Current.MainPage).CurrentPage.GetType() == typeof(MensaOrderPage))
+                    // The day is tapped on CreateCalendarPage, opened from the MensaOrderPage below it.
+                    if (Application.Current.MainPage.GetType().BaseType == typeof(Shell) && ((Shell)Application.Current.MainPage).Navigation.NavigationStack.OfType<MensaOrderPage>().LastOrDefault() is MensaOrderPage page)
                     {
-                        await ((MensaOrderPage)((Shell)Application.Current.MainPage).CurrentPage).LoadOrderDayPage(x, UebsEinAus, tUeberschrift);
+                        await page.LoadOrderDayPage(x, UebsEinAus, tUeberschrift);
                     }
                 }
             }

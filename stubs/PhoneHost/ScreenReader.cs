@@ -253,9 +253,21 @@ sealed class ScreenReader
         FileImageSource file => file.File,
         UriImageSource uri => uri.Uri?.ToString(),
         FontImageSource font => font.Glyph,
+        StreamImageSource stream => StreamLine(stream),
         null => null,
         _ => "(image)",
     };
+
+    /// <summary>An image from bytes (e.g. decoded base64): "(stream JPEG 424 bytes)".</summary>
+    static string StreamLine(StreamImageSource source)
+    {
+        using Stream? stream = source.Stream?.Invoke(CancellationToken.None).GetAwaiter().GetResult();
+        using var bytes = new MemoryStream();
+        stream?.CopyTo(bytes);
+        byte[] b = bytes.ToArray();
+        string kind = b.Length > 2 && b[0] == 0xFF && b[1] == 0xD8 ? "JPEG" : b.Length > 4 && b[1] == 'P' && b[2] == 'N' && b[3] == 'G' ? "PNG" : "data";
+        return $"(stream {kind} {b.Length} bytes)";
+    }
 
     static string OneLine(string? text) => (text ?? "").Replace("\r\n", "\n").Replace("\n", " / ").Trim();
 }

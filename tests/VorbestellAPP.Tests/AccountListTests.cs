@@ -1,3 +1,5 @@
+using System.Text.Json;
+using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 
 namespace VorbestellAPP.Tests;
@@ -6,6 +8,9 @@ public class AccountListTests : PhoneTestBase
 {
     const string Max = "3f2b8c1e-5a47-4d0b-9a6e-1c2d3e4f5a01";
     const string Paul = "3f2b8c1e-5a47-4d0b-9a6e-1c2d3e4f5a05";
+    readonly string state = Path.Combine(Directory.CreateTempSubdirectory("ess-").FullName, "state.json");
+
+    protected override IEnumerable<string> ServerArguments => new[] { "--state", state };
 
     string StartAndLogIn(string projekt, string user, string password)
     {
@@ -105,5 +110,56 @@ public class AccountListTests : PhoneTestBase
         Assert.Contains("== LoginPage", screen);
         Assert.Contains("[Entry ProjektNrEntry] 4712", screen);
         Assert.Contains("[Entry BenutzernameEntry] paul.klein", screen);
+    }
+
+    [Theory]
+    [InlineData("4711", "max.muster", "geheim1", "Kalender", "== CreateCalendarPage")]
+    [InlineData("4712", "paul.klein", "geheim5", "Speiseplan", "== BrowserPageConsumer")]
+    public void AutomaticLoginKeepsTheStoredProfileForTheNextStart(string projekt, string user, string password, string button, string page)
+    {
+        StartAndLogIn(projekt, user, password);
+        Run("tap Portal");
+        Run("web /Default.aspx");
+        Quit();
+
+        StartPhone();
+
+        Assert.Contains(page, Run("tap " + button));
+    }
+
+    [Fact]
+    public void CartNoticeShowsBeforeTheOrderWhenTheCounterIsNotZero()
+    {
+        StartAndLogIn("4711", "max.muster", "geheim1");
+        Run($"push body=x showpopup=false function=updatecounter guid={Max} cntpendingorder=2");
+
+        string screen = Run("tap Kalender");
+
+        Assert.Matches(@"ALERT Info: .* 2 .*\[OK\]", screen);
+        Assert.Contains("== CreateCalendarPage", screen);
+    }
+
+    [Theory]
+    [InlineData("device", "Ihr Gerät ist zur Zeit gesperrt")]
+    [InlineData("account", "Ihr Konto ist zur Zeit gesperrt")]
+    public async Task LockAtTheCentreShowsItsAlertAndKeepsTheTile(string locked, string alert)
+    {
+        StartAndLogIn("4711", "max.muster", "geheim1");
+        // The operator locks this phone or Max at the centre, which then runs on with that seed.
+        var seed = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "seed.json")), null, new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip })!;
+        if (locked == "device")
+            seed["lockedDevices"]!.AsArray().Add(JsonNode.Parse(File.ReadAllText(Path.Combine(DataDir, "preferences.json")))![""]!["security"]!.GetValue<string>());
+        else
+            seed["customers"]!.AsArray().First(c => (string)c!["guid"]! == Max)!["locked"] = true;
+        string seedFile = Path.Combine(Path.GetDirectoryName(state)!, "seed.json");
+        File.WriteAllText(seedFile, seed.ToJsonString());
+        await Server.StopAsync();
+        Server = EssServer.EssServerApp.Create(new[] { "--urls", ServerUrl, "--seed", seedFile, "--state", state });
+        await Server.StartAsync();
+
+        string screen = Run("tap Portal");
+
+        Assert.Contains(alert, screen);
+        Assert.Contains("== MensaOrderPage", Run("answer OK"));
     }
 }

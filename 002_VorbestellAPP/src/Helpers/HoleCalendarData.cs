@@ -26,10 +26,11 @@ namespace VorbestellAPP.Helpers
         // Ist das Wertobjekt der Projekticonliste
         public HoleCalendarData(Ess_order xCommand)
         {
-            // The fetch is started but not awaited, so the data read next may be old or missing.
+            // A constructor cannot await, so it waits for the fetch (on a pool thread, which does
+            // not need the UI thread to finish) before the answer is read.
             try
             {
-                GetCalendarData(xCommand);
+                Task.Run(() => GetCalendarData(xCommand)).Wait();
                 CalendarData = App._todoService.GetRetCalendarData();
             }
             catch (Exception ex)

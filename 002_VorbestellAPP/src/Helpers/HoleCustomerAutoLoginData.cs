@@ -177,6 +177,9 @@ public class HoleCustomerAutoLoginData
                     // qrcardEnabled is stored as true only if the user chose to stay signed in and
                     // the server enables it.
                     var chkDevice = Orderdata.staysigned && ((Ess_ResponseLoginOK)AutoLoginData).qrcardEnabled;
+                    // E6 does not answer version, day states, menu plan and image hash; they are
+                    // carried over from the stored profile.
+                    var stored = new SerializeJsonData<Ess_order>(DictionaryHelper.GetValueOfKey(Orderdata.Guid)).deserializedData ?? Orderdata;
                     // This JSON text is the saved login record. staysigned is written as a bare
                     // bool, while qrcardEnabled and eBonEnabled are written as quoted
                     // "true"/"false".
@@ -204,6 +207,14 @@ public class HoleCustomerAutoLoginData
                     sb.Append("\"leasedate\":\"" + Orderdata.leasedate + "\",");
                     // If lastupdate is null, the current UTC time is stored instead.
                     sb.Append("\"lastupdate\":\"" + (Orderdata.lastupdate ?? DateTime.Now.ToUniversalTime().ToString("yyyy-MM-dd HH:mm:ss")) + "\",");
+                    sb.Append("\"version\":\"" + stored.version + "\",");
+                    sb.Append("\"daystates\":\"" + (stored.daystates ?? "").Replace("\"", @"\""") + "\",");
+                    sb.Append("\"menuplanbuttonvisible\":" + stored.menuplanbuttonvisible.ToString().ToLower() + ",");
+                    sb.Append("\"menuplanhref\":\"" + stored.menuplanhref + "\",");
+                    sb.Append("\"menuplanorientation\":\"" + stored.menuplanorientation + "\",");
+                    sb.Append("\"menuplandescription\":\"" + stored.menuplandescription + "\",");
+                    sb.Append("\"menuplanbuttonimage\":\"" + (stored.menuplanbuttonimage ?? "").Replace("\r\n", "\\r\\n") + "\",");
+                    sb.Append("\"profilimagehash\":\"" + stored.profilimagehash + "\",");
                     sb.Append("\"profilimage\":\"" + Orderdata.profilimage + "\"");
                     sb.Append('}');
                     // Delete must come before write. When the old Guid equals the new guid, the

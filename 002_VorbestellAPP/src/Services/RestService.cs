@@ -651,10 +651,11 @@ namespace VorbestellAPP.Services
         /// <summary>
         /// Maps the answer to Answer_SendAvatarData. A null answer becomes UNKNOWN_ERROR. Error
         /// code -1011 becomes AUTHORIZATION_ERROR. A success body only becomes OK when its nested
-        /// json_transfer carries code 200; otherwise the value from an earlier call stays.
+        /// json_transfer carries code 200; any other answer leaves UNKNOWN_ERROR.
         /// </summary>
         public async Task SaveAvatarToServer(SendAvatarCommandPars xCommand)
         {
+            retAnswer_SendAvatarData = Answer_SendAvatarData.UNKNOWN_ERROR;
             try
             {
                 StringBuilder sb = new StringBuilder();

@@ -154,16 +154,33 @@ public partial class CreateCalendarPage : ContentPage
     {
     }
 
-    protected override void OnAppearing()
+    protected override async void OnAppearing()
     {
         try
         {
             base.OnAppearing();
+            await RefreshDayStates();
         }
         catch (Exception ex)
         {
             ErrorLogger.ShowErrorLog(true, ex.Message, "OnAppearing", "CreateCalendarPage");
         }
+    }
+
+    /// <summary>
+    /// The stored day states are those of the last calendar request; a day ordered or cancelled
+    /// in the portal since then shows only after they are fetched again (E5). The fresh states go
+    /// to the account (its tile strip) and rebuild this calendar; an error answer leaves both as
+    /// they are.
+    /// </summary>
+    private async Task RefreshDayStates()
+    {
+        if (account?.XBestellCommandPar?.data_ess_order == null) return;
+        var calendarData = new HoleCalendarData();
+        await calendarData.GetCalenderData(account.XBestellCommandPar.data_ess_order);
+        string daystates = App.DayStates;
+        calendarData.WorkCalenderData(ref daystates, ref account);
+        if (!string.IsNullOrEmpty(daystates) && ParceBackProfileData(daystates) != viewmodel.DayStates) DayStates = daystates;
     }
 
     protected override void OnDisappearing()

@@ -650,7 +650,8 @@ namespace VorbestellAPP.Views
                 {
                     AppShell.BrowserPage_IsOpen = true;
                     string xUbsEinAus = UebsEinAus.ToString().ToLower();
-                    _ = Shell.Current.GoToAsync($"{nameof(BrowserPage)}?UebsEinAus=" + xUbsEinAus + "&tUeberschrift=" + tUeberschrift + "&gwp=" + 0);
+                    // gwp 1: the browser page returns to the calendar the day was tapped on.
+                    _ = Shell.Current.GoToAsync($"{nameof(BrowserPage)}?UebsEinAus=" + xUbsEinAus + "&tUeberschrift=" + tUeberschrift + "&gwp=" + 1);
                 }
             }
             catch (Exception ex)
