@@ -6,8 +6,8 @@ cd "$(dirname "$0")"
 mkdir -p .run
 dotnet build stubs/PhoneHost -v q -nologo >/dev/null
 dotnet build stubs/EssServer -v q -nologo >/dev/null
-dotnet run --no-build --project stubs/EssServer -- --urls http://127.0.0.1:5080 --state .run/essserver-state.json > .run/essserver.log 2>&1 &
+dotnet run --no-build --project stubs/EssServer -- --urls http://127.0.0.1:5080 --state "$PWD/.run/essserver-state.json" > .run/essserver.log 2>&1 &
 server=$!
 trap 'kill $server 2>/dev/null' EXIT
 until curl -s -o /dev/null http://127.0.0.1:5080/ || ! kill -0 $server 2>/dev/null; do sleep 0.3; done
-dotnet run --no-build --project stubs/PhoneHost -- --server http://127.0.0.1:5080 --data .run/phone
+dotnet run --no-build --project stubs/PhoneHost -- --server http://127.0.0.1:5080 --data "$PWD/.run/phone"

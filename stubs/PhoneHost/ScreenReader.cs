@@ -99,7 +99,7 @@ sealed class ScreenReader
                 text = OneLine(label.FormattedText != null ? string.Concat(label.FormattedText.Spans.Select(s => s.Text))
                     : label.UpdateFormsText(label.Text, label.TextTransform));
                 if (!string.IsNullOrEmpty(text))
-                    line = Line("Label", name, text);
+                    line = Line("Label", name, text) + Background(label);
                 break;
             case Button button:
                 text = OneLine(button.UpdateFormsText(button.Text, button.TextTransform));
@@ -247,6 +247,16 @@ sealed class ScreenReader
         $"[{kind}{(string.IsNullOrEmpty(name) ? "" : " " + name)}]{(string.IsNullOrEmpty(value) ? "" : " " + value)}";
 
     static string Disabled(VisualElement element) => element.IsEnabled ? "" : " (disabled)";
+
+    /// <summary>A background that stands out from the white screen, by its colour's name: " (on LightGreen)".</summary>
+    static string Background(VisualElement element)
+    {
+        var color = element.BackgroundColor;
+        if (color == null || color.Alpha == 0 || color.Equals(Colors.White))
+            return "";
+        var named = typeof(Colors).GetFields().FirstOrDefault(f => color.Equals(f.GetValue(null)));
+        return $" (on {named?.Name ?? color.ToArgbHex()})";
+    }
 
     static string? Source(ImageSource? source) => source switch
     {

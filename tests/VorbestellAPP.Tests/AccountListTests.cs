@@ -38,20 +38,22 @@ public class AccountListTests : PhoneTestBase
     }
 
     [Fact]
-    public void OrderInThePortalBooksTheDayAndDefaultAspxClosesTheBrowser()
+    public void OrderInThePortalBooksTheDayAndDefaultAspxClosesTheBrowserAndTheRefreshedStripShowsIt()
     {
-        StartAndLogIn("4711", "max.muster", "geheim1");
+        string before = StartAndLogIn("4711", "max.muster", "geheim1");
+        Assert.DoesNotContain("(on LightGreen)", before);
 
         string browser = Run("tap Portal");
         Assert.True(browser.TrimStart().StartsWith("== BrowserPage"), browser);
         string url = WebViewUrl(browser);
         Assert.Matches(@"/Portal/4711/\?\w+$", url);
         string portal = Run("web");
-        string order = Regex.Match(portal, @"\(([^()\s]+&order=[\d-]+&menu=1)\)").Groups[1].Value;
-        Assert.Contains("Bestellt für", Run("web " + order));
+        Match order = Regex.Match(portal, @"\(([^()\s]+&order=\d+-\d+-(\d+)&menu=1)\)");
+        Assert.Contains("Bestellt für", Run("web " + order.Groups[1].Value));
         string list = Run("web /Default.aspx");
         Assert.StartsWith("== MensaOrderPage", list.TrimStart());
         Assert.Contains("[Button Portal] Max Muster", list);
+        Assert.Contains($"[Label] {int.Parse(order.Groups[2].Value)} (on LightGreen)", Run("refresh"));
     }
 
     [Theory]

@@ -667,8 +667,21 @@ namespace VorbestellAPP.ViewModels
             return await Task.FromResult(items);
         }
 
+        /// <summary>
+        /// forceRefresh fetches the day states (E5) of every card with a calendar strip again, as
+        /// MakeUserItem does; an error answer leaves a card's states as they are. The live list is
+        /// returned, not a copy.
+        /// </summary>
         public List<UserItem> GetItemsSync(bool forceRefresh = false)
         {
+            if (forceRefresh)
+            {
+                foreach (UserItem item in items.Where(i => i.XMenuPlanCommandPar == null && i.XBestellCommandPar?.data_ess_order != null))
+                {
+                    UserItem uitem = item;
+                    new HoleCalendarData(uitem.XBestellCommandPar.data_ess_order).WorkCalenderData(ref uitem.XBestellCommandPar.data_ess_order.daystates, ref uitem);
+                }
+            }
             return items;
         }
 

@@ -19,7 +19,7 @@ public class DayViewBase : ContentView
     public static readonly BindableProperty IsInvalidProperty = Create<DayViewBase, bool>(nameof(IsInvalid));
     public static readonly BindableProperty IsSelectedProperty = Create<DayViewBase, bool>(nameof(IsSelected));
     public static readonly BindableProperty IsTodayProperty = Create<DayViewBase, bool>(nameof(IsToday));
-    public static readonly BindableProperty IsBookedProperty = Create<DayViewBase, bool>(nameof(IsBooked));
+    public static readonly BindableProperty IsBookedProperty = Create<DayViewBase, bool>(nameof(IsBooked), false, (b, o, n) => ((DayViewBase)b).StateChanged());
     public static readonly BindableProperty NoOfferProperty = Create<DayViewBase, bool>(nameof(NoOffer));
     public static readonly BindableProperty DisplayinweekviewProperty = Create<DayViewBase, bool>(nameof(Displayinweekview));
     public static readonly BindableProperty CurrentMonthCommandProperty = Create<DayViewBase, ICommand>(nameof(CurrentMonthCommand));
@@ -38,7 +38,7 @@ public class DayViewBase : ContentView
     public static readonly BindableProperty NoOfferTextColorProperty = Create<DayViewBase, Color>(nameof(NoOfferTextColor));
     public static readonly BindableProperty SelectedBackgroundColorProperty = Create<DayViewBase, Color>(nameof(SelectedBackgroundColor));
     public static readonly BindableProperty SelectedTextColorProperty = Create<DayViewBase, Color>(nameof(SelectedTextColor));
-    public static readonly BindableProperty BestelltBackColorProperty = Create<DayViewBase, Color>(nameof(BestelltBackColor));
+    public static readonly BindableProperty BestelltBackColorProperty = Create<DayViewBase, Color>(nameof(BestelltBackColor), null!, (b, o, n) => ((DayViewBase)b).StateChanged());
     public static readonly BindableProperty DayBorderColorProperty = Create<DayViewBase, Color>(nameof(DayBorderColor));
 
     public DateTime DateTime { get => (DateTime)GetValue(DateTimeProperty); set => SetValue(DateTimeProperty, value); }
@@ -73,10 +73,13 @@ public class DayViewBase : ContentView
 
     /// <summary>How the cell writes its date into Text.</summary>
     protected virtual string DateText(DateTime date) => date.Day.ToString();
+
+    /// <summary>Called when the booked state or its colour changes.</summary>
+    protected virtual void StateChanged() { }
 }
 
 /// <summary>
-/// A day of the tile's 4-week strip: the day number; a tap runs the command of the day's state
+/// A day of the tile's 4-week strip: the day number, on BestelltBackColor when booked; a tap runs the command of the day's state
 /// (selected, today, current month), as the calendar's day views do.
 /// </summary>
 public class DayView : DayViewBase
@@ -91,6 +94,9 @@ public class DayView : DayViewBase
         GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command(OnTapped) });
         Content = label;
     }
+
+    /// <summary>A booked day is drawn on BestelltBackColor (DefaultDayViewStyle).</summary>
+    protected override void StateChanged() => Content.BackgroundColor = IsBooked ? BestelltBackColor : null;
 
     void OnTapped()
     {
