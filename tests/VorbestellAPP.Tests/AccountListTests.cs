@@ -8,20 +8,6 @@ public class AccountListTests : PhoneTestBase
 {
     const string Max = "3f2b8c1e-5a47-4d0b-9a6e-1c2d3e4f5a01";
     const string Paul = "3f2b8c1e-5a47-4d0b-9a6e-1c2d3e4f5a05";
-    readonly string state = Path.Combine(Directory.CreateTempSubdirectory("ess-").FullName, "state.json");
-
-    protected override IEnumerable<string> ServerArguments => new[] { "--state", state };
-
-    string StartAndLogIn(string projekt, string user, string password)
-    {
-        StartPhone();
-        string screen = LogIn(projekt, user, password);
-        // The first login of a test run can outlast the phone's settling.
-        for (int i = 0; i < 10 && !screen.TrimStart().StartsWith("== MensaOrderPage"); i++)
-            screen = Run("wait 1");
-        return screen;
-    }
-
     static string WebViewUrl(string screen) => Regex.Match(screen, @"\[WebView webView\] (\S+)").Groups[1].Value;
 
     [Fact]
@@ -153,10 +139,10 @@ public class AccountListTests : PhoneTestBase
             seed["lockedDevices"]!.AsArray().Add(JsonNode.Parse(File.ReadAllText(Path.Combine(DataDir, "preferences.json")))![""]!["security"]!.GetValue<string>());
         else
             seed["customers"]!.AsArray().First(c => (string)c!["guid"]! == Max)!["locked"] = true;
-        string seedFile = Path.Combine(Path.GetDirectoryName(state)!, "seed.json");
+        string seedFile = Path.Combine(Path.GetDirectoryName(StatePath)!, "seed.json");
         File.WriteAllText(seedFile, seed.ToJsonString());
         await Server.StopAsync();
-        Server = EssServer.EssServerApp.Create(new[] { "--urls", ServerUrl, "--seed", seedFile, "--state", state });
+        Server = EssServer.EssServerApp.Create(new[] { "--urls", ServerUrl, "--seed", seedFile, "--state", StatePath });
         await Server.StartAsync();
 
         string screen = Run("tap Portal");

@@ -12,25 +12,12 @@ public class AccountPopupAvatarTests : PhoneTestBase
     // A 4×2 red PNG.
     static readonly byte[] Png = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAQAAAACCAIAAADwyuo0AAAAEElEQVR4nGP4z8AARwzIHABvqgf5gNwAKAAAAABJRU5ErkJggg==");
 
-    readonly string statePath = Path.Combine(Directory.CreateTempSubdirectory("state-").FullName, "state.json");
-
-    protected override IEnumerable<string> ServerArguments => new[] { "--state", statePath };
-
-    string StartAndLogIn(string projekt, string user, string password)
-    {
-        StartPhone();
-        string screen = LogIn(projekt, user, password);
-        for (int i = 0; i < 10 && !screen.TrimStart().StartsWith("== MensaOrderPage"); i++)
-            screen = Run("wait 1");
-        return screen;
-    }
-
     /// <summary>The server starts again on the same address with its state, from another seed or refusing avatar uploads.</summary>
     async Task RestartServer(string? seed, bool refuseAvatarUploads)
     {
         await Server.StopAsync();
         await Server.DisposeAsync();
-        var args = new List<string> { "--urls", ServerUrl, "--state", statePath };
+        var args = new List<string> { "--urls", ServerUrl, "--state", StatePath };
         if (seed != null)
             args.AddRange(new[] { "--seed", seed });
         Server = EssServer.EssServerApp.Create(args.ToArray());
@@ -48,7 +35,7 @@ public class AccountPopupAvatarTests : PhoneTestBase
     /// <summary>The server's stored avatar (base64) of the customer, null if none.</summary>
     string? ServerAvatar(string guid)
     {
-        using var state = JsonDocument.Parse(File.ReadAllText(statePath));
+        using var state = JsonDocument.Parse(File.ReadAllText(StatePath));
         return state.RootElement.GetProperty("avatars").TryGetProperty(guid, out JsonElement a) ? a.GetString() : null;
     }
 
@@ -75,7 +62,7 @@ public class AccountPopupAvatarTests : PhoneTestBase
         Assert.Contains("[Label xName] Gymnasium am Park", info);
         Assert.Matches(@"\[Label xUrl\] http://127\.0\.0\.1:\d+/Portal/4711/", info);
 
-        string seed = Path.Combine(Path.GetDirectoryName(statePath)!, "seed.json");
+        string seed = Path.Combine(Path.GetDirectoryName(StatePath)!, "seed.json");
         File.WriteAllText(seed, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "seed.json")).Replace("\"nr\": \"4711\", \"name\"", "\"nr\": \"4799\", \"name\""));
         await RestartServer(seed, false);
         Assert.Contains("ALERT Info: Fehler 4711 Ungültiger QR-Code [OK]", Run("tap Informationen"));

@@ -7,14 +7,6 @@ public class CalendarTests : PhoneTestBase
 {
     const string Max = "3f2b8c1e-5a47-4d0b-9a6e-1c2d3e4f5a01";
 
-    void LogInMax()
-    {
-        StartPhone();
-        string screen = LogIn("4711", "max.muster", "geheim1");
-        for (int i = 0; i < 10 && !screen.TrimStart().StartsWith("== MensaOrderPage"); i++)
-            screen = Run("wait 1");
-    }
-
     /// <summary>Taps the date label of a day card (its text is "weekday dd.MM.yyyy").</summary>
     string TapDay(string screen, DateTime day) =>
         Run("tap " + Regex.Match(screen, @"\[Label XDay\] (\S+ " + Regex.Escape(day.ToString("dd.MM.yyyy")) + ")").Groups[1].Value);
@@ -44,7 +36,7 @@ public class CalendarTests : PhoneTestBase
     [Fact]
     public void CalendarShowsTheDayStatesMovesByMonthAndAnOrderedDayComesBackBooked()
     {
-        LogInMax();
+        StartAndLogIn("4711", "max.muster", "geheim1");
         string calendar = Run("tap Kalender");
         DateTime sunday = DateTime.Today.AddDays(-(int)DateTime.Today.DayOfWeek);
         DateTime day = NextOrderable();
@@ -81,7 +73,7 @@ public class CalendarTests : PhoneTestBase
     [Fact]
     public async Task RefusedRefreshKeepsTheStoredDaysAndAClosedDayOpensNothing()
     {
-        LogInMax();
+        StartAndLogIn("4711", "max.muster", "geheim1");
         await RemoveDeviceLink(Max);
         DateTime day = NextOrderable();
         DateTime saturday = DateTime.Today.AddDays(6 - (int)DateTime.Today.DayOfWeek);

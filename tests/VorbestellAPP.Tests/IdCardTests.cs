@@ -16,12 +16,6 @@ public class IdCardTests : PhoneTestBase
         }
     }
 
-    string StartAndLogIn(string projekt, string user, string password)
-    {
-        StartPhone();
-        return LogIn(projekt, user, password);
-    }
-
     static string Card(string screen) => screen.Split('\n').Single(l => l.StartsWith("[QR BarcodeImageView]"));
 
     [Fact]

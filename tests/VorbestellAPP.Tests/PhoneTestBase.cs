@@ -13,11 +13,13 @@ public abstract class PhoneTestBase : IAsyncLifetime
     protected WebApplication Server = null!;
     protected string ServerUrl = "";
     protected readonly string DataDir = Directory.CreateTempSubdirectory("phone-").FullName;
+    /// <summary>The server's state file (in a folder of its own), so a test can read what the server received.</summary>
+    protected readonly string StatePath = Path.Combine(Directory.CreateTempSubdirectory("state-").FullName, "state.json");
     Process? phone;
 
     public async Task InitializeAsync()
     {
-        Server = EssServer.EssServerApp.Create(new[] { "--urls", "http://127.0.0.1:0" }.Concat(ServerArguments).ToArray());
+        Server = EssServer.EssServerApp.Create(new[] { "--urls", "http://127.0.0.1:0", "--state", StatePath }.Concat(ServerArguments).ToArray());
         await Server.StartAsync();
         ServerUrl = Server.Urls.First();
     }
@@ -66,6 +68,17 @@ public abstract class PhoneTestBase : IAsyncLifetime
         Run("type BenutzernameEntry " + user);
         Run("type PasswortEntry " + password);
         return Run("tap Anmelden_Button");
+    }
+
+    /// <summary>Starts the phone, logs in and returns the screen once the account list shows.</summary>
+    protected string StartAndLogIn(string projekt, string user, string password)
+    {
+        StartPhone();
+        string screen = LogIn(projekt, user, password);
+        // The first login of a test run can outlast the phone's settling.
+        for (int i = 0; i < 10 && !screen.TrimStart().StartsWith("== MensaOrderPage"); i++)
+            screen = Run("wait 1");
+        return screen;
     }
 
     /// <summary>Runs one phone command and returns the screen after it.</summary>

@@ -5,15 +5,7 @@ namespace VorbestellAPP.Tests;
 public class PushTests : PhoneTestBase
 {
     const string MaxGuid = "3f2b8c1e-5a47-4d0b-9a6e-1c2d3e4f5a01";
-    readonly string state = Path.Combine(Directory.CreateTempSubdirectory("state-").FullName, "state.json");
-
-    protected override IEnumerable<string> ServerArguments => new[] { "--state", state };
-
-    string StartAndLogIn()
-    {
-        StartPhone();
-        return LogIn("4711", "max.muster", "geheim1");
-    }
+    string StartAndLogIn() => StartAndLogIn("4711", "max.muster", "geheim1");
 
     static string Popup(string screen) => screen.Split("== MensaOrderPage")[0];
 
@@ -24,7 +16,7 @@ public class PushTests : PhoneTestBase
 
         using var preferences = JsonDocument.Parse(File.ReadAllText(Path.Combine(DataDir, "preferences.json")));
         string token = preferences.RootElement.GetProperty("").GetProperty("firebasetoken").GetString()!;
-        using var server = JsonDocument.Parse(File.ReadAllText(state));
+        using var server = JsonDocument.Parse(File.ReadAllText(StatePath));
         var link = server.RootElement.GetProperty("links").EnumerateArray().Single();
         Assert.NotEmpty(token);
         Assert.Equal(token, link.GetProperty("notifyToken").GetString());

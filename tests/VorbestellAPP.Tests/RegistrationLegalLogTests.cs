@@ -2,11 +2,6 @@ namespace VorbestellAPP.Tests;
 
 public class RegistrationLegalLogTests : PhoneTestBase
 {
-    readonly string state = Path.Combine(Directory.CreateTempSubdirectory("state-").FullName, "state.json");
-
-    // The server keeps its state in a file, so a test can see which log files it received.
-    protected override IEnumerable<string> ServerArguments => new[] { "--state", state };
-
     string[] LogFiles() => Directory.Exists(Path.Combine(DataDir, "files"))
         ? Directory.GetFiles(Path.Combine(DataDir, "files"), "*.log").Select(Path.GetFileName).ToArray()!
         : Array.Empty<string>();
@@ -93,7 +88,7 @@ public class RegistrationLegalLogTests : PhoneTestBase
         File.WriteAllText(Path.Combine(DataDir, "files", "Crash_AND_x_2020-01-01.log"), "Datum:2020-01-01 Alt" + Environment.NewLine);
         StartPhone();
         Assert.Empty(LogFiles());
-        Assert.Contains("Crash_AND_x_2020-01-01.log", File.ReadAllText(state));
+        Assert.Contains("Crash_AND_x_2020-01-01.log", File.ReadAllText(StatePath));
 
         RegisterWith("4713");
         Run("answer OK");
@@ -103,7 +98,7 @@ public class RegistrationLegalLogTests : PhoneTestBase
         Assert.Contains("ALERT Info: Das Protokoll wurde erfolgreich gesendet", Run("tap FEHLER PROTOKOLL"));
         Assert.DoesNotContain("FEHLER PROTOKOLL", Run("answer OK"));
         Assert.Empty(LogFiles());
-        Assert.Contains(log, File.ReadAllText(state));
+        Assert.Contains(log, File.ReadAllText(StatePath));
     }
 
     [Fact]
