@@ -76,7 +76,17 @@ public class LoginPageTests : PhoneTestBase
     {
         StartPhone();
 
-        Scan(code);
+        string screen = Scan(code);
+        if (secondName != null)
+        {
+            // The tickets of one code log in one after the other, so the list shown after the scan
+            // holds both accounts and the first keeps its own project.
+            for (int i = 0; i < 10 && !screen.Contains("[Button Portal] " + secondName); i++)
+                screen = Run("wait 1");
+            Assert.Contains("[Button Portal] " + name, screen);
+            Assert.Contains("== Popup KontoBearbeitenPage", Run("tap KontoBearbeiten"));
+            Assert.Contains("[Label xPnr] 4711", Run("tap Informationen"));
+        }
         Quit();
 
         string list = StartPhone();

@@ -1280,7 +1280,7 @@ public partial class LoginPage : ContentPage
         }
     }
 
-    private async void SetProjektnummerUndTicket(string Projektnummer, string Ticket, bool last)
+    private async Task SetProjektnummerUndTicket(string Projektnummer, string Ticket, bool last)
     {
         try
         {
@@ -1325,7 +1325,7 @@ public partial class LoginPage : ContentPage
         }
     }
 
-    private void GetTicketData(string s, bool last)
+    private async Task GetTicketData(string s, bool last)
     {
         try 
         { 
@@ -1346,11 +1346,11 @@ public partial class LoginPage : ContentPage
                 // passed on, so the ticket keeps its case.
                 if (((buffer[1].ToUpperInvariant()).StartsWith("PROJEKTNUMMER:", StringComparison.Ordinal)) && ((buffer[2].ToUpperInvariant()).StartsWith("TICKET=", StringComparison.Ordinal)))
                 {
-                    SetProjektnummerUndTicket(buffer[1], buffer[2], last);
+                    await SetProjektnummerUndTicket(buffer[1], buffer[2], last);
                 }
                 else if (((buffer[2].ToUpperInvariant()).StartsWith("PROJEKTNUMMER:", StringComparison.Ordinal)) && ((buffer[1].ToUpperInvariant()).StartsWith("TICKET=", StringComparison.Ordinal)))
                 {
-                    SetProjektnummerUndTicket(buffer[2], buffer[1], last);
+                    await SetProjektnummerUndTicket(buffer[2], buffer[1], last);
                 }
                 else
                 {
@@ -1362,11 +1362,11 @@ public partial class LoginPage : ContentPage
             {
                 if ((buffer[0].ToUpperInvariant().StartsWith("PROJEKTNUMMER:", StringComparison.Ordinal)) && (buffer[1].ToUpperInvariant().StartsWith("TICKET=", StringComparison.Ordinal)))
                 {
-                    SetProjektnummerUndTicket(buffer[0], buffer[1], last);
+                    await SetProjektnummerUndTicket(buffer[0], buffer[1], last);
                 }
                 else if ((buffer[1].ToUpperInvariant().StartsWith("PROJEKTNUMMER:", StringComparison.Ordinal)) && (buffer[0].ToUpperInvariant().StartsWith("TICKET=", StringComparison.Ordinal)))
                 {
-                    SetProjektnummerUndTicket(buffer[1], buffer[0], last);
+                    await SetProjektnummerUndTicket(buffer[1], buffer[0], last);
                 }
                 else
                 {
@@ -1415,7 +1415,7 @@ public partial class LoginPage : ContentPage
 								string[] items = multiQRCode.deserializedData.items;
 								foreach (string s in items)
 								{
-									GetTicketData(s, i == anz);
+									await GetTicketData(s, i == anz);
 									i++;
 								}
 								MainThread.BeginInvokeOnMainThread(async delegate
@@ -1512,11 +1512,11 @@ public partial class LoginPage : ContentPage
 			{
 				if (array[1].ToUpperInvariant().StartsWith("PROJEKTNUMMER:") && array[2].ToUpperInvariant().StartsWith("TICKET="))
 				{
-					SetProjektnummerUndTicket(array[1], array[2], true);
+					await SetProjektnummerUndTicket(array[1], array[2], true);
 				}
 				else if (array[2].ToUpperInvariant().StartsWith("PROJEKTNUMMER:") && array[1].ToUpperInvariant().StartsWith("TICKET="))
 				{
-					SetProjektnummerUndTicket(array[2], array[1], true);
+					await SetProjektnummerUndTicket(array[2], array[1], true);
 				}
 				return;
 			}
@@ -1524,11 +1524,11 @@ public partial class LoginPage : ContentPage
 			{
 				if (array[0].ToUpperInvariant().StartsWith("PROJEKTNUMMER:") && array[1].ToUpperInvariant().StartsWith("TICKET="))
 				{
-					SetProjektnummerUndTicket(array[0], array[1], true);
+					await SetProjektnummerUndTicket(array[0], array[1], true);
 				}
 				else if (array[1].ToUpperInvariant().StartsWith("PROJEKTNUMMER:") && array[0].ToUpperInvariant().StartsWith("TICKET="))
 				{
-					SetProjektnummerUndTicket(array[1], array[0], true);
+					await SetProjektnummerUndTicket(array[1], array[0], true);
 				}
 				else
 				{
@@ -1915,7 +1915,7 @@ public partial class LoginPage : ContentPage
             if (AppShell.PNR_anstehend)
             {
                 ValueTuple<string, string> a = AppShell.GetPNRAnstehend();
-                SetProjektnummerUndTicket(a.Item2, a.Item1, true);
+                await SetProjektnummerUndTicket(a.Item2, a.Item1, true);
             }
         }
         catch (Exception e) { ErrorLogger.ShowErrorLogAsync(true, e.Message, nameof(OnAppearing), nameof(LoginPage)); }
