@@ -210,13 +210,14 @@ public sealed class Phone : IDisposable
 
     void Execute(string verb, string rest)
     {
-        if (verb is "tap" or "type" or "scan" or "web" or "refresh" or "back" && PhoneState.Dialogs.Count > 0)
+        if (verb is "tap" or "type" or "enter" or "scan" or "web" or "refresh" or "back" && PhoneState.Dialogs.Count > 0)
             throw new CommandException("a dialog is open: answer it first");
         switch (verb)
         {
             case "" or "screen" or "quit" or "wait": break;
             case "tap": Tap(Unquote(rest)); break;
             case "type": Type(rest); break;
+            case "enter": Enter(); break;
             case "answer": Answer(Unquote(rest)); break;
             case "scan": Scan(rest); break;
             case "push": Watch(Push(rest)); break;
@@ -301,6 +302,14 @@ public sealed class Phone : IDisposable
             input.Text += c;
             input.CursorPosition = input.Text.Length;
         }
+    }
+
+    /// <summary>enter: the keyboard's Enter key on the focused entry raises its Completed.</summary>
+    void Enter()
+    {
+        if (focused is not Entry entry)
+            throw new CommandException("no entry has the keyboard's focus");
+        entry.SendCompleted();
     }
 
     /// <summary>The entry gets the keyboard's focus; the one that had it loses it.</summary>

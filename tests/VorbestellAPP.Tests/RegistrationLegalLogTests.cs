@@ -37,6 +37,18 @@ public class RegistrationLegalLogTests : PhoneTestBase
         Assert.Contains($"[WebView webView] {ServerUrl}/Register?pnr=4712", Run("tap Continue_Button"));
     }
 
+    [Fact]
+    public void NumberConfirmedWithEnterReplacesTheRefusedOne()
+    {
+        StartPhone();
+        Assert.Contains("keine App Lizenz", RegisterWith("4713"));
+        Run("answer OK");
+        Run("type ProjektNrEntry 4711");
+        Run("enter");
+
+        Assert.Contains($"[WebView webView] {ServerUrl}/Register?pnr=4711", Run("tap Continue_Button"));
+    }
+
     [Theory]
     [InlineData("PROJEKTNUMMER: 4711", "== Selbstregistrierung", "[Entry ProjektNrEntry] 4711")]
     [InlineData("http://127.0.0.1/Speiseplan/4712", "== BrowserPageExtern", "[WebView webView] http://127.0.0.1/Speiseplan/4712")]
