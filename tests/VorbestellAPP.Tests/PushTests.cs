@@ -49,6 +49,9 @@ public class PushTests : PhoneTestBase
             Assert.Contains("[Label PushMessageTitel] Neuigkeit", popup);
             Assert.Contains("[Label] Max Muster", popup);
             Assert.Contains("[WebView PopupWebView] " + url, popup);
+            Run("web");
+            Assert.Contains("ALERT Fehler: deaktiviert [OK]", Run("web /Error.html"));
+            Run("answer OK");
             Assert.DoesNotContain("== Popup", Run("tap CloseButton"));
         }
         else
