@@ -81,8 +81,7 @@ public class LoginPageTests : PhoneTestBase
         {
             // The tickets of one code log in one after the other, so the list shown after the scan
             // holds both accounts and the first keeps its own project.
-            for (int i = 0; i < 10 && !screen.Contains("[Button Portal] " + secondName); i++)
-                screen = Run("wait 1");
+            screen = WaitFor(screen, s => s.Contains("[Button Portal] " + secondName));
             Assert.Contains("[Button Portal] " + name, screen);
             Assert.Contains("== Popup KontoBearbeitenPage", Run("tap KontoBearbeiten"));
             Assert.Contains("[Label xPnr] 4711", Run("tap Informationen"));

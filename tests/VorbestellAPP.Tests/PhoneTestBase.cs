@@ -74,9 +74,14 @@ public abstract class PhoneTestBase : IAsyncLifetime
     protected string StartAndLogIn(string projekt, string user, string password)
     {
         StartPhone();
-        string screen = LogIn(projekt, user, password);
         // The first login of a test run can outlast the phone's settling.
-        for (int i = 0; i < 10 && !screen.TrimStart().StartsWith("== MensaOrderPage"); i++)
+        return WaitFor(LogIn(projekt, user, password), screen => screen.TrimStart().StartsWith("== MensaOrderPage"));
+    }
+
+    /// <summary>Lets time pass, a second at a time and ten at most, until the screen shows what is awaited.</summary>
+    protected string WaitFor(string screen, Func<string, bool> shown)
+    {
+        for (int i = 0; i < 10 && !shown(screen); i++)
             screen = Run("wait 1");
         return screen;
     }
