@@ -22,6 +22,8 @@ namespace Android.Graphics
         public bool Compress(CompressFormat format, int quality, Stream stream)
             => pixels.Encode(stream, format.Format, quality);
 
+        public void Recycle() => pixels.Dispose();
+
         public sealed class CompressFormat
         {
             internal SKEncodedImageFormat Format { get; }
@@ -39,7 +41,8 @@ namespace Android.Graphics
         {
             if (data == null || length == 0)
                 return null;
-            var pixels = SKBitmap.Decode(new ReadOnlySpan<byte>(data, offset, length));
+            using var codec = SKCodec.Create(SKData.CreateCopy(new ReadOnlySpan<byte>(data, offset, length)));
+            var pixels = codec == null ? null : SKBitmap.Decode(codec);
             return pixels == null ? null : new Bitmap(pixels);
         }
     }

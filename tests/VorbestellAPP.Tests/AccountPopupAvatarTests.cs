@@ -10,7 +10,7 @@ public class AccountPopupAvatarTests : PhoneTestBase
     const string Max = "3f2b8c1e-5a47-4d0b-9a6e-1c2d3e4f5a01";
     const string DeleteButton = "tap Soll das Konto wirklich gelöscht werden?";
     // A 4×2 red PNG.
-    static readonly byte[] Png = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAQAAAACCAIAAADwyuo0AAAAEElEQVR4nGP4z8AARwzIHABvqgf5gNwAKAAAAABJRU5ErkJggg==");
+    internal static readonly byte[] Png = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAQAAAACCAIAAADwyuo0AAAAEElEQVR4nGP4z8AARwzIHABvqgf5gNwAKAAAAABJRU5ErkJggg==");
 
     /// <summary>The server starts again on the same address with its state, from another seed or refusing avatar uploads.</summary>
     async Task RestartServer(string? seed, bool refuseAvatarUploads)
@@ -109,6 +109,22 @@ public class AccountPopupAvatarTests : PhoneTestBase
         Run("tap Avatar");
         Assert.Contains("ALERT : Bild wirklich ersetzen? [ya|no]", Run("tap ButDeleteImage"));
         Assert.Contains("[ImageButton Avatar] avatar.png", Run("answer ya"));
+        Assert.Null(ServerAvatar(Max));
+    }
+
+    [Fact]
+    public void PickedFileThatIsNoImageKeepsTheAvatar()
+    {
+        string text = Path.Combine(DataDir, "brief.txt");
+        File.WriteAllText(text, "kein Bild");
+        StartAndLogIn("4711", "max.muster", "geheim1");
+        Run("tap Avatar");
+        Run("tap ButNewImage");
+
+        string screen = Run("pick " + text);
+
+        Assert.DoesNotContain("ALERT", screen);
+        Assert.Contains("[ImageButton Avatar] avatar.png", screen);
         Assert.Null(ServerAvatar(Max));
     }
 

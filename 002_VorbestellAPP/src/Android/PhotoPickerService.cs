@@ -50,7 +50,9 @@ namespace VorbestellAPP.Android
         public byte[]? ResizeImageAndroid(byte[]? imageData, float width, float height)
         {
             // Load the bitmap
-            Bitmap? originalImage = BitmapFactory.DecodeByteArray(imageData, 0, imageData?.Length ?? 0);
+            Bitmap? originalImage = imageData == null ? null : BitmapFactory.DecodeByteArray(imageData, 0, imageData.Length);
+            // Data that is no decodable image gives no resized image.
+            if (originalImage == null) return null;
 
             // Parameter order is height then width, matching SetScaleFactor's maxH, maxW.
             SetScaleFactor(image: originalImage!, ref height, ref width);
@@ -63,6 +65,9 @@ namespace VorbestellAPP.Android
             {
                 // Quality 100 keeps the most detail at the largest JPEG size.
                 resizedImage.Compress(Bitmap.CompressFormat.Jpeg, 100, ms);
+                // Both bitmaps hold native memory until they are recycled.
+                originalImage.Recycle();
+                resizedImage.Recycle();
                 return ms.ToArray();
             }
         }
