@@ -77,6 +77,8 @@ public class LoginPageTests : PhoneTestBase
         StartPhone();
 
         string screen = Scan(code);
+        // The fields cleared after the login are no wrong login data.
+        Assert.DoesNotContain("Passwort sind nicht korrekt", screen);
         if (secondName != null)
         {
             // The tickets of one code log in one after the other, so the list shown after the scan
@@ -114,6 +116,20 @@ public class LoginPageTests : PhoneTestBase
 
         Assert.Contains("[Entry ProjektNrEntry] 4712", Scan("PROJEKTNUMMER:4712"));
         Assert.Contains("ALERT Fehler: Ihnen wurde im vergangenem Jahr", Scan("https://www.example.org/info"));
+    }
+
+    [Fact]
+    public void TypedDataComesBackFromTheRegistrationPage()
+    {
+        StartPhone();
+        Run("type ProjektNrEntry 4711");
+        Run("type BenutzernameEntry max#muster");
+        Run("tap Registrierung_Button");
+
+        string screen = Run("tap CloseButton");
+
+        Assert.Contains("[Entry ProjektNrEntry] 4711", screen);
+        Assert.Contains("[Entry BenutzernameEntry] max#muster", screen);
     }
 
     [Fact]

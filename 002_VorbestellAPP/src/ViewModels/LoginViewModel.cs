@@ -298,9 +298,9 @@ namespace VorbestellAPP.ViewModels
                 {
                     if (_benutzername != value)
                     {
-                        // A name is rejected when its last character is one of these special
-                        // characters; the change notice resets the entry to the previous name.
-                        if (Regex.IsMatch(value, @"[\\/:*?""<>''|;!§$%&]$") == false)
+                        // A name is rejected when it holds one of these special characters; the
+                        // change notice resets the entry to the previous name.
+                        if (Regex.IsMatch(value, @"[\\/:*?""<>''|;!§$%&]") == false)
                         {
                             _benutzername = value;
                             _dataLogin.user = _benutzername;
@@ -747,7 +747,7 @@ namespace VorbestellAPP.ViewModels
                     _nointernet = false;
                     // Missing fields are joined into one message, for example "error1 nobtn,
                     // nopasswd" when name and password are empty; only its length is used, and a
-                    // fixed alert is shown.
+                    // fixed alert is shown when a login was started; the check alone greys the button.
                     if (!(CheckFunctions.CheckEntry(_benutzername)))
                         message += (message.Length == 0) ?
                             VorbestellAPPRes.login_error1 + " " + VorbestellAPPRes.login_nobtn : ", " + VorbestellAPPRes.login_nobtn;
@@ -759,8 +759,11 @@ namespace VorbestellAPP.ViewModels
                             VorbestellAPPRes.login_error1 + " " + VorbestellAPPRes.login_noprojektnr : ", " + VorbestellAPPRes.login_noprojektnr;
                     if (message.Length > 0)
                     {
-                        ErrorLogger.ShowErrorLogAsync(true, VorbestellAPPRes.error_falsche_anmeldedaten, "AnmeldenMessage", "LoginViewModel");
-                        await Application.Current?.MainPage?.DisplayAlert(VorbestellAPPRes.error_error, VorbestellAPPRes.error_falsche_anmeldedaten, "Ok", "Cancel")!;
+                        if (starteAnmeldung)
+                        {
+                            ErrorLogger.ShowErrorLogAsync(true, VorbestellAPPRes.error_falsche_anmeldedaten, "AnmeldenMessage", "LoginViewModel");
+                            await Application.Current?.MainPage?.DisplayAlert(VorbestellAPPRes.error_error, VorbestellAPPRes.error_falsche_anmeldedaten, "Ok", "Cancel")!;
+                        }
                         ChangeAnmeldebutton(false);
                     }
                     else
@@ -1010,7 +1013,7 @@ namespace VorbestellAPP.ViewModels
                                     // own code picks the message; for example, -1046 (ticket used
                                     // up) also clears the input fields.
                                     SerializeJsonData<Error_detail> deserializeErrorDetail = new(input);
-                                    if (deserializeErrorDetail is not null)
+                                    if (deserializeErrorDetail.deserializedData is not null)
                                     {
                                         if (deserializeErrorDetail.deserializedData is not null)
                                         {
@@ -1248,21 +1251,21 @@ namespace VorbestellAPP.ViewModels
                             sbJSON.Clear();
                             sbJSON.Append('{');
 
-                            sbJSON.Append("\"version\":\"" + ((Ess_ResponseLoginOK)deserialized).version + "\",");
+                            sbJSON.Append("\"version\":\"" + JsonText(((Ess_ResponseLoginOK)deserialized).version) + "\",");
                             sbJSON.Append("\"user\":\"" + JsonText(_dataLogin.user) + "\",");
                             sbJSON.Append("\"pnr\":\"" + JsonText(_dataLogin.pnr) + "\",");
                             sbJSON.Append("\"typ\":\"" + GetDeviceType(_dataLogin.typ) + "\",");
                             sbJSON.Append("\"security\":\"" + JsonText(_dataLogin.security) + "\",");
                             // https://stackoverflow.com/questions/42828314/convert-c-sharp-string-bool-to-boolean-without-if-statement
                             sbJSON.Append("\"staysigned\":" + _dataLogin.staysigned.ToString().ToLower() + ",");
-                            sbJSON.Append("\"Guid\":\"" + ((Ess_ResponseLoginOK)deserialized).guid + "\",");
-                            sbJSON.Append("\"Token\":\"" + ((Ess_ResponseLoginOK)deserialized).token + "\",");
-                            sbJSON.Append("\"Url\":\"" + ((Ess_ResponseLoginOK)deserialized).url + "\",");
-                            sbJSON.Append("\"customername\":\"" + ((Ess_ResponseLoginOK)deserialized).customername + "\",");
-                            sbJSON.Append("\"projectname\":\"" + ((Ess_ResponseLoginOK)deserialized).projectname + "\",");
-                            sbJSON.Append("\"locationname\":\"" + ((Ess_ResponseLoginOK)deserialized).locationname + "\",");
-                            sbJSON.Append("\"locationshort\":\"" + ((Ess_ResponseLoginOK)deserialized).locationshort + "\",");
-                            sbJSON.Append("\"groupname\":\"" + ((Ess_ResponseLoginOK)deserialized).groupname + "\",");
+                            sbJSON.Append("\"Guid\":\"" + JsonText(((Ess_ResponseLoginOK)deserialized).guid) + "\",");
+                            sbJSON.Append("\"Token\":\"" + JsonText(((Ess_ResponseLoginOK)deserialized).token) + "\",");
+                            sbJSON.Append("\"Url\":\"" + JsonText(((Ess_ResponseLoginOK)deserialized).url) + "\",");
+                            sbJSON.Append("\"customername\":\"" + JsonText(((Ess_ResponseLoginOK)deserialized).customername) + "\",");
+                            sbJSON.Append("\"projectname\":\"" + JsonText(((Ess_ResponseLoginOK)deserialized).projectname) + "\",");
+                            sbJSON.Append("\"locationname\":\"" + JsonText(((Ess_ResponseLoginOK)deserialized).locationname) + "\",");
+                            sbJSON.Append("\"locationshort\":\"" + JsonText(((Ess_ResponseLoginOK)deserialized).locationshort) + "\",");
+                            sbJSON.Append("\"groupname\":\"" + JsonText(((Ess_ResponseLoginOK)deserialized).groupname) + "\",");
                             // 04.11.2024 aus aktuellem Anlass ...
                             sbJSON.Append("\"qrcardEnabled\":\"" + xqrcardenabled.ToString().ToLower() + "\",");
                             sbJSON.Append("\"eBonEnabled\":\"" + ((Ess_ResponseLoginOK)deserialized).eBonEnabled.ToString().ToLower() + "\",");
@@ -1274,14 +1277,14 @@ namespace VorbestellAPP.ViewModels
                             sbJSON.Append("\"lastupdate\":\"" + LastUpdate.ToString("yyyy-MM-dd HH:mm:ss") + "\",");
 
                             sbJSON.Append("\"menuplanbuttonvisible\":" + menuplanbuttonvisible.ToString().ToLower() + ",");
-                            sbJSON.Append("\"menuplanhref\":\"" + menuplanhref + "\",");
+                            sbJSON.Append("\"menuplanhref\":\"" + JsonText(menuplanhref) + "\",");
                             // 07.05.2025
-                            sbJSON.Append("\"menuplanorientation\":\"" + menuplanorientation + "\",");
-                            sbJSON.Append("\"menuplandescription\":\"" + menuplandescription + "\",");
+                            sbJSON.Append("\"menuplanorientation\":\"" + JsonText(menuplanorientation) + "\",");
+                            sbJSON.Append("\"menuplandescription\":\"" + JsonText(menuplandescription) + "\",");
 
                             sbJSON.Append("\"menuplanbuttonimage\":\"" + menuplanbuttonimage + "\",");
                             // 19.04.2024
-                            sbJSON.Append("\"daystates\":\"" + ((daystates is not null) ? daystates :"").Replace("\"", "\\\"") + "\",");
+                            sbJSON.Append("\"daystates\":\"" + JsonText(daystates) + "\",");
                             sbJSON.Append("\"profilimage\":\"\"");
 
                             sbJSON.Append('}');
@@ -1392,7 +1395,7 @@ namespace VorbestellAPP.ViewModels
         {
             // Both switches are toggled, so the on and off flags stay opposite only if they
             // started opposite.
-            await Task.Run(() =>
+            await Application.Current.Dispatcher.DispatchAsync(() =>
             {
                 Schalter_On = !Schalter_On;
                 Schalter_Off = !Schalter_Off;
@@ -1427,9 +1430,9 @@ namespace VorbestellAPP.ViewModels
                         AppShell.Selbstregistrierung_IsOpen = true;
                         // The current entries are passed on so registration starts with what the
                         // user typed.
-                        await Shell.Current!.GoToAsync($"Selbstregistrierung" + "?xBenutzername=" + Benutzername + "" +
-                                            "&Projektnr=" + Projektnummer + "" +
-                                            "&Passwort=" + Passwort + "" +
+                        await Shell.Current!.GoToAsync($"Selbstregistrierung" + "?xBenutzername=" + Uri.EscapeDataString(Benutzername) + "" +
+                                            "&Projektnr=" + Uri.EscapeDataString(Projektnummer) + "" +
+                                            "&Passwort=" + Uri.EscapeDataString(Passwort) + "" +
                                             "&Staysigned=" + Angemeldet_bleiben.ToString().ToLower());
                     }
                 }

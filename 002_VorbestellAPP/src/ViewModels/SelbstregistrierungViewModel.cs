@@ -194,9 +194,9 @@ namespace VorbestellAPP.ViewModels
             {
                 AppShell.LoginPage_IsOpen = true;
             }
-            // A bool is written as "True" or "False". For example, user "abc" and project "12"
-            // give "LoginPage?xBenutzername=abc&Projektnr=12&Staysigned=True".
-            await Shell.Current?.GoToAsync($"{"LoginPage"}?xBenutzername={_benutzername}&Projektnr={_projektnummer}&Staysigned={_staysigned}");
+            // A bool is written as "True" or "False"; name and number are escaped. For example, user
+            // "abc" and project "12" give "LoginPage?xBenutzername=abc&Projektnr=12&Staysigned=True".
+            await Shell.Current?.GoToAsync($"{"LoginPage"}?xBenutzername={Uri.EscapeDataString(_benutzername)}&Projektnr={Uri.EscapeDataString(_projektnummer)}&Staysigned={_staysigned}");
         }
         public override async Task Initialize()
         {
@@ -208,7 +208,7 @@ namespace VorbestellAPP.ViewModels
         /// </summary>
         public async void CloseScanView()
         {
-            await Task.Run(() =>
+            await Application.Current.Dispatcher.DispatchAsync(() =>
             {
                 Schalter_On = !Schalter_On;
                 Schalter_Off = !Schalter_Off;

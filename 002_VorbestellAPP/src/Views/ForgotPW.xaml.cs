@@ -402,11 +402,13 @@ public partial class ForgotPW : ContentPage
 			// send it there.
 			await Email.ComposeAsync(message);
         }
-		catch (FeatureNotSupportedException)
+		catch (FeatureNotSupportedException fnsEx)
 		{
+            ErrorLogger.ShowErrorLog(true, fnsEx.Message, "SendPWToEmail_Clicked", "ForgotPW");
         }
-        catch (Exception)
+        catch (Exception ex)
         {
+            ErrorLogger.ShowErrorLog(true, ex.Message, "SendPWToEmail_Clicked", "ForgotPW");
         }
     }
 

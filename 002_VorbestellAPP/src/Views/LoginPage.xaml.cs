@@ -383,8 +383,9 @@ public partial class LoginPage : ContentPage
 			if (firstBarcode is not null)
 			{
 				// The view is touched on the UI thread; handling then moves to a background task.
-				// BarcodesLesen is cleared inside that task, so detections arriving before it runs
-				// can still pass the check above.
+				// BarcodesLesen is cleared here, before dispatching, so detections arriving before
+				// that task runs are dropped by the check above.
+				BarcodesLesen = false;
 				Dispatcher.Dispatch(() =>
 				{
 					if (ZXing.Net.Maui.Controls.BarcodeGeneratorView.ValueProperty is not null)
@@ -393,7 +394,6 @@ public partial class LoginPage : ContentPage
 
 						_ = Task.Run(async () =>
 						{
-							BarcodesLesen = false;
 							await Handle_OnScanResultProjektNr(firstBarcode.Value);
 						});
 					}
@@ -620,8 +620,11 @@ public partial class LoginPage : ContentPage
 			ProjektNrEntry.BackgroundColor = Color.FromArgb("#696969");
 			// Completed and Unfocused both call the same handler, so leaving the field without
 			// pressing enter still commits the project number, and both may fire for one edit.
-			// Each call of this method adds the handlers again.
+			// Each call of this method runs again on a new layout, so the handlers are removed
+			// before they are added.
+			ProjektNrEntry.Completed -= OnProjektNrCompleted;
 			ProjektNrEntry.Completed += OnProjektNrCompleted;
+			ProjektNrEntry.Unfocused -= OnProjektNrCompleted;
 			ProjektNrEntry.Unfocused += OnProjektNrCompleted;
 		}
 		catch (Exception e)
@@ -638,6 +641,7 @@ public partial class LoginPage : ContentPage
 			SKNr_Button.BorderWidth = 0;
 			SKNr_Button.BorderColor = App.Black;
 			SKNr_Button.HeightRequest = 1.5 * _heigtrequest;
+			SKNr_Button.Clicked -= ScanProjektNr_Clicked;
 			SKNr_Button.Clicked += ScanProjektNr_Clicked;
 			LbQrCode.Text = VorbestellAPPRes.login_scanqrcode;
 			LbQrCode.FontSize = _fontsize;
@@ -696,8 +700,11 @@ public partial class LoginPage : ContentPage
 			BenutzernameEntry.TextColor = EntryfieldTextColor;
 			BenutzernameEntry.PlaceholderColor = EntryfieldTextColor;
 			BenutzernameEntry.BackgroundColor = Color.FromArgb("#696969");
+			BenutzernameEntry.Focused -= OnEntryFocused;
 			BenutzernameEntry.Focused += OnEntryFocused;
+			BenutzernameEntry.Completed -= OnBenutzernameCompleted;
 			BenutzernameEntry.Completed += OnBenutzernameCompleted;
+			BenutzernameEntry.Unfocused -= OnBenutzernameCompleted;
 			BenutzernameEntry.Unfocused += OnBenutzernameCompleted;
 		}
 		catch (Exception e)
@@ -729,8 +736,11 @@ public partial class LoginPage : ContentPage
             PasswortEntry.PlaceholderColor = EntryfieldTextColor;
             PasswortEntry.BackgroundColor = Color.FromArgb("#696969"); // grau
 
+            PasswortEntry.Completed -= OnPasswortCompleted;
             PasswortEntry.Completed += OnPasswortCompleted;
+            PasswortEntry.Unfocused -= OnPasswortCompleted;
             PasswortEntry.Unfocused += OnPasswortCompleted;
+            PasswortEntry.Focused -= OnEntryFocused;
             PasswortEntry.Focused += OnEntryFocused;
         }
         catch (Exception e)
@@ -802,6 +812,7 @@ public partial class LoginPage : ContentPage
             PWVergessen_Button.HeightRequest = _heigtrequest;
             PWVergessen_Button.BorderColor = App.Black;
             PWVergessen_Button.BorderWidth = 1;
+            PWVergessen_Button.Clicked -= PasswortVergessen_Clicked;
             PWVergessen_Button.Clicked += PasswortVergessen_Clicked;
         }
         catch (Exception e)
@@ -898,7 +909,6 @@ public partial class LoginPage : ContentPage
                     }
                 }
             }
-            Newlogin=false;
             SLErklaerScanQRCode.BackgroundColor= DictionaryHelper.GetColor(this, "BoxViewColor");
 
             viewmodel.MarginEntryFrame = height < 1300 ? new Thickness(0, 5, 0, 5) : new Thickness(0, 10, 0, 10);
@@ -934,6 +944,7 @@ public partial class LoginPage : ContentPage
             int passwdButtonHeigth = DeviceHelper.DeviceIsTablet() ? 68 : 34;
             Init_ShowPW_Button(passwdButtonHeigth, _heigtrequest + 4);
             Init_AngemeldetBleiben(DeviceHelper.DeviceIsTablet() ? 28 : 17, _heigtrequest);
+            Newlogin=false;
 
             double loginButtonHeight;
             // The login button is 1.7 times the entry height under Material and 1.5 times
@@ -1036,7 +1047,7 @@ public partial class LoginPage : ContentPage
                         if (((Ess_ResponseError)deserializedData).detail.Length > 0)
                         {
                             var detailSerializer = new SerializeJsonData<Error_detail>(((Ess_ResponseError)deserializedData).detail);
-                            if (detailSerializer != null) {
+                            if (detailSerializer.deserializedData != null) {
                                 if (detailSerializer.deserializedData != null)
                                 {
                                     // The nested code reuses the top-level ticket codes, so an
@@ -1435,6 +1446,7 @@ public partial class LoginPage : ContentPage
 				catch (Exception exj)
 				{
 					ErrorLogger.ShowErrorLogAsync(true, exj.Message, "Handle_OnScanResultProjektNr", "LoginPage-2");
+					return;
 				}
 			}
 			string[] array = res.Split(new char[1] { '?' });
@@ -1481,8 +1493,7 @@ public partial class LoginPage : ContentPage
 					else
 					{
 						string projnr = array[0];
-						int vgllen = "HTTPS://QR.EXAMPLE/VB/".Length;
-						string userguid = projnr.Substring(vgllen, projnr.Length - vgllen);
+						string userguid = projnr.Substring(projnr.LastIndexOf('/') + 1);
 						await App._todoService.HoleProjectIDOfShorturl(userguid);
 						projectNr2 = App._todoService.GetRetString();
 						if (projectNr2.Length > 0)
@@ -1702,7 +1713,7 @@ public partial class LoginPage : ContentPage
 			}
 			int curpos = entry.CursorPosition;
 			string oldText = entry.Text;
-			if (Regex.IsMatch(entry.Text, "[\\\\/:*?\"<>''|;!§$%&]$"))
+			if (Regex.IsMatch(oldText[curpos].ToString(), "[\\\\/:*?\"<>''|;!§$%&]$"))
 			{
 				if (entry.CursorPosition == 0)
 				{

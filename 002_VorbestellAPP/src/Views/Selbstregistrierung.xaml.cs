@@ -148,7 +148,7 @@ public partial class Selbstregistrierung : ContentPage
         viewmodel.BackgroundImage = App.BackGImage;
         //DataBinding Commands
         goBackCommand = new Command(viewmodel.NavigateBack);
-        closescanview = new Command(viewmodel.CloseScanView);
+        closescanview = new Command(() => ScanWindowOnOut(false));
         // The view model's back command starts as the normal navigation. ScanWindowOnOut swaps it
         // to closescanview while the scanner is shown and back again afterwards.
         viewmodel.GoBackCommand = goBackCommand;
@@ -575,11 +575,8 @@ public partial class Selbstregistrierung : ContentPage
         {
             if(ProjektNrScanView!= null)
             {
-                if(schalter)
-                {
-                    ProjektNrScanView.IsVisible = schalter;
-                    ProjektNrScanView.IsTorchOn=schalter;
-                }
+                ProjektNrScanView.IsVisible = schalter;
+                ProjektNrScanView.IsTorchOn=schalter;
             }
             else
             {
@@ -811,11 +808,12 @@ public partial class Selbstregistrierung : ContentPage
     {
         try
         {
-            // The camera preview is hidden when the page leaves, and the open flag is reset so
-            // that the page can be navigated to again.
+            // The camera preview and torch are switched off when the page leaves, and the open
+            // flag is reset so that the page can be navigated to again.
             if(DependencyService.Get<IImeiService>().HasCameraRights() && ProjektNrScanView!=null)
             {
                 ProjektNrScanView.IsVisible=false;
+                ProjektNrScanView.IsTorchOn=false;
             }
             AppShell.Selbstregistrierung_IsOpen=false;
 
