@@ -11,7 +11,9 @@ public class IdCardTests : PhoneTestBase
         get
         {
             string original = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "seed.json"));
-            File.WriteAllText(seed, original.Replace("\"cardLeaseSeconds\": 300", "\"cardLeaseSeconds\": 30"));
+            // Tim's name holds quotes and his number a back slash.
+            File.WriteAllText(seed, original.Replace("\"cardLeaseSeconds\": 300", "\"cardLeaseSeconds\": 30")
+                .Replace("\"nr\": \"1003\"", "\"nr\": \"10\\\\03\"").Replace("\"firstname\": \"Tim\"", "\"firstname\": \"Tim \\\"Timmi\\\"\""));
             return new[] { "--seed", seed };
         }
     }
@@ -31,6 +33,27 @@ public class IdCardTests : PhoneTestBase
         string renewed = Run("wait 20");
         Assert.NotEqual(Card(fresh), Card(renewed));
         Assert.NotEqual(Card(renewed), Card(Run("tap newTimespan")));
+    }
+
+    [Fact]
+    public void NameWithQuotesAndCardNumberWithABackslashAreKept()
+    {
+        string picture = Path.Combine(DataDir, "red.png");
+        File.WriteAllBytes(picture, AccountPopupAvatarTests.Png);
+        StartAndLogIn("4711", "tim.tal", "geheim3");
+
+        string fresh = Run("tap Ausweis");
+        Assert.Contains("[QR BarcodeImageView] 4711-10\\03-", fresh);
+        Run("tap CloseButton");
+        Assert.Equal(Card(fresh), Card(Run("tap Ausweis")));
+        Run("tap CloseButton");
+        Run("tap Avatar");
+        Run("tap ButNewImage");
+        Assert.Contains("[Button Portal] Tim \"Timmi\" Tal", Run("pick " + picture));
+        Run("tap Portal");
+        Assert.Contains("[Button Portal] Tim \"Timmi\" Tal", Run("web /Default.aspx"));
+        Quit();
+        Assert.Contains("[Button Portal] Tim \"Timmi\" Tal", StartPhone());
     }
 
     [Fact]

@@ -97,10 +97,16 @@ public class RegistrationLegalLogTests : PhoneTestBase
     public void LogFilesAreSentAtTheStartAndFromTheMainMenu()
     {
         Directory.CreateDirectory(Path.Combine(DataDir, "files"));
-        File.WriteAllText(Path.Combine(DataDir, "files", "Crash_AND_x_2020-01-01.log"), "Datum:2020-01-01 Alt" + Environment.NewLine);
+        File.WriteAllText(Path.Combine(DataDir, "files", "Crash_AND_x_2020-01-01.log"), "Datum:2020-01-01 Alt \"C:\\x\"" + Environment.NewLine);
         StartPhone();
         Assert.Empty(LogFiles());
-        Assert.Contains("Crash_AND_x_2020-01-01.log", File.ReadAllText(StatePath));
+        using (var state = System.Text.Json.JsonDocument.Parse(File.ReadAllText(StatePath)))
+        {
+            string body = state.RootElement.GetProperty("logs")[0].GetProperty("body").GetString()!;
+            using var sent = System.Text.Json.JsonDocument.Parse(body);
+            Assert.Equal("Crash_AND_x_2020-01-01.log", sent.RootElement.GetProperty("file_name").GetString());
+            Assert.Equal("Datum:2020-01-01 Alt \"C:\\x\"", sent.RootElement.GetProperty("lines")[0].GetString());
+        }
 
         RegisterWith("4713");
         Run("answer OK");

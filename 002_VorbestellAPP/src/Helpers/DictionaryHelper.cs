@@ -1,4 +1,5 @@
 using System.Text;
+using System.Text.Json;
 using VorbestellAPP.Models;
 
 namespace VorbestellAPP.Helpers;
@@ -6,9 +7,10 @@ namespace VorbestellAPP.Helpers;
 public static class DictionaryHelper
 {
     /// <summary>
-    /// Builds the JSON text by concatenation without escaping, so a quote or backslash in any field
-    /// produces invalid JSON. "staysigned" is written as a JSON boolean, while the later flags are
-    /// written as the strings "true" or "false".
+    /// Builds the JSON text by concatenation; every text value but cardnr, which comes with its
+    /// back slashes doubled, is JSON-escaped, so a quote or backslash in it is read back as typed.
+    /// "staysigned" is written as a JSON boolean, while the later flags are written as the strings
+    /// "true" or "false".
     /// </summary>
     public static StringBuilder Make_EssOrderData(SerializeJsonData<Ess_order> _ud, string cardnr, string leasetimesec, string _date)
     {
@@ -17,31 +19,37 @@ public static class DictionaryHelper
         // enabled. For example, staysigned false with qrcardEnabled true gives "false".
         bool qrenabled = _ud.deserializedData.staysigned && _ud.deserializedData.qrcardEnabled ? true : false;
         s.Append('{');
-        s.Append("\"user\":\"" + _ud.deserializedData.user + "\",");
-        s.Append("\"pnr\":\"" + _ud.deserializedData.pnr + "\",");
-        s.Append("\"typ\":\"" + _ud.deserializedData.typ + "\",");
-        s.Append("\"security\":\"" + _ud.deserializedData.security + "\",");
+        s.Append("\"user\":\"" + JsonText(_ud.deserializedData.user) + "\",");
+        s.Append("\"pnr\":\"" + JsonText(_ud.deserializedData.pnr) + "\",");
+        s.Append("\"typ\":\"" + JsonText(_ud.deserializedData.typ) + "\",");
+        s.Append("\"security\":\"" + JsonText(_ud.deserializedData.security) + "\",");
         s.Append("\"staysigned\":" + _ud.deserializedData.staysigned.ToString().ToLower() + ",");
-        s.Append("\"Guid\":\"" + _ud.deserializedData.Guid + "\",");
-        s.Append("\"Token\":\"" + _ud.deserializedData.Token + "\",");
-        s.Append("\"Url\":\"" + _ud.deserializedData.Url + "\",");
-        s.Append("\"customername\":\"" + _ud.deserializedData.customername + "\",");
-        s.Append("\"projectname\":\"" + _ud.deserializedData.projectname + "\",");
-        s.Append("\"locationname\":\"" + _ud.deserializedData.locationname + "\",");
-        s.Append("\"locationshort\":\"" + _ud.deserializedData.locationshort + "\",");
-        s.Append("\"classname\":\"" + _ud.deserializedData.classname + "\",");
-        s.Append("\"groupname\":\"" + _ud.deserializedData.groupname + "\",");
+        s.Append("\"Guid\":\"" + JsonText(_ud.deserializedData.Guid) + "\",");
+        s.Append("\"Token\":\"" + JsonText(_ud.deserializedData.Token) + "\",");
+        s.Append("\"Url\":\"" + JsonText(_ud.deserializedData.Url) + "\",");
+        s.Append("\"customername\":\"" + JsonText(_ud.deserializedData.customername) + "\",");
+        s.Append("\"projectname\":\"" + JsonText(_ud.deserializedData.projectname) + "\",");
+        s.Append("\"locationname\":\"" + JsonText(_ud.deserializedData.locationname) + "\",");
+        s.Append("\"locationshort\":\"" + JsonText(_ud.deserializedData.locationshort) + "\",");
+        s.Append("\"classname\":\"" + JsonText(_ud.deserializedData.classname) + "\",");
+        s.Append("\"groupname\":\"" + JsonText(_ud.deserializedData.groupname) + "\",");
         s.Append("\"qrcardEnabled\":\"" + qrenabled.ToString().ToLower() + "\",");
         s.Append("\"eBonEnabled\":\"" + _ud.deserializedData.eBonEnabled.ToString().ToLower() + "\",");
         s.Append("\"projectisinmeintenance\":\"" + _ud.deserializedData.projectisinmeintenance.ToString().ToLower() + "\",");
         s.Append("\"cardnr\":\"" + cardnr + "\",");
-        s.Append("\"leasetimesec\":\"" + leasetimesec + "\",");
-        s.Append("\"leasedate\":\"" + _date + "\",");
-        s.Append("\"version\":\"" + _ud.deserializedData.version + "\",");
-        s.Append("\"daystates\":\"" + _ud.deserializedData.daystates + "\",");
-        s.Append("\"profilimage\":\"" + _ud.deserializedData.profilimage + "\"");
+        s.Append("\"leasetimesec\":\"" + JsonText(leasetimesec) + "\",");
+        s.Append("\"leasedate\":\"" + JsonText(_date) + "\",");
+        s.Append("\"version\":\"" + JsonText(_ud.deserializedData.version) + "\",");
+        s.Append("\"daystates\":\"" + JsonText(_ud.deserializedData.daystates) + "\",");
+        s.Append("\"profilimage\":\"" + JsonText(_ud.deserializedData.profilimage) + "\"");
         s.Append('}');
         return s;
+    }
+
+    internal static string JsonText(string? value)
+    {
+        // Every text value is JSON-escaped so quotes or backslashes in it cannot break the record.
+        return JsonEncodedText.Encode(value ?? "").ToString();
     }
     /// <summary>
     /// Orientation 0 picks sizes by width, and any other value picks them by height. Tablets always

@@ -155,12 +155,10 @@ namespace VorbestellAPP.Helpers
                     json.Append("\"displayinweekview\"" + ":" + item.displayinweekview.ToString().ToLower() + ",");
                     json.Append("\"weekofyear\"" + ":" + item.weekofyear.ToString() + ",");
                     json.Append("\"closinggroup\"" + ":" + "\"" + item.closinggroup + "\",");
-                    // This object is closed here, and display_order and display_cancel are written
-                    // after the closing brace. The output therefore differs in structure from
-                    // MakeCalendarData2.
-                    json.Append("\"closingdetail\"" + ":" + "\"" + closingdetail + "\"},");
+                    json.Append("\"closingdetail\"" + ":" + "\"" + closingdetail + "\",");
                     json.Append("\"display_order\"" + ":" + "\"" + item.display_order + "\",");
-                    json.Append("\"display_cancel\"" + ":" + "\"" + item.display_cancel + "\"},");
+                    // count starts at 1, so only the last item ends without a comma.
+                    json.Append("\"display_cancel\"" + ":" + "\"" + item.display_cancel + "\"}" + (count < _data.days.Length ? "," : ""));
 
                     count++;
                 }
@@ -546,49 +544,49 @@ namespace VorbestellAPP.Helpers
                     {
                         StringBuilder json = new StringBuilder();
                         json.Append("{");
-                        json.Append("\"user\":\"" + deserializedGuidData.user + "\",");
-                        json.Append("\"pnr\":\"" + deserializedGuidData.pnr + "\",");
+                        json.Append("\"user\":\"" + DictionaryHelper.JsonText(deserializedGuidData.user) + "\",");
+                        json.Append("\"pnr\":\"" + DictionaryHelper.JsonText(deserializedGuidData.pnr) + "\",");
                         json.Append("\"typ\":\"" + deserializedGuidData.typ + "\",");
                         json.Append("\"security\":\"" + deserializedGuidData.security + "\",");
                         json.Append("\"staysigned\":" + deserializedGuidData.staysigned.ToString().ToLower() + ",");
-                        json.Append("\"Guid\":\"" + deserializedGuidData.Guid + "\",");
-                        json.Append("\"Token\":\"" + deserializedGuidData.Token + "\",");
-                        json.Append("\"Url\":\"" + deserializedGuidData.Url + "\",");
-                        json.Append("\"customername\":\"" + deserializedGuidData.customername + "\",");
-                        json.Append("\"projectname\":\"" + deserializedGuidData.projectname + "\",");
-                        json.Append("\"locationname\":\"" + deserializedGuidData.locationname + "\",");
-                        json.Append("\"locationshort\":\"" + deserializedGuidData.locationshort + "\",");
-                        json.Append("\"classname\":\"" + deserializedGuidData.classname + "\",");
-                        json.Append("\"groupname\":\"" + deserializedGuidData.groupname + "\",");
+                        json.Append("\"Guid\":\"" + DictionaryHelper.JsonText(deserializedGuidData.Guid) + "\",");
+                        json.Append("\"Token\":\"" + DictionaryHelper.JsonText(deserializedGuidData.Token) + "\",");
+                        json.Append("\"Url\":\"" + DictionaryHelper.JsonText(deserializedGuidData.Url) + "\",");
+                        json.Append("\"customername\":\"" + DictionaryHelper.JsonText(deserializedGuidData.customername) + "\",");
+                        json.Append("\"projectname\":\"" + DictionaryHelper.JsonText(deserializedGuidData.projectname) + "\",");
+                        json.Append("\"locationname\":\"" + DictionaryHelper.JsonText(deserializedGuidData.locationname) + "\",");
+                        json.Append("\"locationshort\":\"" + DictionaryHelper.JsonText(deserializedGuidData.locationshort) + "\",");
+                        json.Append("\"classname\":\"" + DictionaryHelper.JsonText(deserializedGuidData.classname) + "\",");
+                        json.Append("\"groupname\":\"" + DictionaryHelper.JsonText(deserializedGuidData.groupname) + "\",");
                         // Unlike staysigned and menuplanbuttonvisible, these booleans are stored
                         // as quoted strings. Reading them back depends on the deserializer
                         // accepting that.
                         json.Append("\"qrcardEnabled\":\"" + deserializedGuidData.qrcardEnabled.ToString().ToLower() + "\",");
                         json.Append("\"eBonEnabled\":\"" + deserializedGuidData.eBonEnabled.ToString().ToLower() + "\",");
-                        json.Append("\"cardnr\":\"" + deserializedGuidData.cardnr + "\",");
-                        json.Append("\"leasetimesec\":\"" + deserializedGuidData.leasetimesec + "\",");
+                        json.Append("\"cardnr\":\"" + DictionaryHelper.JsonText(deserializedGuidData.cardnr) + "\",");
+                        json.Append("\"leasetimesec\":\"" + DictionaryHelper.JsonText(deserializedGuidData.leasetimesec) + "\",");
                         // Stores leasedateutc under the key "leasedate".
-                        json.Append("\"leasedate\":\"" + deserializedGuidData.leasedateutc + "\",");
-                        json.Append("\"version\":\"" + deserializedGuidData.version + "\",");
+                        json.Append("\"leasedate\":\"" + DictionaryHelper.JsonText(deserializedGuidData.leasedateutc) + "\",");
+                        json.Append("\"version\":\"" + DictionaryHelper.JsonText(deserializedGuidData.version) + "\",");
                         // daystates holds quoted text itself, so its inner quotes are escaped to
                         // keep the stored JSON readable.
-                        json.Append("\"daystates\":\"" + (deserializedGuidData.daystates ?? "").Replace("\"", @"\""") + "\",");
+                        json.Append("\"daystates\":\"" + DictionaryHelper.JsonText(deserializedGuidData.daystates) + "\",");
                         json.Append("\"profilimageAllowed\":\"" + deserializedGuidData.profilimageAllowed.ToString().ToLower() + "\",");
                         json.Append("\"projectwithpermissions\":\"" + deserializedGuidData.projectwithpermissions.ToString().ToLower() + "\",");
                         json.Append("\"projectisinmeintenance\":\"" + deserializedGuidData.projectisinmeintenance.ToString().ToLower() + "\",");
-                        json.Append("\"avatar_write_securecode\":\"" + deserializedGuidData.avatar_write_securecode + "\",");
+                        json.Append("\"avatar_write_securecode\":\"" + DictionaryHelper.JsonText(deserializedGuidData.avatar_write_securecode) + "\",");
                         // With no lastupdate, the current UTC time is saved in the same format
                         // that SetLastUpdate parses.
                         json.Append("\"lastupdate\":\"" + (deserializedGuidData.lastupdate ?? DateTime.Now.ToUniversalTime().ToString("yyyy-MM-dd HH:mm:ss")) + "\",");
 
                         json.Append("\"menuplanbuttonvisible\":" + deserializedGuidData.menuplanbuttonvisible.ToString().ToLower() + ",");
-                        json.Append("\"menuplanhref\":\"" + deserializedGuidData.menuplanhref + "\",");
-                        json.Append("\"menuplanorientation\":\"" + deserializedGuidData.menuplanorientation + "\",");
-                        json.Append("\"menuplandescription\":\"" + deserializedGuidData.menuplandescription + "\",");
+                        json.Append("\"menuplanhref\":\"" + DictionaryHelper.JsonText(deserializedGuidData.menuplanhref) + "\",");
+                        json.Append("\"menuplanorientation\":\"" + DictionaryHelper.JsonText(deserializedGuidData.menuplanorientation) + "\",");
+                        json.Append("\"menuplandescription\":\"" + DictionaryHelper.JsonText(deserializedGuidData.menuplandescription) + "\",");
 
                         // The stored line breaks are written as escape sequences so that the JSON
                         // string stays on one line.
-                        json.Append("\"menuplanbuttonimage\":\"" + (deserializedGuidData.menuplanbuttonimage ?? "").Replace("\r\n", "\\r\\n") + "\",");
+                        json.Append("\"menuplanbuttonimage\":\"" + DictionaryHelper.JsonText(deserializedGuidData.menuplanbuttonimage) + "\",");
 
                         // Image rule: with no stored image, the incoming values are used. With a
                         // stored image, an incoming non-null image wins; otherwise the stored
@@ -1082,8 +1080,8 @@ namespace VorbestellAPP.Helpers
             String filename = CreateDaylyLogfilename();
             if (Exists(filename))
             {
-                // Opens by bare file name, not by the app data path, and the stream is never read.
-                System.IO.Stream fs = File.OpenRead(filename);
+                // Opens the file in the app data directory; the stream is not read and is closed again.
+                using System.IO.Stream fs = File.OpenRead(GetFilePath(filename));
             }
         }
 

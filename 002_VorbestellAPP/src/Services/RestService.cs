@@ -523,6 +523,7 @@ namespace VorbestellAPP.Services
             }
             catch(Exception ex)
             {
+                this.retLoginData = null;
                 ErrorLogger.ShowErrorLog(true, ex.Message, "HoleLoginData", "RestService");
             }
         }
@@ -629,11 +630,11 @@ namespace VorbestellAPP.Services
                     // The counter marks the last line so that it gets no trailing comma.
                     if (counter== data.lines.Count())
                     {
-                        sb.Append("\"" + line + "\"");
+                        sb.Append("\"" + DictionaryHelper.JsonText(line) + "\"");
                     }
                     else
                     {
-                        sb.Append("\"" + line + "\",");
+                        sb.Append("\"" + DictionaryHelper.JsonText(line) + "\",");
                     }
                     counter++;
                 }
@@ -691,7 +692,7 @@ namespace VorbestellAPP.Services
                         }
                         else
                         {
-                            retAnswer_SendAvatarData = Answer_SendAvatarData.OK; 
+                            retAnswer_SendAvatarData = Answer_SendAvatarData.UNKNOWN_ERROR; 
                         }
                     }
                 else if (avatardata.GetType().ToString().CompareTo("VorbestellAPP.Ess_ResponseSendAvatarData") == 0)
@@ -803,7 +804,7 @@ namespace VorbestellAPP.Services
                                 {
                                     SerializeJsonData<Error_detail> anlage = new SerializeJsonData<Error_detail>(detail);
 
-                                    if (anlage != null)
+                                    if (anlage.deserializedData != null)
                                     {
                                         if (anlage.deserializedData != null)
                                         {

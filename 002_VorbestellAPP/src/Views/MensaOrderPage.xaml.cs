@@ -287,7 +287,7 @@ namespace VorbestellAPP.Views
                             if (!AppShell.LoginPage_IsOpen)
                             {
                                 AppShell.LoginPage_IsOpen = true;
-                                _ = Shell.Current.GoToAsync($"{nameof(LoginPage)}?xBenutzername={save_user}" + "&Projektnr=" + save_pnr + "&Staysigned" + save_staysigned);
+                                _ = Shell.Current.GoToAsync($"{nameof(LoginPage)}?xBenutzername={save_user}" + "&Projektnr=" + save_pnr + "&Staysigned=" + save_staysigned);
                             }
                         }
                         else if (((Ess_ResponseError)_retdata).status.CompareTo("403") == 0)
@@ -308,6 +308,8 @@ namespace VorbestellAPP.Views
 #pragma warning disable CS8604 // Mögliches Nullverweisargument. _retdata was checked before
                         if (((Ess_ResponseGetCardNrOK)_retdata).cardnr.Length > 0)
                         {
+                            // The barcode shows the card number as sent.
+                            string cardnr = ((Ess_ResponseGetCardNrOK)_retdata).cardnr;
                             // cardnr contains \ back slash which will be in json a double back slash 
                             if (((Ess_ResponseGetCardNrOK)_retdata).cardnr.IndexOf('\\') > -1)
                             {
@@ -326,7 +328,7 @@ namespace VorbestellAPP.Views
                             // same Guid, so each account keeps exactly one stored card record.
                             DictionaryHelper.DeleteFromPreference(_userData.deserializedData.Guid);
                             DictionaryHelper.WriteToPreference(_userData.deserializedData.Guid, sb.ToString());
-                            BarcodeImageView.Value = ((Ess_ResponseGetCardNrOK)_retdata).cardnr;
+                            BarcodeImageView.Value = cardnr;
                             if (!StLFQRCode.IsVisible)
                             {
                                 DigAusweisEinAus(true);
