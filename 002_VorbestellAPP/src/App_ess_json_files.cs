@@ -115,7 +115,7 @@ namespace VorbestellAPP
         public string order_desc = "";
         [System.Runtime.Serialization.DataMember(Name = "display_text", EmitDefaultValue = false)]
         public string display_text = "";
-        [System.Runtime.Serialization.DataMember(Name = "items", EmitDefaultValue = false)]
+        [System.Runtime.Serialization.DataMember(Name = "deadline", EmitDefaultValue = false)]
         public Deadline deadline;
         /// <summary>
         /// Counts stay 0 when absent. With EmitDefaultValue = false, a 0 is also left out when the

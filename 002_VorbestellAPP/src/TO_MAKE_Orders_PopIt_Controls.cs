@@ -240,8 +240,10 @@ namespace VorbestellAPP
     }
     /// <summary>
     /// Has no members. It serves only as a shared base type, so reply classes can be handled
-    /// through one type.
+    /// through one type. It carries DataContract so that a reply class with DataContract may
+    /// derive from it.
     /// </summary>
+    [DataContract]
     public class Ess_base
     {
         public Ess_base()
@@ -404,6 +406,7 @@ namespace VorbestellAPP
     /// The C# name _short is needed because "short" is a reserved word. The DataMember maps it back
     /// to the wire name "short".
     /// </summary>
+    [DataContract]
     public class Ess_ResponseGetProjectData : Ess_base
     {
         [DataMember(Name = "oid")]

@@ -344,7 +344,7 @@ public static class Api
         nr = p.Nr,
         name = p.Name,
         url = Base(ctx) + p.Url,
-        _short = p.Short,
+        @short = p.Short,
         statuscode = p.Maintenance ? -2000 : 0,
         ess_projecturlList = new[] { new { oid_project = p.Oid, _short = p.Short, url = Base(ctx) + p.Url } },
         orderapp_isactive = p.OrderAppActive,

@@ -17,6 +17,7 @@ namespace VorbestellAPP.Models
         public _Day[] days;
     }
 
+    [DataContract]
     public class _Day
     {
         [DataMember(Name = "date", EmitDefaultValue = false)]
