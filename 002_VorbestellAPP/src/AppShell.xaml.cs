@@ -94,14 +94,14 @@ public partial class AppShell : Shell
 public class MyFlyoutPage : FlyoutPage
 {
 
-    private BindableProperty qp;
+    private BindableProperty qp = DrawerWidthProperty;
 
     /// <summary>
-    /// Registered under the name "WidthRatio" with type int, while the default 0.2f is a float.
+    /// Registered under the name "WidthRatio" with type float and the default 0.2f.
     /// </summary>
     public static readonly BindableProperty DrawerWidthProperty = BindableProperty.Create(
         "WidthRatio",
-        typeof(int),
+        typeof(float),
         typeof(MyFlyoutPage),
         0.2f,
         BindingMode.TwoWay,

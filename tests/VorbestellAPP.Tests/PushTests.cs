@@ -59,6 +59,19 @@ public class PushTests : PhoneTestBase
     }
 
     [Fact]
+    public void OpenUrlPushedBeforeTheListOpensOnceTheListShows()
+    {
+        StartPhone();
+        string url = ServerUrl + "/Default.aspx";
+        Run($"push body=x title=Neuigkeit action_key=OPEN_URL action_data='{{\"url\":\"{url}\",\"customer_guid\":\"{MaxGuid}\"}}' showpopup=false");
+        Run("wait 6");
+
+        WaitFor(LogIn("4711", "max.muster", "geheim1"), screen => screen.TrimStart().StartsWith("== MensaOrderPage"));
+
+        Assert.Contains("[WebView PopupWebView] " + url, Popup(Run("wait 6")));
+    }
+
+    [Fact]
     public void OpenLinkShowsThePopupAndABackgroundTapClosesIt()
     {
         StartAndLogIn();

@@ -35,21 +35,20 @@ namespace VorbestellAPP.Android
                 // id, the other sees no change for that id.
                 if (App.GetUniversalValue("iPeID") == null || App.GetUniversalValue("iPeID") != iPeID)
                 {
-                    App.SetUniversalValue("iPeID", iPeID);
                     bSendToServer = true;
                 }
                 object token;
                 token = App.GetUniversalValue("PushServiceToken");
                 if (token == null || token.ToString() != strToken)
                 {
-                    // The raw token is stored, so later comparisons run on the raw form, not the
-                    // cleaned one.
-                    App.SetUniversalValue("PushServiceToken", strToken);
                     bSendToServer = true;
                 }
 
                 if (bSendToServer)
                 {
+                    // The raw token is stored, so later comparisons run on the raw form, not the
+                    // cleaned one.
+                    string strRawToken = strToken;
                     // Line breaks and surrounding whitespace are removed only from the copy sent
                     // to the server.
                     strToken = strToken.Replace("\n", "");
@@ -61,13 +60,17 @@ namespace VorbestellAPP.Android
                     Task<string?> tskRet = App.SendTokenToServerAsync(strToken); //Server Call
                     string? strRet = await tskRet;
                     strRet = strRet != null ? strRet.Replace("\"", "") : ""; //Ok oder Fehler
+                    // Id and token are stored only after the server call, so a failed call is
+                    // sent again next time.
+                    App.SetUniversalValue("iPeID", iPeID);
+                    App.SetUniversalValue("PushServiceToken", strRawToken);
                 }
             }
             catch(Exception ex)
             {
 
                 ErrorLogger.ShowErrorLog(false, ex.Message, "SendTokenToServerAsync", "MensaGetSetService_Android");
-                return bRet;
+                return false;
             }
             return bRet;
         }
@@ -84,7 +87,6 @@ namespace VorbestellAPP.Android
             {
                 if (App.GetUniversalValue("iPeID") == null || App.GetUniversalValue("iPeID") != iPeID)
                 {
-                    App.SetUniversalValue("iPeID", iPeID);
                     bUpdate = true;
                 }
                 if(bUpdate)
@@ -92,6 +94,9 @@ namespace VorbestellAPP.Android
                     Task<string?> tskRet = App.SendAgreementToServerAsync(); //Server Call
                     strRet = await tskRet;
                     strRet = strRet.Replace("\"", ""); //Ok oder Fehler
+                    // Stored only once an answer came; a failed request or a missing answer
+                    // throws before this, so the agreement is sent again for this user.
+                    App.SetUniversalValue("iPeID", iPeID);
                 }
             }
             catch(Exception ex)

@@ -19,8 +19,8 @@ public class EnumToStringConverter : ICommunityToolkitValueConverter
             
             if (value == null) return "";
             // Only a DayOfWeek value gives a day name, in the given culture, such as "Montag" for
-            // de-DE. Other values fail the cast and fall back to ToString().
-            return culture.DateTimeFormat.GetDayName((DayOfWeek)value);
+            // de-DE. Other values fall back to ToString().
+            return value is DayOfWeek day ? culture.DateTimeFormat.GetDayName(day) : value.ToString();
         }
         catch
         {

@@ -31,20 +31,20 @@ public class IsNotNullOrEmptyConverter : BaseConverterOneWay<object?, bool>
     /// </summary>
     /// <param name="value">The <see cref="object"/> to be converted.</param>
     /// <param name="culture"><see cref="CultureInfo"/>.</param>
-    /// <returns>A <see cref="bool"/> that represents if the value is null or a non-empty collection.</returns>
+    /// <returns>A <see cref="bool"/> that represents if the value is not null and not an empty collection.</returns>
     public override bool ConvertFrom(object? value, CultureInfo? culture = null) => IsNotNullOrEmpty(value);
     
     /// <summary>
-    /// null gives true, and a non-empty enumerable gives true. Strings are enumerable, so "" gives
-    /// false. Any other non-null value gives false.
+    /// null gives false, and a non-empty enumerable gives true. Strings are enumerable, so "" gives
+    /// false. Any other non-null value gives true.
     /// </summary>
     internal static bool IsNotNullOrEmpty(object? value)
     {
         return value switch
         {
-            null => true,
+            null => false,
             IEnumerable enumerable => enumerable.Cast<object?>().Any(),
-            _ => false,
+            _ => true,
         };
     }
 }

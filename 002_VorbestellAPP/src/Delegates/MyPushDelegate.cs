@@ -117,7 +117,8 @@ public class MyPushDelegate : IPushDelegate
                                 {
                                     // Opening is deferred. The first tick comes after 5 seconds,
                                     // and the popup opens only when App.SleepTimer is false and
-                                    // App.ShowPushnotificationPopup is true.
+                                    // App.ShowPushnotificationPopup is true; until then it
+                                    // ticks again every 5 seconds.
                                     var timer = Application.Current.Dispatcher.CreateTimer();
                                     timer.Interval = TimeSpan.FromSeconds(5);
                                     timer.Tick += (s, e) =>
@@ -149,8 +150,6 @@ public class MyPushDelegate : IPushDelegate
                                                 "_ConsumePData");
                                             timer.Stop();
                                         }
-
-                                        timer.Stop();
                                     };
 
                                     timer.Start();

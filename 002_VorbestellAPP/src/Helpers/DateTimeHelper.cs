@@ -104,16 +104,15 @@ namespace VorbestellAPP.Helpers
             {
                 CultureInfo ci = CultureInfo.CurrentUICulture;
                 // Reads language and country from the culture name, e.g. "en-US" gives "en" and
-                // "us". A name shorter than five characters, such as "de", makes Substring throw,
-                // which the catch turns into an empty string.
+                // "us". A name shorter than five characters, such as "de", has no country.
                 string aLang = ci.CompareInfo.Name.Substring(0, 2).ToLower();
-                string aCountry = ci.CompareInfo.Name.Substring(3, 2).ToLower();
+                string aCountry = ci.CompareInfo.Name.Length >= 5 ? ci.CompareInfo.Name.Substring(3, 2).ToLower() : "";
 
                 string timeonly = "HH:mm";
-                string timeonlyfr = "HH heures et mm";
+                string timeonlyfr = "HH 'heures et' mm";
                 string enus = "ddd dd-MM HH:mm";
                 string monusen = "ddd MM-dd HH:mm";
-                string fustr = "ddd dd-MM HH heures et mm";
+                string fustr = "ddd dd-MM HH 'heures et' mm";
                 string all = "ddd dd.MM HH:mm";
                 // With a tag such as today or tomorrow only the time is shown; without one the
                 // weekday and date come too. US English puts the month first, and unknown

@@ -311,8 +311,8 @@ public class CreateCalendarViewModel : CoreBaseViewModel
             else
             {
                 Calendar.DayStates = DayStates;
-                // Each call of InitCalendar with an existing calendar adds the handler again, so
-                // after n calls it runs n+1 times per update.
+                // Removed first so that repeated calls keep a single subscription.
+                Calendar.DaysUpdated -= Calendar_DaysUpdated;
                 Calendar.DaysUpdated += Calendar_DaysUpdated;
                 Calendar.UpdateDay(OutsideCalendarDay, Calendar.NavigatedDate);
                 Calendar.UpdateDays(Calendar.NavigatedDate);

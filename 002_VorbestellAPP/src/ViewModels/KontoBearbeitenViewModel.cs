@@ -182,7 +182,7 @@ namespace VorbestellAPP.ViewModels
                     };
                 }
             }
-            else
+            if (xspan == null)
             {	
                 xspan = new Span
                 {

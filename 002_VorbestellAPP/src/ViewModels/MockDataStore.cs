@@ -72,17 +72,18 @@ namespace VorbestellAPP.ViewModels
 
         /// <summary>
         /// Builds the shared card parameters from the stored form settings. If that key is missing,
-        /// it returns a default UserItem. It returns null if anything throws, for example when the
-        /// version's third part is not a number, because Convert.ToUInt16 then throws.
+        /// it returns a default UserItem. If anything throws, for example when the version's third
+        /// part is not a number, because Convert.ToUInt16 then throws, it returns the parameters
+        /// built so far.
         /// </summary>
         private UserItem MakeItemParams()
         {
+            UserItem uiparams = new UserItem();
             try
             {
                 var arrKeys = DictionaryHelper.GetPreferenceKeys();
                 string strPropdata;
                 SerializeJsonData<MensaOrderPageFormParams> uifp = null;
-                UserItem uiparams = new UserItem();
                 for (var i = 0; i < DictionaryHelper.CountPreferenceKeys(); i++)
                 {
                     strPropdata = arrKeys.ElementAt(i);
@@ -216,7 +217,7 @@ namespace VorbestellAPP.ViewModels
 
                 ErrorLogger.ShowErrorLog(true, ex.Message, "MakeItemParams", "MockDataStore");
             }
-            return null;
+            return uiparams;
         }
 
         /// <summary>
@@ -503,7 +504,7 @@ namespace VorbestellAPP.ViewModels
         /// Refreshes the text, avatar and command data of an existing card from a profile string
         /// and appends it. The caller must remove the old entry first, or the card appears twice.
         /// Unlike MakeUserItem, the customer name gets a trailing "\r\n", and AvatarSource takes
-        /// the raw profilimage string.
+        /// the profilimage string as it is unless it is base64 image data, which is decoded.
         /// </summary>
         void UpdateUserItem(string _propdata, ref UserItem uitem)
         {
@@ -538,7 +539,15 @@ namespace VorbestellAPP.ViewModels
                     uitem.Locationname = sj.deserializedData.locationname;
                     uitem.IsVisibleAusweisButton = sj.deserializedData.qrcardEnabled;
                     uitem.IsVisibleEBonButton = sj.deserializedData.eBonEnabled;
-                    uitem.AvatarSource = sj.deserializedData.profilimage;
+                    if (sj.deserializedData.profilimage.CheckIfBase64String())
+                    {
+                        byte[] Base64Stream = Convert.FromBase64String(sj.deserializedData.profilimage);
+                        uitem.AvatarSource = ImageSource.FromStream(() => new MemoryStream(Base64Stream));
+                    }
+                    else
+                    {
+                        uitem.AvatarSource = sj.deserializedData.profilimage;
+                    }
                     uitem.ProfilImageHash = sj.deserializedData.profilimagehash;
                     uitem.XGetKartenNrCommandPar = new GetKartenNrCommandPar(sj.deserializedData);
                     uitem.XSendAvatarCommandPar = new SendAvatarCommandPars(sj.deserializedData, uitem.Key, uitem.Id, uitem.IsVisibleCalendarButton);

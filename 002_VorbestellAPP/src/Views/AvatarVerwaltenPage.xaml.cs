@@ -92,8 +92,10 @@ public partial class AvatarVerwaltenPage : PopupPage
 
             orientation = (width > height) ? 1 : 0;    //0:= portrait, 1: = landscape
             if (firstround) last_orientation = orientation;
+            firstround = false;
 
-            // Once these flags are set they stay true, because nothing here resets them.
+            // orientation_changed stays set until the swap below has used it; deviceIdiom_changed
+            // stays true once set, because nothing here resets it.
             if (!orientation_changed)
                 orientation_changed = (orientation != last_orientation);
 
@@ -124,6 +126,7 @@ public partial class AvatarVerwaltenPage : PopupPage
                     App.ScreenHeight = dummy;
                 }
                 last_orientation = orientation;
+                orientation_changed = false;
             }
 
             // On iOS the allocated size is multiplied by the screen scale, while other platforms

@@ -198,9 +198,9 @@ public partial class BrowserPage : ContentPage
             }
 
             // On iOS the allocated size is scaled up by App.ScreenScale; elsewhere the stored
-            // screen size is used, and in landscape its swapped height becomes the width.
-            double realwidth = (DeviceHelper.BSIsIOS()) ? App.ScreenScale * width : (orientation == (int)App.DeviceOrientations.Landscape) ? App.ScreenHeight : App.ScreenWidth;
-            double realheight = (DeviceHelper.BSIsIOS()) ? App.ScreenScale * height : (orientation == (int)App.DeviceOrientations.Landscape) ? App.ScreenWidth : App.ScreenHeight;
+            // screen size is used, which the swap above already keeps in the current orientation.
+            double realwidth = (DeviceHelper.BSIsIOS()) ? App.ScreenScale * width : App.ScreenWidth;
+            double realheight = (DeviceHelper.BSIsIOS()) ? App.ScreenScale * height : App.ScreenHeight;
 
             // The stored width and height are only refreshed on the first call or after a turn;
             // other size passes reuse them.

@@ -64,7 +64,7 @@ public partial class BrowserPopupPage : PopupPage
                 profileOrderPageFormParamsJsonDataString = profileOrderPageFormParamsJsonDataString.Replace('\r', ' ');
 
                 Helpers.SerializeJsonData<Ess_order> deserializedData = new Helpers.SerializeJsonData<Ess_order>(profileOrderPageFormParamsJsonDataString);
-                if (deserializedData != null)
+                if (deserializedData != null && deserializedData.deserializedData != null)
                 {
                     
                     // If any of customername, locationshort or locationname is missing, the lines

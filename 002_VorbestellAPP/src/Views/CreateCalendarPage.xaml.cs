@@ -956,7 +956,7 @@ public partial class CreateCalendarPage : ContentPage
         __section75.SetValue(global::Microsoft.Maui.Controls.Label.TextColorProperty, global::Microsoft.Maui.Graphics.Colors.Black);
         __section76.Children.Add(__section75);
         __section95.Children.Add(__section76);
-        __section94.SetValue(global::Microsoft.Maui.Controls.ScrollView.OrientationProperty, global::Microsoft.Maui.ScrollOrientation.Horizontal);
+        __section94.SetValue(global::Microsoft.Maui.Controls.ScrollView.OrientationProperty, global::Microsoft.Maui.ScrollOrientation.Both);
         __section94.SetValue(global::Microsoft.Maui.Controls.VisualElement.BackgroundColorProperty, global::Microsoft.Maui.Graphics.Colors.Transparent);
         __section94.SetValue(global::Microsoft.Maui.Controls.Compatibility.Layout.IsClippedToBoundsProperty, false);
         __section94.SetValue(global::Microsoft.Maui.Controls.Compatibility.Layout.PaddingProperty, new global::Microsoft.Maui.Thickness(5));
