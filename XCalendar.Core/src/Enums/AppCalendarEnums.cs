@@ -1,4 +1,4 @@
-// The app's modified XCalendar.Core: the app's names for the calendar settings (written from their callers).
+// The app's modified XCalendar.Core: the app's names for the calendar settings.
 namespace XCalendar.Core.Enums
 {
     /// <summary>Values of Calendar.CalType.</summary>

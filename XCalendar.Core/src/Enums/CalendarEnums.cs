@@ -1,4 +1,4 @@
-// The app's modified XCalendar.Core: calendar settings (written from their callers).
+// The app's modified XCalendar.Core: calendar settings.
 namespace XCalendar.Core.Enums
 {
     /// <summary>What ChangeDateSelection does with the tapped date.</summary>

@@ -1,4 +1,4 @@
-// The app's modified XCalendar.Core: what Calendar<T> sets on each day (written from its callers).
+// The app's modified XCalendar.Core: what Calendar<T> sets on each day.
 using System.ComponentModel;
 
 // Oblivious on purpose: CalendarDay declares these strings as string and EventDay as string?, both

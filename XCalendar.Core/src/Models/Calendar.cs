@@ -1,4 +1,4 @@
-// The app's modified XCalendar.Core: one calendar page of days with the order calendar's day states (written from its callers).
+// The app's modified XCalendar.Core: one calendar page of days with the order calendar's day states.
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Globalization;
