@@ -19,7 +19,7 @@ namespace VorbestellAPP
         public static string googlePlayMarketUrl = "https://play.google.com/store/apps/details?id=YOUR_PACKAGE_ID";
         public static string MTCnterUrl = "https://www.vendor.example/CenterService/Zentrale/Rest/Api";
         public static string EbonUrl = "https://vendor.example/Publish/BON/BON_VIEW.aspx";
-        /*---CH2-1 Farbe Schwarz---------------2020-------------------*/
+        // Farbe Schwarz
         public static Color Black = Colors.Black;
         public static string ess_key = "YOUR_ESS_SERVICE_KEY";
 
@@ -56,7 +56,7 @@ namespace VorbestellAPP
             CreateCalendarPage
         };
         public static ImageSource CalendarAvatarSource = "avatar.png";
-        //CH2-3 Push_Notification
+        //Push_Notification
 
         public static bool ShowPushnotificationPopup = false;
 

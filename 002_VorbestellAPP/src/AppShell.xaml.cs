@@ -153,7 +153,7 @@ public static class Constants
     public static string LocalhostUrl = DeviceInfo.Platform == DevicePlatform.Android ? "10.0.2.2" : "localhost";
 
 
-    //CH2 TESTING
+    //TESTING
     public static string Scheme = "https";
 
     public static string Port = "5001";

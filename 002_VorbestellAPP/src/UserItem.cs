@@ -44,7 +44,6 @@ namespace VorbestellAPP
                 NewsPageCommand = new Command<Ess_order>(async (x) => await ExecuteLoadOrderPageCommand(x, "target=Mitteilung", 0, false, ""));
                 KontoWorkPageCommand = new Command<Ess_order>(async (x) => await ExcecuteKontoWorkPageCommand(x));
 
-                ///018 - Postmigration - UPN 
                 UserFrameThickness = "0.0,3.0,0.0,3.0";
 
 
@@ -55,7 +54,7 @@ namespace VorbestellAPP
                 WidthRequestAusweisButton = "50";
 
 
-                ///025 - Tablet
+                // Tablet
                 WidthRequestDefaultButton = DeviceHelper.DeviceIsTablet() ? "60" : "50";
                 // Both branches give the same margin, so tablets and phones look alike here.
                 ImgButtonMargin = DeviceHelper.DeviceIsTablet() ? new Thickness(5, 30, 5, 5) : new Thickness(5, 30, 5, 5);
@@ -357,7 +356,7 @@ namespace VorbestellAPP
                 {
                     if (Application.Current.MainPage.GetType().BaseType == typeof(Shell) && ((Shell)Application.Current.MainPage).CurrentPage.GetType() == typeof(MensaOrderPage))
                     {
-                        ///046 - projekt functions
+                        // projekt functions
                         if (!CheckFunctions.ProjectHasCalendarFunctionality(x.data_ess_order.version))
                         {
                             ArtURL = 0;
@@ -530,14 +529,14 @@ namespace VorbestellAPP
 
 
                        
-                        //30: Commands definieren 
+                        // Commands definieren 
                         NavigateCalendarCommand = new Command<int>(NavigateCalendar);
                         // Commands are created only together with the calendar, so they stay null
                         // until the first InitCalendar call with the button visible.
                         ChangeDateSelectionCommand = new Command<DateTime>(ChangeDateSelection);
 
-                        //30: Calender Event + Out of Range Day initialisieren
-                        //30: Outside == false : NavigatedDate.Year == day.Date.Year && NavigatedDate.Month == day.Date.Month;
+                        // Calender Event + Out of Range Day initialisieren
+                        // Outside == false : NavigatedDate.Year == day.Date.Year && NavigatedDate.Month == day.Date.Month;
                         Calendar.DaysUpdated += Calendar_DaysUpdated;
                         // Header first, then the days, both for the date the calendar is currently
                         // showing.
@@ -546,7 +545,7 @@ namespace VorbestellAPP
                     }
                     else
                     {
-                        //40: z.B. Undo
+                        // z.B. Undo
                         Calendar.DayStates = DayStates;
           
                         // The handler is added again on every refresh, so after n calls it runs n

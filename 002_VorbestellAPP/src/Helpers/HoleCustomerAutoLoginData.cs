@@ -177,7 +177,7 @@ public class HoleCustomerAutoLoginData
                     // qrcardEnabled is stored as true only if the user chose to stay signed in and
                     // the server enables it.
                     var chkDevice = Orderdata.staysigned && ((Ess_ResponseLoginOK)AutoLoginData).qrcardEnabled;
-                    // E6 does not answer version, day states, menu plan and image hash; they are
+                    // The auto-login answer has no version, day states, menu plan and image hash; they are
                     // carried over from the stored profile.
                     var stored = new SerializeJsonData<Ess_order>(DictionaryHelper.GetValueOfKey(Orderdata.Guid)).deserializedData ?? Orderdata;
                     // This JSON text is the saved login record. staysigned is written as a bare

@@ -677,7 +677,7 @@ namespace VorbestellAPP.ViewModels
         }
 
         /// <summary>
-        /// forceRefresh fetches the day states (E5) of every card with a calendar strip again, as
+        /// forceRefresh fetches the day states (/App/CustomerOrderCounter) of every card with a calendar strip again, as
         /// MakeUserItem does; an error answer leaves a card's states as they are. The live list is
         /// returned, not a copy.
         /// </summary>

@@ -169,7 +169,7 @@ public partial class CreateCalendarPage : ContentPage
 
     /// <summary>
     /// The stored day states are those of the last calendar request; a day ordered or cancelled
-    /// in the portal since then shows only after they are fetched again (E5). The fresh states go
+    /// in the portal since then shows only after they are fetched again (/App/CustomerOrderCounter). The fresh states go
     /// to the account (its tile strip) and rebuild this calendar; an error answer leaves both as
     /// they are.
     /// </summary>

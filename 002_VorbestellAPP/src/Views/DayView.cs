@@ -4,7 +4,7 @@ namespace VorbestellAPP.Views;
 
 /// <summary>
 /// The bindable properties shared by the calendar's day cells: DayView (the tile's 4-week strip,
-/// MensaOrderPage.3.xaml.cs) and DaylyDayView (the order calendar, CreateCalendarPage). The day
+/// MensaOrderPage) and DaylyDayView (the order calendar, CreateCalendarPage). The day
 /// templates bind them from a CalendarDay; the colour properties are set by the styles
 /// DefaultDayViewStyle / DefaultDaylyDayViewStyle (Resources/Styles/MyStyles.xaml).
 /// </summary>
