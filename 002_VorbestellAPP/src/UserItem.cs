@@ -27,21 +27,21 @@ namespace VorbestellAPP
                 // Every command but DayBestellPageCommand (tapped on the calendar) only acts while
                 // the shell's current page is a MensaOrderPage; from any other page a tap does nothing.
                 GetKartenNrCommand = new Command<GetKartenNrCommandPar>(async (x) => await ExecuteGetKartenNrCommand(x));
-                LoadOrderPageCommand = new Command<Ess_order>(async (x) => await ExecuteLoadOrderPageCommand(x, "", 0, false, ""));
-                BestellPageCommand = new Command<BestellCommandData>(async (x) => await ExecuteLoadBestellPageCommand(x, "target=ORDER", 0, false, ""));
+                LoadOrderPageCommand = new Command<Ess_order>(async (x) => await ExecuteLoadOrderPageCommand(x, "", (int)App.ArtUrl.APP, false, ""));
+                BestellPageCommand = new Command<BestellCommandData>(async (x) => await ExecuteLoadBestellPageCommand(x, "target=ORDER", (int)App.ArtUrl.APP, false, ""));
                 MenuPlanPageCommand = new Command<Order_Link>(async (x) => await ExecuteLoadMenuPlanPageCommand(x));
                 DayBestellPageCommand = new Command<String>(async (x) => await ExecuteLoadDayBestellPageCommand(x, false, ""));
                 // Same target as BestellPageCommand but asks for view type 2;
                 // ExecuteLoadBestellPageCommand lowers it to 0 when the calendar view cannot be
                 // shown.
-                CreateCalendarPageCommand = new Command<BestellCommandData>(async (x) => await ExecuteLoadBestellPageCommand(x, "target=ORDER", 2, false, ""));
-                KontoPageCommand = new Command<Ess_order>(async (x) => await ExecuteLoadOrderPageCommand(x, "target=KONTO", 0, false, ""));
+                CreateCalendarPageCommand = new Command<BestellCommandData>(async (x) => await ExecuteLoadBestellPageCommand(x, "target=ORDER", (int)App.ArtUrl.CALENDAR, false, ""));
+                KontoPageCommand = new Command<Ess_order>(async (x) => await ExecuteLoadOrderPageCommand(x, "target=KONTO", (int)App.ArtUrl.APP, false, ""));
                 WKTapCommand = new Command<string>(async (x) => await ExcecuteWKtapCommand(x));
                 // Receipts open with view type 1 and a visible heading, unlike the other
                 // order-page commands, which pass no heading.
-                EbonPageCommand = new Command<Ess_order>(async (x) => await ExecuteLoadOrderPageCommand(x, "", 1, true, VorbestellAPPRes.meine_belege));
+                EbonPageCommand = new Command<Ess_order>(async (x) => await ExecuteLoadOrderPageCommand(x, "", (int)App.ArtUrl.EBON, true, VorbestellAPPRes.meine_belege));
                 PickPhotoCommand = new Command<SendAvatarCommandPars>(async (x) => await ExecutePickPhotoCommand(x));
-                NewsPageCommand = new Command<Ess_order>(async (x) => await ExecuteLoadOrderPageCommand(x, "target=Mitteilung", 0, false, ""));
+                NewsPageCommand = new Command<Ess_order>(async (x) => await ExecuteLoadOrderPageCommand(x, "target=Mitteilung", (int)App.ArtUrl.APP, false, ""));
                 KontoWorkPageCommand = new Command<Ess_order>(async (x) => await ExcecuteKontoWorkPageCommand(x));
 
                 UserFrameThickness = "0.0,3.0,0.0,3.0";
@@ -359,11 +359,11 @@ namespace VorbestellAPP
                         // projekt functions
                         if (!CheckFunctions.ProjectHasCalendarFunctionality(x.data_ess_order.version))
                         {
-                            ArtURL = 0;
+                            ArtURL = (int)App.ArtUrl.APP;
                         }
                         else if (!CheckFunctions.MinOneDisplayInWeekview(x.data_ess_order.daystates))
                         {
-                            ArtURL = 0;
+                            ArtURL = (int)App.ArtUrl.APP;
                         }
 
                         // Compared as a string, so "00" or " 0" count as a non-empty basket.

@@ -111,7 +111,7 @@ public class HoleCustomerAutoLoginData
         try
         {
             // ArtURL 3 returns before anything else, so nothing is saved and no page is opened.
-            if (ArtURL == 3) return true;
+            if (ArtURL == (int)App.ArtUrl.CONSUMER) return true;
             // Any response that is neither an error nor a login result returns false without a
             // message.
             if (AutoLoginData.GetType().ToString().CompareTo("VorbestellAPP.Ess_ResponseLoginOK") == 0)
@@ -127,7 +127,7 @@ public class HoleCustomerAutoLoginData
                     {
                         // With url U, token T and Param P this gives "U/?T&P". A null Param throws
                         // at Param.Length and lands in the catch.
-                        case 0:
+                        case (int)App.ArtUrl.APP:
                             tChkUrl = ((Ess_ResponseLoginOK)AutoLoginData).url + "/?" +
                                       ((Ess_ResponseLoginOK)AutoLoginData).token;
                             if (Param.Length > 0) tChkUrl = tChkUrl + "&" + Param;
@@ -137,7 +137,7 @@ public class HoleCustomerAutoLoginData
 
                         // This result goes to XURL, not Data, and has no slash: "U?T&P". The "&"
                         // is kept even when Param is empty, which gives "U?T&".
-                        case 2:
+                        case (int)App.ArtUrl.CALENDAR:
                             tChkUrl = ((Ess_ResponseLoginOK)AutoLoginData).url;
                             tChkUrl1 = ((Ess_ResponseLoginOK)AutoLoginData).token;
                             if (Param.Length > 0) tParam = Param;
@@ -147,14 +147,14 @@ public class HoleCustomerAutoLoginData
 
                         // The receipt URL is built from App.EbonUrl and the stored Guid and pnr.
                         // lastupdate is set to the current UTC time as "yyyy-MM-dd HH:mm:ss".
-                        case 1:
+                        case (int)App.ArtUrl.EBON:
                             tChkUrl = App.EbonUrl;
                             tChkUrl = tChkUrl + "?cid=" + Orderdata.Guid + "&pid=" + Orderdata.pnr + "&dev=APP";
                             Data.SetUrl(tChkUrl);
                             Orderdata.lastupdate = DateTime.Now.ToUniversalTime().ToString("yyyy-MM-dd HH:mm:ss");
                             break;
                         
-                        case 3:
+                        case (int)App.ArtUrl.CONSUMER:
                             break;
 
                         default:
@@ -223,12 +223,12 @@ public class HoleCustomerAutoLoginData
                     DictionaryHelper.WriteToPreference(((Ess_ResponseLoginOK)AutoLoginData).guid, sb.ToString());
                     // ArtURL 2 does not navigate, because its URL is returned in XURL. The flag
                     // keeps the browser page from opening twice.
-                    if (ArtURL != 2 && !AppShell.BrowserPage_IsOpen)
+                    if (ArtURL != (int)App.ArtUrl.CALENDAR && !AppShell.BrowserPage_IsOpen)
                     {
                         AppShell.BrowserPage_IsOpen = true;
                         string tFlag = UebsEinAus.ToString().ToLower();
                         Shell.Current.GoToAsync(
-                            $"{nameof(BrowserPage)}?UebsEinAus={tFlag}&tUeberschrift={tUeberschrift}&gwp={0}");
+                            $"{nameof(BrowserPage)}?UebsEinAus={tFlag}&tUeberschrift={tUeberschrift}&gwp={(int)App.eGotoWhichPage.MensaOrderPage}");
                     }
 
                     return true;

@@ -338,11 +338,11 @@ namespace VorbestellAPP.Services
                 // back 2 days. On a Sunday (0) it goes back 6 days. On a Monday it stays put.
                 DateTime begin = DateTime.Now.ToUniversalTime();
                 int currentdayofweek = (int)begin.DayOfWeek;
-                if(currentdayofweek > 1) 
+                if(currentdayofweek > (int)DayOfWeek.Monday) 
                 {
                     begin = begin.AddDays(-currentdayofweek+1);
                 }
-                else if(currentdayofweek == 0)
+                else if(currentdayofweek == (int)DayOfWeek.Sunday)
                 {
                     begin = begin.AddDays(-6);
                 }

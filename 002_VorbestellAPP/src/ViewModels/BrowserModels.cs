@@ -344,7 +344,7 @@ public class BrowserModel : CoreBaseViewModel
     //Wenn auf der Seite des Browsers im Html Java Script für die Url "#CreateCalendarPage" angegeben wird
     //wird der Client hierhin gelenkt.
     //##################################################################
-    private int _gotowhichpage = 0;
+    private int _gotowhichpage = (int)App.eGotoWhichPage.MensaOrderPage;
     /// <summary>
     /// 0 and any unknown value open MensaOrderPage, 1 opens CreateCalendarPage; see the switch in
     /// NavigateToMensaOrderPage.
@@ -423,14 +423,14 @@ public class BrowserModel : CoreBaseViewModel
 
         switch (_gotowhichpageProp)
         {
-            case 0:
+            case (int)App.eGotoWhichPage.MensaOrderPage:
                 if (!AppShell.MensaOrderPage_IsOpen)
                 {
                     AppShell.MensaOrderPage_IsOpen = true;
                     await Shell.Current.GoToAsync("MensaOrderPage");
                 }
                 break;
-            case 1:
+            case (int)App.eGotoWhichPage.CreateCalendarPage:
                 if (!AppShell.CreateCalendarPage_IsOpen)
                 {
                     AppShell.CreateCalendarPage_IsOpen = true;

@@ -283,7 +283,7 @@ public class CreateCalendarViewModel : CoreBaseViewModel
                 Calendar = new()
                 {
                     DayStates = DayStates,
-                    CalType = 1,
+                    CalType = (int)XCalTypes.DAYLY,
                     SelectionAction =
                             SelectionAction.SelectSingle,
                     SelectionType = SelectionType.Day,

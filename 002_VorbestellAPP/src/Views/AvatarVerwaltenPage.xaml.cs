@@ -8,8 +8,8 @@ public partial class AvatarVerwaltenPage : PopupPage
 {
     public double _width = 0;
     public double _height = 0;
-    private int orientation = 0;   //0:= portrait, 1: = landscape
-    private int last_orientation = 0;
+    private int orientation = (int)App.DeviceOrientations.Portrait;   //0:= portrait, 1: = landscape
+    private int last_orientation = (int)App.DeviceOrientations.Portrait;
     public VorbestellAPP.ViewModels.AvatarVerwaltenViewModel viewmodel = new VorbestellAPP.ViewModels.AvatarVerwaltenViewModel();
     private bool orientation_changed = false;
     private Microsoft.Maui.Devices.DeviceIdiom xdevice = Microsoft.Maui.Devices.DeviceInfo.Idiom;
@@ -90,7 +90,7 @@ public partial class AvatarVerwaltenPage : PopupPage
             // Negative heights are skipped so they never set the orientation or the stored size.
             if (height < 0) return;
 
-            orientation = (width > height) ? 1 : 0;    //0:= portrait, 1: = landscape
+            orientation = (width > height) ? (int)App.DeviceOrientations.Landscape : (int)App.DeviceOrientations.Portrait;
             if (firstround) last_orientation = orientation;
             firstround = false;
 

@@ -38,7 +38,7 @@ public partial class BrowserPageConsumer : ContentPage
 
     int orientation;
     bool firstround = true;
-    int last_orientation = 0;
+    int last_orientation = (int)App.DeviceOrientations.Portrait;
     bool orientation_changed = false;
     bool deviceIdiom_changed = false;
     Microsoft.Maui.Devices.DeviceIdiom xdevice = DeviceInfo.Idiom;
@@ -241,11 +241,11 @@ public partial class BrowserPageConsumer : ContentPage
         {
             if (App.ScreenWidth > App.ScreenHeight)
             {
-                return (Convert.ToInt16(this.Orientation) == 0 ? 90 : 0);
+                return (Convert.ToInt16(this.Orientation) == (int)App.DeviceOrientations.Portrait ? 90 : 0);
             }
             else
             {
-                return (Convert.ToInt16(this.Orientation) == 0 ? 0 : 90);
+                return (Convert.ToInt16(this.Orientation) == (int)App.DeviceOrientations.Portrait ? 0 : 90);
             }
         }
         catch (Exception)
@@ -269,7 +269,7 @@ public partial class BrowserPageConsumer : ContentPage
         {
             if (App.ScreenWidth > App.ScreenHeight)
             {
-                return Convert.ToInt16(this.Orientation) == 0 ? 0.28 : -0.30;
+                return Convert.ToInt16(this.Orientation) == (int)App.DeviceOrientations.Portrait ? 0.28 : -0.30;
             }
             else
             {
@@ -304,7 +304,7 @@ public partial class BrowserPageConsumer : ContentPage
                         aa = 0.20;
                 }
 
-                return Convert.ToInt16(this.Orientation) == 0 ? 0.28 : aa;
+                return Convert.ToInt16(this.Orientation) == (int)App.DeviceOrientations.Portrait ? 0.28 : aa;
             }
         }
         catch (Exception ex)
@@ -327,7 +327,7 @@ public partial class BrowserPageConsumer : ContentPage
         {
             if (App.ScreenWidth > App.ScreenHeight)
             {
-                return Convert.ToInt16(this.Orientation) == 0 ? 0.25 : 0;
+                return Convert.ToInt16(this.Orientation) == (int)App.DeviceOrientations.Portrait ? 0.25 : 0;
             }
             else
             {
@@ -339,7 +339,7 @@ public partial class BrowserPageConsumer : ContentPage
                 {
                     aa = App.ScreenWidth <= 1080 ? (App.ScreenHeight >= 2400 ? 0.215 : 0.24) : (App.ScreenWidth <= 1200 ? 0.235 : (App.ScreenWidth < 1350 ? 0.35 : (App.ScreenWidth <= 1700 ? 0.23 : (App.ScreenWidth <= 2200 ? 0.26 : (0.23)))));
                 }
-                return Convert.ToInt16(this.Orientation) == 0 ? 0.25 : aa;
+                return Convert.ToInt16(this.Orientation) == (int)App.DeviceOrientations.Portrait ? 0.25 : aa;
             }
         }
         catch (Exception ex)
@@ -446,7 +446,7 @@ public partial class BrowserPageConsumer : ContentPage
         try
         {
             base.OnSizeAllocated(width, height);
-            orientation = width > height ? 1 : 0;
+            orientation = width > height ? (int)App.DeviceOrientations.Landscape : (int)App.DeviceOrientations.Portrait;
 
             // On the first pass there is no earlier orientation, so the current one becomes the
             // reference. This keeps the first layout from counting as a change.
@@ -513,7 +513,7 @@ public partial class BrowserPageConsumer : ContentPage
                 if (this.height >= 900) viewmodel.ImgScale = "9";
 
                 // Content anpassen
-                viewmodel.Horizontal_Opt = orientation == 1 ? LayoutOptions.Start : LayoutOptions.Center;
+                viewmodel.Horizontal_Opt = orientation == (int)App.DeviceOrientations.Landscape ? LayoutOptions.Start : LayoutOptions.Center;
             }
 
             // These values are set again on every layout pass because they depend on

@@ -5,7 +5,7 @@ namespace VorbestellAPP.Views
     public partial class BrowserPageExtern : ContentPage
     {
         public BrowserExternModel viewmodel = new();
-        int orientation = 0; // 0=Protrait, 1=Landscape
+        int orientation = (int)App.DeviceOrientations.Portrait; // 0=Protrait, 1=Landscape
         double width = 0;
         double height = 0;
         public BrowserPageExtern()
@@ -123,12 +123,12 @@ namespace VorbestellAPP.Views
             try
             {
                 base.OnSizeAllocated(width, height);
-                orientation = width > height ? 1 : 0; // 0=Protrait, 1=Landscape
+                orientation = width > height ? (int)App.DeviceOrientations.Landscape : (int)App.DeviceOrientations.Portrait;
                 // On iOS the page size in units is scaled by App.ScreenScale; elsewhere the stored
                 // screen size is used, with width and height swapped in landscape so Xscale is
                 // always the horizontal extent.
-                double Xscale = DeviceHelper.BSIsIOS() ? (App.ScreenScale * width) : ((orientation == 1) ? App.ScreenHeight : App.ScreenWidth);
-                double Yscale = DeviceHelper.BSIsIOS() ? (App.ScreenScale * height) : ((orientation == 1) ? App.ScreenWidth : App.ScreenHeight);
+                double Xscale = DeviceHelper.BSIsIOS() ? (App.ScreenScale * width) : ((orientation == (int)App.DeviceOrientations.Landscape) ? App.ScreenHeight : App.ScreenWidth);
+                double Yscale = DeviceHelper.BSIsIOS() ? (App.ScreenScale * height) : ((orientation == (int)App.DeviceOrientations.Landscape) ? App.ScreenWidth : App.ScreenHeight);
 
 
 

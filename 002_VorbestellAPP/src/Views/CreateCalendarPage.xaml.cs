@@ -17,7 +17,7 @@ namespace VorbestellAPP.Views;
 [QueryProperty(nameof(DayStates), "DayStates")]
 public partial class CreateCalendarPage : ContentPage
 {
-    private int last_orientation = 1;
+    private int last_orientation = (int)App.DeviceOrientations.Landscape;
     private bool orientation_changed = true;
     private double RefHeight = 2796;
     private double scalef = 1;
@@ -203,7 +203,7 @@ public partial class CreateCalendarPage : ContentPage
         {
             base.OnSizeAllocated(width, height);
             // 1 means landscape, 0 means portrait; a square size counts as portrait.
-            orientation = (width > height) ? 1 : 0;
+            orientation = (width > height) ? (int)App.DeviceOrientations.Landscape : (int)App.DeviceOrientations.Portrait;
             // Once a change is pending it stays set until handled below, so a later size event
             // with the same orientation cannot clear it. It starts as true so the first layout
             // always runs the sizing block.
@@ -212,8 +212,8 @@ public partial class CreateCalendarPage : ContentPage
             // On iOS the allocated size is scaled by App.ScreenScale. Elsewhere the app's stored
             // screen width and height are swapped in landscape so that _width is always the
             // horizontal extent.
-            var wtmp = (DeviceHelper.BSIsIOS()) ? (App.ScreenScale * width) : ((orientation == 1) ? App.ScreenHeight : App.ScreenWidth);
-            var htmp = (DeviceHelper.BSIsIOS()) ? (App.ScreenScale * height) : ((orientation == 1) ? App.ScreenWidth : App.ScreenHeight);
+            var wtmp = (DeviceHelper.BSIsIOS()) ? (App.ScreenScale * width) : ((orientation == (int)App.DeviceOrientations.Landscape) ? App.ScreenHeight : App.ScreenWidth);
+            var htmp = (DeviceHelper.BSIsIOS()) ? (App.ScreenScale * height) : ((orientation == (int)App.DeviceOrientations.Landscape) ? App.ScreenWidth : App.ScreenHeight);
 
             _width = wtmp;
             _height = htmp;
@@ -233,7 +233,7 @@ public partial class CreateCalendarPage : ContentPage
                 // UeberschriftFS
                 viewmodel.UeberschriftFS = (htmp < 1000) ? "16" : (htmp < 4000) ? "18" : "20";
 
-                if (orientation == 1)
+                if (orientation == (int)App.DeviceOrientations.Landscape)
                 {
                     if (DeviceHelper.DeviceIsTablet())
                     {

@@ -38,7 +38,7 @@ public partial class ForgotPW : ContentPage
 		InitializeComponent();
 		// width and height are still 0 here, so orientation starts as 0 (portrait) until the first
 		// OnSizeAllocated.
-		orientation = (width > height) ? 1 : 0;
+		orientation = (width > height) ? (int)App.DeviceOrientations.Landscape : (int)App.DeviceOrientations.Portrait;
 		var isPad = DeviceHelper.DeviceIsTablet();
 		UebForgotPWCode.Text = VorbestellAPPRes.passw_ueb;
 		TxTForgotPWCode.Text = "";
@@ -57,12 +57,12 @@ public partial class ForgotPW : ContentPage
 		try 
 		{
             base.OnSizeAllocated(width, height);
-            orientation = (width > height) ? 1 : 0;
+            orientation = (width > height) ? (int)App.DeviceOrientations.Landscape : (int)App.DeviceOrientations.Portrait;
 			// On iOS the size is the allocated width times App.ScreenScale, so a scale of 2 and a
 			// width of 400 gives 800. Elsewhere the App screen dimensions are used and swapped by
 			// orientation, so landscape reports ScreenHeight as its width.
-			var tmpwidth = (DeviceHelper.BSIsIOS()) ? (App.ScreenScale * width) : ((orientation == 1) ? App.ScreenHeight : App.ScreenWidth);
-			var tmpheight = (DeviceHelper.BSIsIOS()) ? (App.ScreenScale * height) : ((orientation == 1) ? App.ScreenWidth : App.ScreenHeight);
+			var tmpwidth = (DeviceHelper.BSIsIOS()) ? (App.ScreenScale * width) : ((orientation == (int)App.DeviceOrientations.Landscape) ? App.ScreenHeight : App.ScreenWidth);
+			var tmpheight = (DeviceHelper.BSIsIOS()) ? (App.ScreenScale * height) : ((orientation == (int)App.DeviceOrientations.Landscape) ? App.ScreenWidth : App.ScreenHeight);
 			var test_abBreakpointWidth_Landscape = (tmpwidth != this.width);
 			var test_abBreakpointHeight_Landscape = (tmpheight != this.height);
 			if (test_abBreakpointWidth_Landscape || test_abBreakpointHeight_Landscape)
@@ -90,7 +90,7 @@ public partial class ForgotPW : ContentPage
 	/// </summary>
 	private void UpdateLayout()
 	{
-        if (this.orientation == 1)
+        if (this.orientation == (int)App.DeviceOrientations.Landscape)
         {
             this.SetupLandscapeLayout();
         }

@@ -200,7 +200,7 @@ public partial class LoginPage : ContentPage
 			height = this.Height;
 			// The page is not measured yet in the constructor, so Width and Height are usually -1
 			// and this gives 0; OnSizeAllocated recomputes it.
-			orientation = width > height ? 1 : 0;
+			orientation = width > height ? (int)App.DeviceOrientations.Landscape : (int)App.DeviceOrientations.Portrait;
 
 			// Phone and portrait flex bases; OnSizeAllocated swaps to narrower bases for tablets
 			// in landscape.
@@ -458,7 +458,7 @@ public partial class LoginPage : ContentPage
 		{
 			base.OnSizeAllocated(width, height);
 
-			orientation = width > height ? 1 : 0;
+			orientation = width > height ? (int)App.DeviceOrientations.Landscape : (int)App.DeviceOrientations.Portrait;
 
 			// On the first call there is no previous orientation, so the current one is taken as
 			// the baseline and no swap happens.
@@ -488,7 +488,7 @@ public partial class LoginPage : ContentPage
 				App.ScreenHeight = context.Resources.DisplayMetrics.HeightPixels;
 			}
 
-			if (DeviceHelper.DeviceIsTablet() && orientation == 1)
+			if (DeviceHelper.DeviceIsTablet() && orientation == (int)App.DeviceOrientations.Landscape)
 			{
 				viewmodel.ProEntryBasis = new FlexBasis(0.4f, true);
 				viewmodel.ShowInfoBasis = new FlexBasis(0.1f, true);
@@ -1933,7 +1933,7 @@ public partial class LoginPage : ContentPage
     }
     async void UpdateLayout() {
         try {
-            if (orientation == 1)
+            if (orientation == (int)App.DeviceOrientations.Landscape)
                 SetupPortraitLayout();
             else SetupPortraitLayout();
 

@@ -158,7 +158,7 @@ public partial class MainPage : ContentPage
 
         // Orientation is derived from the allocated size alone: a width greater than the height
         // counts as landscape (1), a square or taller area as portrait (0).
-        orientation = width > height ? 1 : 0; // 1=Landscape, 0=Portrait
+        orientation = width > height ? (int)App.DeviceOrientations.Landscape : (int)App.DeviceOrientations.Portrait;
         // On the first call there is nothing to compare against, so the current orientation
         // becomes the reference and no swap of the stored screen size happens.
         if (firstround) { last_orientation = orientation; }
@@ -206,7 +206,7 @@ public partial class MainPage : ContentPage
         MainGrid.ColumnDefinitions.Clear();
         MainGrid.Children.Clear();
 
-        if (orientation == 1) SetupLandscapeLayout();
+        if (orientation == (int)App.DeviceOrientations.Landscape) SetupLandscapeLayout();
         else SetupPortraitLayout();
 
         // Runs after every rebuild, so the camera permission check repeats on each rotation; it
@@ -276,7 +276,7 @@ public partial class MainPage : ContentPage
         return new Image()
         {
             Source = DeviceHelper.BSIsIOS() ? "ess_logo_claim_rgb" : "ess_logo_claim_rgb.png",
-            Scale = orientation == 0 ? (xheight < 1300 ? 0.5 : 0.7) : 0.8
+            Scale = orientation == (int)App.DeviceOrientations.Portrait ? (xheight < 1300 ? 0.5 : 0.7) : 0.8
         };
     }
     private Label lb_Version(double _fontsize)
@@ -301,7 +301,7 @@ public partial class MainPage : ContentPage
         sl.Children.Add(im_EssLogo(xheight));
         sl.Children.Add(lb_Version(_fontsize));
 
-        sl.VerticalOptions = orientation == 0 ? LayoutOptions.Center : LayoutOptions.Start;
+        sl.VerticalOptions = orientation == (int)App.DeviceOrientations.Portrait ? LayoutOptions.Center : LayoutOptions.Start;
 
         return sl;
     }
@@ -319,7 +319,7 @@ public partial class MainPage : ContentPage
             MainGrid!.RowDefinitions.Add(new RowDefinition { Height = new GridLength(_height, GridUnitType.Absolute) });
         }
 
-        if (orientation == 1)
+        if (orientation == (int)App.DeviceOrientations.Landscape)
         {
             // Landscape uses two equal columns, each one sixth of App.ScreenWidth, since that
             // value is divided by 3 and then by 2.

@@ -437,11 +437,11 @@ namespace VorbestellAPP.Views
         {
             if (DeviceHelper.DeviceIsTablet())
             {
-                return orientation == 1 ? 1500 : 600;
+                return orientation == (int)App.DeviceOrientations.Landscape ? 1500 : 600;
             }
             else
             {
-                return orientation == 1 ? (_width <= 1794 ? 1000 : (_width <= 2240 ? 1200 : 1500)) : (_width <= 640 ? 280 : (_width <= 1080 ? 400 : 450));
+                return orientation == (int)App.DeviceOrientations.Landscape ? (_width <= 1794 ? 1000 : (_width <= 2240 ? 1200 : 1500)) : (_width <= 640 ? 280 : (_width <= 1080 ? 400 : 450));
             }
         }
         public void StartePruefungKarte(GetKartenNrCommandPar xCommand)
@@ -584,7 +584,7 @@ namespace VorbestellAPP.Views
                 App.EssOrderFromActTeilnehmer = orderdata;
                 // ArtURL 2 opens the calendar page directly with the stored day states; every
                 // other value goes through the auto-login request.
-                if (ArtURL == 2)
+                if (ArtURL == (int)App.ArtUrl.CALENDAR)
                 {
                     if (!AppShell.CreateCalendarPage_IsOpen)
                     {
@@ -653,7 +653,7 @@ namespace VorbestellAPP.Views
                     AppShell.BrowserPage_IsOpen = true;
                     string xUbsEinAus = UebsEinAus.ToString().ToLower();
                     // gwp 1: the browser page returns to the calendar the day was tapped on.
-                    _ = Shell.Current.GoToAsync($"{nameof(BrowserPage)}?UebsEinAus=" + xUbsEinAus + "&tUeberschrift=" + tUeberschrift + "&gwp=" + 1);
+                    _ = Shell.Current.GoToAsync($"{nameof(BrowserPage)}?UebsEinAus=" + xUbsEinAus + "&tUeberschrift=" + tUeberschrift + "&gwp=" + (int)App.eGotoWhichPage.CreateCalendarPage);
                 }
             }
             catch (Exception ex)
@@ -672,11 +672,11 @@ namespace VorbestellAPP.Views
                 // gives 1, anything else gives 0.
                 if (xorientation.Equals("LANDSCAPE"))
                 {
-                    xorientation = 1.ToString();
+                    xorientation = ((int)App.DeviceOrientations.Landscape).ToString();
                 }
                 else
                 {
-                    xorientation = 0.ToString();
+                    xorientation = ((int)App.DeviceOrientations.Portrait).ToString();
                 }                
                 Data.SetUrl(order_link.href);
                 if (!AppShell.BrowserPageConsumer_IsOpen)

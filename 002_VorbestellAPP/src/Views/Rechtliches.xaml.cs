@@ -52,12 +52,12 @@ public partial class Rechtliches : ContentPage
 	{
 		base.OnSizeAllocated(width, height);
 
-		orientation = width > height ? 1 : 0;
+		orientation = width > height ? (int)App.DeviceOrientations.Landscape : (int)App.DeviceOrientations.Portrait;
 
 		// Only iOS derives pixels from the allocated size times ScreenScale; elsewhere the stored
 		// screen dimensions are swapped in landscape so h follows the visible height.
-		var w = DeviceHelper.BSIsIOS() ? App.ScreenScale * width : orientation == 1 ? App.ScreenHeight : App.ScreenWidth;
-		var h = DeviceHelper.BSIsIOS() ? App.ScreenScale * height : orientation == 1 ? App.ScreenWidth : App.ScreenHeight;
+		var w = DeviceHelper.BSIsIOS() ? App.ScreenScale * width : orientation == (int)App.DeviceOrientations.Landscape ? App.ScreenHeight : App.ScreenWidth;
+		var h = DeviceHelper.BSIsIOS() ? App.ScreenScale * height : orientation == (int)App.DeviceOrientations.Landscape ? App.ScreenWidth : App.ScreenHeight;
 
 
 		// Size callbacks repeat; only a changed size reaches the scaling check. ImgScale is only

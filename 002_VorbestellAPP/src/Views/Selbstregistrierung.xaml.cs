@@ -164,11 +164,11 @@ public partial class Selbstregistrierung : ContentPage
         //Setup Orientation
         if(width > height)
         {
-            orientation = 1;// Landscape;
+            orientation = (int)App.DeviceOrientations.Landscape;
         }
         else
         {
-            orientation = 0; // Portrait;
+            orientation = (int)App.DeviceOrientations.Portrait;
         }
 
         //UI Texte
@@ -221,13 +221,13 @@ public partial class Selbstregistrierung : ContentPage
 
             // This local width and height are the allocated size. The fields this.width and
             // this.height hold the scaled or screen-based size computed below.
-            orientation = width > height ? 1 /*Landscape*/ : 0 /*Portrait*/;
+            orientation = width > height ? (int)App.DeviceOrientations.Landscape : (int)App.DeviceOrientations.Portrait;
 
             // On iOS the logical size is multiplied by App.ScreenScale. For example, 390 × 3 gives
             // 1170, so the layout thresholds compare against pixel-like values. On other platforms
             // the screen dimensions are swapped in landscape.
-            double neww = (DeviceHelper.BSIsIOS() ? App.ScreenScale*width : (orientation == 1 ? App.ScreenHeight : App.ScreenWidth));
-            double newh = (DeviceHelper.BSIsIOS() ? App.ScreenScale*height : (orientation == 1 ? App.ScreenWidth : App.ScreenHeight));
+            double neww = (DeviceHelper.BSIsIOS() ? App.ScreenScale*width : (orientation == (int)App.DeviceOrientations.Landscape ? App.ScreenHeight : App.ScreenWidth));
+            double newh = (DeviceHelper.BSIsIOS() ? App.ScreenScale*height : (orientation == (int)App.DeviceOrientations.Landscape ? App.ScreenWidth : App.ScreenHeight));
 
             // Layout is rebuilt only when the derived size changes. The check against zero skips
             // the early allocations MAUI reports before measuring.
@@ -263,7 +263,7 @@ public partial class Selbstregistrierung : ContentPage
     /// </summary>
     private async void UpdateLayout()
 	{
-	    if(orientation == 1 /* Landscape */)
+	    if(orientation == (int)App.DeviceOrientations.Landscape)
 	    {
 		    SetupPortraitLayout();
 	    }
