@@ -11,13 +11,13 @@ namespace VorbestellAPP.Helpers
     {
 
         /// <summary>
-        /// Despite the name, it maps English weekday names to localized ones; any other input
+        /// Maps English weekday names to localized ones; any other input
         /// returns an empty string.
         /// </summary>
-        public static string TranslateMonth(string _month)
+        public static string TranslateWeekday(string _weekday)
         {
             string retValue = "";
-            switch (_month)
+            switch (_weekday)
             {
 
                 case "Sunday":
@@ -112,7 +112,7 @@ namespace VorbestellAPP.Helpers
                 string timeonlyfr = "HH 'heures et' mm";
                 string enus = "ddd dd-MM HH:mm";
                 string monusen = "ddd MM-dd HH:mm";
-                string fustr = "ddd dd-MM HH 'heures et' mm";
+                string frstr = "ddd dd-MM HH 'heures et' mm";
                 string all = "ddd dd.MM HH:mm";
                 // With a tag such as today or tomorrow only the time is shown; without one the
                 // weekday and date come too. US English puts the month first, and unknown
@@ -135,7 +135,7 @@ namespace VorbestellAPP.Helpers
                                     tag + " " + SchlussDate.ToString(timeonly);
 
                     case "fr":
-                        return string.IsNullOrEmpty(tag) ? SchlussDate.ToString(fustr) :
+                        return string.IsNullOrEmpty(tag) ? SchlussDate.ToString(frstr) :
                                         tag + " " + SchlussDate.ToString(timeonlyfr);
 
                     default:
@@ -159,18 +159,18 @@ namespace VorbestellAPP.Helpers
         {
             try
             {
-                string startDate = "dd-MM-yyyy";
+                string dateformat = "dd-MM-yyyy";
                 // Parsed with the current culture; a date that cannot be parsed throws, and the
                 // catch returns an empty string.
                 DateTime dtschluss = DateTime.Parse(date);
                 DateTime dtnow = DateTime.Now;
 
-                string strschluss = dtschluss.ToString(startDate);
-                string strnow = dtnow.ToString(startDate);
+                string strschluss = dtschluss.ToString(dateformat);
+                string strnow = dtnow.ToString(dateformat);
 
                 // Both strings are dd-MM-yyyy of the same length, so EndsWith acts as a same-day
                 // check.
-                if (xCalendarDay.ToString(startDate).EndsWith(strnow))
+                if (xCalendarDay.ToString(dateformat).EndsWith(strnow))
                 {
                     if (strschluss.Equals(strnow))
                         return MakeSchlussString(VorbestellAPPRes.Heute, dtschluss);

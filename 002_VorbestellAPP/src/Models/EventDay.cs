@@ -578,26 +578,23 @@ public class EventDay : CommunityToolkit.Mvvm.ComponentModel.ObservableObject, I
 		}
 	}
 
-    /// <summary>
-    /// The property name differs from its field; bindings must use ZBestellCommandPar.
-    /// </summary>
-    private BestellCommandData _bestellrequest;
+    private BestellCommandData _zBestellCommandPar;
     public BestellCommandData ZBestellCommandPar
     {
         get
         {
-            return _bestellrequest;
+            return _zBestellCommandPar;
         }
         set
         {
             // Object Equals: unless BestellCommandData overrides equality, only the same instance
             // counts as unchanged.
-            if (Equals(_bestellrequest, value))
+            if (Equals(_zBestellCommandPar, value))
             {
                 return;
             }
 
-            _bestellrequest = value;
+            _zBestellCommandPar = value;
             OnPropertyChanged();
         }
     }

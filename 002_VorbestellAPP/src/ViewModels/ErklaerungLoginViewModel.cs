@@ -198,7 +198,7 @@ namespace VorbestellAPP.ViewModels
                 return fs;
             }
             var url = "";
-            int xi = xurl.Length;
+            int anz = xurl.Length;
             int j = 0;
             foreach (string t in xurl)
             {
@@ -211,7 +211,7 @@ namespace VorbestellAPP.ViewModels
                     fs.Spans.Add(MakeSpan(url));
                     // Only the final segment that starts a new line leaves out the slash. A final
                     // segment that still fits keeps its trailing slash.
-                    if (j == xi - 1)
+                    if (j == anz - 1)
                     {
                         url = t;
                     }

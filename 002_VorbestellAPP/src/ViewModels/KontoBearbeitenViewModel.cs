@@ -211,7 +211,7 @@ namespace VorbestellAPP.ViewModels
             try
             {
                 var url = "";
-                int xi = xurl.Length;
+                int anz = xurl.Length;
                 int j = 0;
                 foreach (string t in xurl)
                 {
@@ -224,7 +224,7 @@ namespace VorbestellAPP.ViewModels
                         fs.Spans.Add(MakeSpan(url));
                         // The slash is left out only when the final segment starts a new line. A
                         // final segment that fits keeps its trailing slash.
-                        if (j == xi - 1)
+                        if (j == anz - 1)
                         {
                             url = t;
                         }

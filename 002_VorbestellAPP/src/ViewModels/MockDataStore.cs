@@ -82,15 +82,15 @@ namespace VorbestellAPP.ViewModels
             try
             {
                 var arrKeys = DictionaryHelper.GetPreferenceKeys();
-                string strPropdata;
+                string strKey;
                 SerializeJsonData<MensaOrderPageFormParams> uifp = null;
                 for (var i = 0; i < DictionaryHelper.CountPreferenceKeys(); i++)
                 {
-                    strPropdata = arrKeys.ElementAt(i);
+                    strKey = arrKeys.ElementAt(i);
 
-                    if (strPropdata.Equals("MakeOrderPageFormParams"))
+                    if (strKey.Equals("MakeOrderPageFormParams"))
                     {
-                        uifp = new SerializeJsonData<MensaOrderPageFormParams>(Preferences.Get(strPropdata, string.Empty));
+                        uifp = new SerializeJsonData<MensaOrderPageFormParams>(Preferences.Get(strKey, string.Empty));
                         if (uifp!=null && uifp.deserializedData != null)
                         {
                             uifp.deserializedData.CheckData();

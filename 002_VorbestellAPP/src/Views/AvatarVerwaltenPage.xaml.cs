@@ -121,9 +121,9 @@ public partial class AvatarVerwaltenPage : PopupPage
                     // When the idiom is unchanged, a rotation only swaps width and height, for
                     // example 1080x2400 becomes 2400x1080.
                     float ScreenHold = App.ScreenHeight;
-                    float dummy = App.ScreenWidth;
+                    float ScreenWidthHold = App.ScreenWidth;
                     App.ScreenWidth = ScreenHold ;
-                    App.ScreenHeight = dummy;
+                    App.ScreenHeight = ScreenWidthHold;
                 }
                 last_orientation = orientation;
                 orientation_changed = false;

@@ -12,15 +12,15 @@ public partial class BrowserPage : ContentPage
 {
     #region BrowserPage Properties 
 
-    private WebViewReturnToPage vh;
+    private WebViewReturnToPage _returnToPage;
     public WebViewReturnToPage ReturnToPage
     {
-        get => vh;
+        get => _returnToPage;
         set
         {
-            if (vh != value)
+            if (_returnToPage != value)
             {
-                vh = value;
+                _returnToPage = value;
                 OnPropertyChanged(nameof(ReturnToPage));
             }
         }
@@ -34,61 +34,61 @@ public partial class BrowserPage : ContentPage
     private double width;
     private double height;
 
-    private System.Windows.Input.ICommand vi;
+    private System.Windows.Input.ICommand goBackCmd;
 
     public System.Windows.Input.ICommand goBackCommand
     {
-        get => vi;
+        get => goBackCmd;
         private set
         {
-            if (!Equals(vi, value))
+            if (!Equals(goBackCmd, value))
             {
-                vi = value;
+                goBackCmd = value;
                 OnPropertyChanged(nameof(GoBackCommand));
                 OnPropertyChanged(nameof(goBackCommand));
             }
         }
     }
 
-    private string? vj;
+    private string? _uebsEinAus;
 
     public string UebsEinAus
     {
-        get => vj;
+        get => _uebsEinAus;
         set
         {
-            if (!string.Equals(vj, value, StringComparison.Ordinal))
+            if (!string.Equals(_uebsEinAus, value, StringComparison.Ordinal))
             {
-                vj = value;
+                _uebsEinAus = value;
                 OnPropertyChanged(nameof(UebsEinAus));
             }
         }
     }
 
-    private string? vk;
+    private string? _tUeberschrift;
     public string? tUeberschrift
     {
-        get => vk;
+        get => _tUeberschrift;
         set
         {
-            if (!string.Equals(vk, value, StringComparison.Ordinal))
+            if (!string.Equals(_tUeberschrift, value, StringComparison.Ordinal))
             {
-                vk = value;
+                _tUeberschrift = value;
                 OnPropertyChanged(nameof(tUeberschrift));
             }
         }
     }
 
-    private int vl;
+    private int _gwp;
 
     public int gwp
     {
-        get => vl;
+        get => _gwp;
         set
         {
-            if (vl != value)
+            if (_gwp != value)
             {
-                vl = value;
+                _gwp = value;
                 OnPropertyChanged(nameof(gwp));
             }
         }

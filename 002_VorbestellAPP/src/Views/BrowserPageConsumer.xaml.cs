@@ -17,16 +17,16 @@ public partial class BrowserPageConsumer : ContentPage
 {
     //******************************************
     #region Properties
-    string ws;
+    string _orientationQuery;
     public string Orientation
     {
-        get { return ws; }
+        get { return _orientationQuery; }
         set
         {
             // Setting the same value again raises no change notification.
-            if (string.Equals(ws, value, StringComparison.Ordinal))
+            if (string.Equals(_orientationQuery, value, StringComparison.Ordinal))
                 return;
-            ws = value;
+            _orientationQuery = value;
             OnPropertyChanged();
         }
     }
@@ -81,12 +81,12 @@ public partial class BrowserPageConsumer : ContentPage
             if (sender != null)
             {
                 // letzte Seitenadresse ermitteln und gegebenesfalls Domainname definieren
-                string stt = await ((WebView)sender).EvaluateJavaScriptAsync("window.location.href");
+                string currentUrl = await ((WebView)sender).EvaluateJavaScriptAsync("window.location.href");
 
-                if (stt is not null)
+                if (currentUrl is not null)
                 {
                     // Leerseite kommt auf Smart
-                    if (stt.Contains("about:blank"))
+                    if (currentUrl.Contains("about:blank"))
                     {
                         // The first about:blank happens while the page loads and is allowed
                         // through. Any later blank page means there is no menu, so the app returns
@@ -110,12 +110,12 @@ public partial class BrowserPageConsumer : ContentPage
                         // also set only once.
                         if (App.XBrowserPage.Equals(string.Empty))
                         {
-                            App.XBrowserPage = stt;
+                            App.XBrowserPage = currentUrl;
                         }
 
                         // Domainname ermitteln und speichern
                         if (App.XDomainName.Equals(string.Empty))
-                            App.XDomainName = App.GetDomainName(stt);
+                            App.XDomainName = App.GetDomainName(currentUrl);
                     }
                 }
 
@@ -261,7 +261,7 @@ public partial class BrowserPageConsumer : ContentPage
     /// </summary>
     private double SetAnchorX()
     {
-        double aa = 0;
+        double anchorX = 0;
         if (string.IsNullOrEmpty(this.Orientation))
             return 0.25;
 
@@ -276,35 +276,35 @@ public partial class BrowserPageConsumer : ContentPage
                 if (DeviceHelper.DeviceIsTablet())
                 {
                     if (App.ScreenWidth <= 720)
-                        aa = 0.22;
+                        anchorX = 0.22;
                     else if (App.ScreenWidth <= 1600)
-                        aa = 0.27;
+                        anchorX = 0.27;
                     else if (App.ScreenWidth <= 1900)
-                        aa = App.ScreenHeight == 2124 ? 0.37 : 0.27;
+                        anchorX = App.ScreenHeight == 2124 ? 0.37 : 0.27;
                     else if (App.ScreenWidth < 2100)
-                        aa = 0.32;
+                        anchorX = 0.32;
                     else
-                        aa = 0.27;
+                        anchorX = 0.27;
                 }
                 else
                 {
                     if (App.ScreenWidth <= 720)
-                        aa = 0.22;
+                        anchorX = 0.22;
                     else if (App.ScreenWidth <= 1080)
-                        aa = App.ScreenHeight == 2029 ? 0.28 : 0.22;
+                        anchorX = App.ScreenHeight == 2029 ? 0.28 : 0.22;
                     else if (App.ScreenWidth <= 1200)
-                        aa = 0.22;
+                        anchorX = 0.22;
                     else if (App.ScreenWidth <= 1350)
-                        aa = 0.34;
+                        anchorX = 0.34;
                     else if (App.ScreenWidth <= 1700)
-                        aa = 0.20;
+                        anchorX = 0.20;
                     else if (App.ScreenWidth <= 2200)
-                        aa = 0.27;
+                        anchorX = 0.27;
                     else
-                        aa = 0.20;
+                        anchorX = 0.20;
                 }
 
-                return Convert.ToInt16(this.Orientation) == (int)App.DeviceOrientations.Portrait ? 0.28 : aa;
+                return Convert.ToInt16(this.Orientation) == (int)App.DeviceOrientations.Portrait ? 0.28 : anchorX;
             }
         }
         catch (Exception ex)
@@ -319,7 +319,7 @@ public partial class BrowserPageConsumer : ContentPage
     /// </summary>
     private double SetAnchorY()
     {
-        double aa = 0;
+        double anchorY = 0;
         if (string.IsNullOrEmpty(this.Orientation))
             return 0.25;
 
@@ -333,13 +333,13 @@ public partial class BrowserPageConsumer : ContentPage
             {
                 if (DeviceHelper.DeviceIsTablet())
                 {
-                    aa = (App.ScreenWidth <= 1200 ? 0.28 : App.ScreenWidth <= 1900 ? (App.ScreenHeight < 2150 ? 0.32 : 0.285) : App.ScreenWidth < 2100 ? 0.32 : 0.30);
+                    anchorY = (App.ScreenWidth <= 1200 ? 0.28 : App.ScreenWidth <= 1900 ? (App.ScreenHeight < 2150 ? 0.32 : 0.285) : App.ScreenWidth < 2100 ? 0.32 : 0.30);
                 }
                 else
                 {
-                    aa = App.ScreenWidth <= 1080 ? (App.ScreenHeight >= 2400 ? 0.215 : 0.24) : (App.ScreenWidth <= 1200 ? 0.235 : (App.ScreenWidth < 1350 ? 0.35 : (App.ScreenWidth <= 1700 ? 0.23 : (App.ScreenWidth <= 2200 ? 0.26 : (0.23)))));
+                    anchorY = App.ScreenWidth <= 1080 ? (App.ScreenHeight >= 2400 ? 0.215 : 0.24) : (App.ScreenWidth <= 1200 ? 0.235 : (App.ScreenWidth < 1350 ? 0.35 : (App.ScreenWidth <= 1700 ? 0.23 : (App.ScreenWidth <= 2200 ? 0.26 : (0.23)))));
                 }
-                return Convert.ToInt16(this.Orientation) == (int)App.DeviceOrientations.Portrait ? 0.25 : aa;
+                return Convert.ToInt16(this.Orientation) == (int)App.DeviceOrientations.Portrait ? 0.25 : anchorY;
             }
         }
         catch (Exception ex)
@@ -481,10 +481,10 @@ public partial class BrowserPageConsumer : ContentPage
                     // again. Example: 1080x2400 becomes 2400x1080 after turning to landscape. On
                     // an idiom change the values were just measured, so swapping them would
                     // reverse the fresh values.
-                    float mm = App.ScreenHeight;
-                    float nn = App.ScreenWidth;
-                    App.ScreenWidth = mm;
-                    App.ScreenHeight = nn;
+                    float tmpHeight = App.ScreenHeight;
+                    float tmpWidth = App.ScreenWidth;
+                    App.ScreenWidth = tmpHeight;
+                    App.ScreenHeight = tmpWidth;
                 }
 
                 // Orientation wieder aktiv setzen

@@ -44,16 +44,16 @@ public partial class CreateCalendarPage : ContentPage
 
     public ICommand goBackCommand
     {
-        get => aah;
+        get => _goBackCommand;
         private set
         {
             // Skips the change notification when the same command instance is assigned again.
-            if (Equals(aah, value)) return;
-            aah = value;
+            if (Equals(_goBackCommand, value)) return;
+            _goBackCommand = value;
             OnPropertyChanged(nameof(goBackCommand));
         }
     }
-    ICommand aah;
+    ICommand _goBackCommand;
 
 
     public CreateCalendarPage()
@@ -313,7 +313,7 @@ public partial class CreateCalendarPage : ContentPage
         if (_data.items.Length == 0)
             return ""; // no items, error check
 
-        var cnttestj = _data.items.Length;
+        var anzItems = _data.items.Length;
 
         bool _booked, _invalid, _noOffer;
         string date;
@@ -350,7 +350,7 @@ public partial class CreateCalendarPage : ContentPage
             sJSONDates.Append("\"isOrderable\":" + item.isorderable.ToString().ToLower() + ",");
             // cnt is 1-based, so every item but the last gets a trailing comma; with 3 items,
             // items 1 and 2 end in "}," and item 3 ends in "}", which keeps the array valid JSON.
-            if (cnt < cnttestj)
+            if (cnt < anzItems)
             {
                 sJSONDates.Append("\"isOfferable\":" + item.hasmenuoffer.ToString().ToLower() + "},");
             }

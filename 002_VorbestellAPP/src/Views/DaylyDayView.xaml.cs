@@ -112,17 +112,17 @@ public partial class DaylyDayView : DayViewBase
         var ImgKW_V_Grid = new VerticalStackLayout();
         ImgKW_V_Grid.BackgroundColor = Colors.Transparent;
 
-        var Label_1_1 = new Label() { Text = "", Opacity = 1 };
-        Label_1_1.SetBinding(Label.TextProperty, new Binding("WeekOfYear", stringFormat: "KW {0}", source: this.FindByName<DaylyDayView>("DaylyDayView_Unique")));
-        Label_1_1.BackgroundColor = Colors.White;
-        Label_1_1.SetBinding(Label.FontSizeProperty, new Binding("FontSizeKW", source: this.FindByName<DaylyDayView>("DaylyDayView_Unique")));
-        Label_1_1.SetBinding(Label.FontFamilyProperty, new Binding("FontFamily", source: this.FindByName<DaylyDayView>("DaylyDayView_Unique")));
-        Label_1_1.IsVisible = true;
-        Label_1_1.Margin = new Thickness(3, 3, 0, 0);
-        ImgKW_V_Grid.Children.Add(Label_1_1);
-        nameScope.RegisterName("KalWoche", Label_1_1);
-        Label_1_1.StyleId ??= "KalWoche";
-        KalWoche = Label_1_1;
+        var label_KW = new Label() { Text = "", Opacity = 1 };
+        label_KW.SetBinding(Label.TextProperty, new Binding("WeekOfYear", stringFormat: "KW {0}", source: this.FindByName<DaylyDayView>("DaylyDayView_Unique")));
+        label_KW.BackgroundColor = Colors.White;
+        label_KW.SetBinding(Label.FontSizeProperty, new Binding("FontSizeKW", source: this.FindByName<DaylyDayView>("DaylyDayView_Unique")));
+        label_KW.SetBinding(Label.FontFamilyProperty, new Binding("FontFamily", source: this.FindByName<DaylyDayView>("DaylyDayView_Unique")));
+        label_KW.IsVisible = true;
+        label_KW.Margin = new Thickness(3, 3, 0, 0);
+        ImgKW_V_Grid.Children.Add(label_KW);
+        nameScope.RegisterName("KalWoche", label_KW);
+        label_KW.StyleId ??= "KalWoche";
+        KalWoche = label_KW;
 
 
         var fr_day = new Frame() { Padding = 0, Margin = 0, HasShadow = false, IsVisible = true, BorderColor = Colors.Transparent };
@@ -134,12 +134,12 @@ public partial class DaylyDayView : DayViewBase
         tapGesture3.SetBinding(TapGestureRecognizer.CommandProperty, new Binding("DayBestellPageCommand", source: new RelativeBindingSource(RelativeBindingSourceMode.FindAncestor, typeof(DaylyDayView))));
         fr_day.GestureRecognizers.Add(tapGesture3);
 
-        var MenueCloseButton_V_Grid = new HorizontalStackLayout();
-        MenueCloseButton_V_Grid.BackgroundColor = Colors.Transparent;
-        MenueCloseButton_V_Grid.HorizontalOptions = LayoutOptions.Start;
-        MenueCloseButton_V_Grid.Padding = 0;
-        MenueCloseButton_V_Grid.Margin = new Thickness(0);
-        MenueCloseButton_V_Grid.HeightRequest = new OnIdiom<double> { Phone = 60, Tablet = 75 };
+        var DayMenue_H_Grid = new HorizontalStackLayout();
+        DayMenue_H_Grid.BackgroundColor = Colors.Transparent;
+        DayMenue_H_Grid.HorizontalOptions = LayoutOptions.Start;
+        DayMenue_H_Grid.Padding = 0;
+        DayMenue_H_Grid.Margin = new Thickness(0);
+        DayMenue_H_Grid.HeightRequest = new OnIdiom<double> { Phone = 60, Tablet = 75 };
 
         var x_day = new Label() { Text = "", Opacity = 1, };
         x_day.SetBinding(Label.CharacterSpacingProperty, new Binding("CharacterSpacing", source: this.FindByName<DaylyDayView>("DaylyDayView_Unique")));
@@ -160,7 +160,7 @@ public partial class DaylyDayView : DayViewBase
         x_day.BackgroundColor = Colors.Transparent;
         x_day.WidthRequest = new OnIdiom<double> { Phone = 125, Tablet = 150 };
         x_day.VerticalOptions = LayoutOptions.Center;
-        MenueCloseButton_V_Grid.Children.Add(x_day);
+        DayMenue_H_Grid.Children.Add(x_day);
         nameScope.RegisterName("XDay", x_day);
         x_day.StyleId ??= "XDay";
         XDay = x_day;
@@ -175,7 +175,7 @@ public partial class DaylyDayView : DayViewBase
 
         imageButtonIMenu.SetBinding(ImageButton.CommandParameterProperty, new Binding("Xurl", source: new RelativeBindingSource(RelativeBindingSourceMode.FindAncestor, typeof(DaylyDayView))));
         imageButtonIMenu.SetBinding(ImageButton.CommandProperty, new Binding("DayBestellPageCommand", source: new RelativeBindingSource(RelativeBindingSourceMode.FindAncestor, typeof(DaylyDayView))));
-        MenueCloseButton_V_Grid.Children.Add(imageButtonIMenu);
+        DayMenue_H_Grid.Children.Add(imageButtonIMenu);
         nameScope.RegisterName("IMenueBut", imageButtonIMenu);
         imageButtonIMenu.StyleId ??= "IMenueBut";
         IMenueBut = imageButtonIMenu;
@@ -196,13 +196,13 @@ public partial class DaylyDayView : DayViewBase
         buttonMenu.VerticalOptions = LayoutOptions.CenterAndExpand;
         buttonMenu.SetBinding(Button.CommandParameterProperty, new Binding("Xurl", source: new RelativeBindingSource(RelativeBindingSourceMode.FindAncestor, typeof(DaylyDayView))));
         buttonMenu.SetBinding(Button.CommandProperty, new Binding("DayBestellPageCommand", source: new RelativeBindingSource(RelativeBindingSourceMode.FindAncestor, typeof(DaylyDayView))));
-        MenueCloseButton_V_Grid.Children.Add(buttonMenu);
+        DayMenue_H_Grid.Children.Add(buttonMenu);
         nameScope.RegisterName("MenueBut", buttonMenu);
         buttonMenu.StyleId ??= "MenueBut";
         MenueBut = buttonMenu;
 
 
-        fr_day.Content = MenueCloseButton_V_Grid;
+        fr_day.Content = DayMenue_H_Grid;
         ImgKW_V_Grid.Children.Add(fr_day);
         nameScope.RegisterName("FrDay", fr_day);
         fr_day.StyleId ??= "FrDay";
@@ -216,21 +216,21 @@ public partial class DaylyDayView : DayViewBase
         ImaAndLabelGrid.Spacing = 6;
 
 
-        var image_G = new Image { Source = ImageSource.FromFile("bestellschluss.png"), IsVisible = false };
-        ImaAndLabelGrid.Children.Add(image_G);
-        nameScope.RegisterName("IBestellschluss", image_G);
-        image_G.StyleId ??= "IBestellschluss";
-        IBestellschluss = image_G;
+        var image_Bestellschluss = new Image { Source = ImageSource.FromFile("bestellschluss.png"), IsVisible = false };
+        ImaAndLabelGrid.Children.Add(image_Bestellschluss);
+        nameScope.RegisterName("IBestellschluss", image_Bestellschluss);
+        image_Bestellschluss.StyleId ??= "IBestellschluss";
+        IBestellschluss = image_Bestellschluss;
 
 
-        var label_G = new Label { BackgroundColor = Colors.White, FontSize = 12 };
-        label_G.SetBinding(Label.TextProperty, new Binding("Display_Order", source: this.FindByName<DaylyDayView>("DaylyDayView_Unique")));
-        label_G.SetBinding(Label.FontFamilyProperty, new Binding("FontFamily", source: this.FindByName<DaylyDayView>("DaylyDayView_Unique")));
-        label_G.IsVisible = true;
-        ImaAndLabelGrid.Children.Add(label_G);
-        nameScope.RegisterName("Bestellschluss", label_G);
-        label_G.StyleId ??= "Bestellschluss";
-        Bestellschluss = label_G;
+        var label_Bestellschluss = new Label { BackgroundColor = Colors.White, FontSize = 12 };
+        label_Bestellschluss.SetBinding(Label.TextProperty, new Binding("Display_Order", source: this.FindByName<DaylyDayView>("DaylyDayView_Unique")));
+        label_Bestellschluss.SetBinding(Label.FontFamilyProperty, new Binding("FontFamily", source: this.FindByName<DaylyDayView>("DaylyDayView_Unique")));
+        label_Bestellschluss.IsVisible = true;
+        ImaAndLabelGrid.Children.Add(label_Bestellschluss);
+        nameScope.RegisterName("Bestellschluss", label_Bestellschluss);
+        label_Bestellschluss.StyleId ??= "Bestellschluss";
+        Bestellschluss = label_Bestellschluss;
 
 
         var image_Storno = new Image { Source = ImageSource.FromFile("stornoschluss.png"), IsVisible = false };

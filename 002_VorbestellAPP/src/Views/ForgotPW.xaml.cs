@@ -106,13 +106,13 @@ public partial class ForgotPW : ContentPage
 	/// </summary>
 	private void SetupLandscapeLayout()
 	{
-		// Breite is used as the HeightRequest of the entries and the send button: 120 on tablets,
+		// Hoehe is used as the HeightRequest of the entries and the send button: 120 on tablets,
 		// 50 otherwise.
-		var Breite = (DeviceHelper.DeviceIsTablet()) ? 120 : 50;
+		var Hoehe = (DeviceHelper.DeviceIsTablet()) ? 120 : 50;
 		// Clearing first keeps the controls from a previous layout from staying alongside the new
 		// ones.
 		SLUebNewPW.Children.Clear();
-        string AndroidIcons = App.IconFontFamily;
+        string IconFontFamily = App.IconFontFamily;
 		UebNewPW = new Label {Text = VorbestellAPPRes.passw_uebnewpw, FontAttributes = FontAttributes.Bold, FontSize = (DeviceHelper.DeviceIsTablet()) ? 24 : 12, TextColor = App.Black, VerticalOptions = LayoutOptions.Start, HorizontalOptions = LayoutOptions.Start};
 		SLUebNewPW.Children.Add(UebNewPW);
 
@@ -125,7 +125,7 @@ public partial class ForgotPW : ContentPage
             Keyboard = Keyboard.Default,
             IsPassword = false,
             ReturnType = ReturnType.Next,
-            HeightRequest = Breite,
+            HeightRequest = Hoehe,
             TextColor = App.Black,
             FontAttributes = FontAttributes.Italic,
             FontSize = (DeviceHelper.DeviceIsTablet()) ? 28 : 12,
@@ -150,7 +150,7 @@ public partial class ForgotPW : ContentPage
 			Keyboard = Keyboard.Default,
 			IsPassword = true,
 			ReturnType = ReturnType.Next,
-			HeightRequest = Breite,
+			HeightRequest = Hoehe,
 			FontAttributes = FontAttributes.Italic,
 			FontSize = (DeviceHelper.DeviceIsTablet()) ? 28 : 12,
 			HorizontalOptions = LayoutOptions.Fill,
@@ -164,7 +164,7 @@ public partial class ForgotPW : ContentPage
 		var PW1_Sichtbar_Button = new Button
 		{
 			Text = "\ue92f",
-			FontFamily = AndroidIcons,
+			FontFamily = IconFontFamily,
 			FontSize = (DeviceHelper.DeviceIsTablet()) ? 68 : 34,
 			BackgroundColor = Colors.White,
 			TextColor = App.Black,
@@ -184,7 +184,7 @@ public partial class ForgotPW : ContentPage
             Keyboard = Keyboard.Default,
             IsPassword = true,
             ReturnType = ReturnType.Next,
-            HeightRequest = Breite,
+            HeightRequest = Hoehe,
 			FontAttributes = FontAttributes.Italic,
 			FontSize = (DeviceHelper.DeviceIsTablet()) ? 28 : 12,
             HorizontalOptions = LayoutOptions.Fill,
@@ -197,7 +197,7 @@ public partial class ForgotPW : ContentPage
         var PW2_Sichtbar_Button = new Button
         {
             Text = "\ue92f",
-            FontFamily = AndroidIcons,
+            FontFamily = IconFontFamily,
             FontSize = (DeviceHelper.DeviceIsTablet()) ? 68 : 34,
             BackgroundColor = Colors.White,
             TextColor = App.Black,
@@ -221,7 +221,7 @@ public partial class ForgotPW : ContentPage
 			BorderWidth = 0.5,
 			BorderColor = App.DefaultBorderColor,
 			VerticalOptions = LayoutOptions.Center,
-			HeightRequest = Breite,
+			HeightRequest = Hoehe,
 		};
 		SendPWToEmail.Clicked += SendPWToEmail_Clicked;
 		SLUebNewPW.Children.Add(SendPWToEmail);
@@ -233,9 +233,9 @@ public partial class ForgotPW : ContentPage
 	/// </summary>
 	private void SetupPortraitLayout()
 	{
-		var Breite = (DeviceHelper.DeviceIsTablet()) ? 120 : 50;
+		var Hoehe = (DeviceHelper.DeviceIsTablet()) ? 120 : 50;
 		SLUebNewPW.Children.Clear();
-        string AndroidIcons = App.IconFontFamily;
+        string IconFontFamily = App.IconFontFamily;
         UebNewPW = new Label { Text = VorbestellAPPRes.passw_uebnewpw, FontAttributes = FontAttributes.Bold, FontSize = (DeviceHelper.DeviceIsTablet()) ? 24 : 12, TextColor = App.Black, VerticalOptions = LayoutOptions.Start, HorizontalOptions = LayoutOptions.Start };
         SLUebNewPW.Children.Add(UebNewPW);
 
@@ -248,7 +248,7 @@ public partial class ForgotPW : ContentPage
             Keyboard = Keyboard.Default,
             IsPassword = false,
             ReturnType = ReturnType.Next,
-            HeightRequest = Breite,
+            HeightRequest = Hoehe,
 			TextColor = App.Black,
             FontAttributes = FontAttributes.Italic,
 			FontSize = (DeviceHelper.DeviceIsTablet()) ? 28 : 12,
@@ -272,7 +272,7 @@ public partial class ForgotPW : ContentPage
             Keyboard = Keyboard.Default,
             IsPassword = true,
             ReturnType = ReturnType.Next,
-            HeightRequest = Breite,
+            HeightRequest = Hoehe,
 			FontAttributes = FontAttributes.Italic,
 			FontSize = (DeviceHelper.DeviceIsTablet()) ? 28 : 12,
 			HorizontalOptions = LayoutOptions.Fill,
@@ -285,7 +285,7 @@ public partial class ForgotPW : ContentPage
         var PW1_Sichtbar_Button = new Button
         {
             Text = "\ue92f",
-            FontFamily = AndroidIcons,
+            FontFamily = IconFontFamily,
             FontSize = (DeviceHelper.DeviceIsTablet()) ? 68 : 34,
             BackgroundColor = Colors.White,
             TextColor = App.Black,
@@ -307,7 +307,7 @@ public partial class ForgotPW : ContentPage
             Keyboard = Keyboard.Default,
             IsPassword = true,
             ReturnType = ReturnType.Next,
-            HeightRequest = Breite,
+            HeightRequest = Hoehe,
 			FontAttributes = FontAttributes.Italic,
 			FontSize = (DeviceHelper.DeviceIsTablet()) ? 28 : 12,
             HorizontalOptions = LayoutOptions.Fill,
@@ -328,7 +328,7 @@ public partial class ForgotPW : ContentPage
         var PW2_Sichtbar_Button = new Button
         {
             Text = "\ue92f",
-            FontFamily = AndroidIcons,
+            FontFamily = IconFontFamily,
             FontSize = (DeviceHelper.DeviceIsTablet()) ? 68 : 34,
             BackgroundColor = Colors.White,
             TextColor = App.Black,
@@ -352,7 +352,7 @@ public partial class ForgotPW : ContentPage
             BorderWidth = 0.5,
             BorderColor = App.DefaultBorderColor,
             VerticalOptions = LayoutOptions.Center,
-            HeightRequest = Breite,
+            HeightRequest = Hoehe,
         };
         SendPWToEmail.Clicked += SendPWToEmail_Clicked;
         SLUebNewPW.Children.Add(SendPWToEmail);

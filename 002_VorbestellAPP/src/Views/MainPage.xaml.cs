@@ -308,15 +308,15 @@ public partial class MainPage : ContentPage
 
     private void Init_MainGrid(Thickness _thickness, int RowNum)
     {
-        double _d = DeviceDisplay.MainDisplayInfo.Density;
-        double _scale = DeviceHelper.BSIsIOS() ? App.ScreenScale : _d;
+        double _density = DeviceDisplay.MainDisplayInfo.Density;
+        double _scale = DeviceHelper.BSIsIOS() ? App.ScreenScale : _density;
 
         // Heights und Widths in Device und nicht in Pixels verwenden
-        double _height = height < 1300 ? 40 : (height - Ueberschrift!.Height - (16 * _scale) - (RowNum * (_thickness.Top + _thickness.Bottom))) / RowNum / _scale;
+        double _rowheight = height < 1300 ? 40 : (height - Ueberschrift!.Height - (16 * _scale) - (RowNum * (_thickness.Top + _thickness.Bottom))) / RowNum / _scale;
 
         for (int i = 0; i < RowNum; i++)
         {
-            MainGrid!.RowDefinitions.Add(new RowDefinition { Height = new GridLength(_height, GridUnitType.Absolute) });
+            MainGrid!.RowDefinitions.Add(new RowDefinition { Height = new GridLength(_rowheight, GridUnitType.Absolute) });
         }
 
         if (orientation == (int)App.DeviceOrientations.Landscape)
@@ -337,7 +337,7 @@ public partial class MainPage : ContentPage
     }
     private void SetupPortraitLayout()
     {
-        double _d = DeviceDisplay.MainDisplayInfo.Density;
+        double _density = DeviceDisplay.MainDisplayInfo.Density;
         // The row count depends on the height bands and the platform. At or below 1300 it is 9; up
         // to 2600 it is 8; on Android up to 3800 it is 8, and up to 3900 it is 10; everything else
         // gets 9.
@@ -367,7 +367,7 @@ public partial class MainPage : ContentPage
     }
     private void SetupLandscapeLayout()
     {
-        double _d = DeviceDisplay.MainDisplayInfo.Density;
+        double _density = DeviceDisplay.MainDisplayInfo.Density;
         int _rownum = 3;
 
         Thickness _thickness = (height < 1000) ? new Thickness(10, 10, 10, 10) : new Thickness(10, 80, 10, 20);

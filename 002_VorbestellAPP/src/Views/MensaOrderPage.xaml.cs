@@ -53,48 +53,48 @@ namespace VorbestellAPP.Views
         public Label AnmeldebuttonBezMensa;
         public LimitedConcurrencyLevelTaskScheduler Scheduler
         {
-            get { return atc; }
+            get { return _scheduler; }
             set
             {
-                if (object.Equals(atc, value))//Don't do anything if value has not changed
+                if (object.Equals(_scheduler, value))//Don't do anything if value has not changed
                 {
                     return;
                 }
-                atc = value;
+                _scheduler = value;
                 OnPropertyChanged("Scheduler");
             }
         }
-        private LimitedConcurrencyLevelTaskScheduler atc;
+        private LimitedConcurrencyLevelTaskScheduler _scheduler;
         public ICommand goBackCommand
         {
-            get { return atd; }
+            get { return _goBackCommand; }
             private set
             {
-                if (object.Equals(atd, value))//Don't do anything if value has not changed
+                if (object.Equals(_goBackCommand, value))//Don't do anything if value has not changed
                 {
                     return;
                 }
 
-                atd = value;
+                _goBackCommand = value;
                 OnPropertyChanged("goBackCommand");
             }
         }
-        private ICommand atd;
+        private ICommand _goBackCommand;
         public ICommand closeausweisview
         {
-            get { return ate; }
+            get { return _closeausweisview; }
             private set
             {
-                if (object.Equals(ate, value))//Don't do anything if value has not changed
+                if (object.Equals(_closeausweisview, value))//Don't do anything if value has not changed
                 {
                     return;
                 }
 
-                ate = value;
+                _closeausweisview = value;
                 OnPropertyChanged("closeausweisview");
             }
         }
-        private ICommand ate;
+        private ICommand _closeausweisview;
         private void ChangeTheme()
         {
             try
