@@ -1184,10 +1184,10 @@ namespace VorbestellAPP.ViewModels
                                 // later login for the same guid fetches fresh data.
                                 App._todoService.DeleteRetCustomerData(ess_Order.Guid);
 
-                                var kiostype = customer.GetType().ToString();
-                                if (kiostype.CompareTo("VorbestellAPP.Ess_ResponseError") != 0)
+                                var classname = customer.GetType().ToString();
+                                if (classname.CompareTo("VorbestellAPP.Ess_ResponseError") != 0)
                                 {
-                                    if (kiostype.CompareTo("VorbestellAPP.Ess_ResponseCustomerData") == 0)
+                                    if (classname.CompareTo("VorbestellAPP.Ess_ResponseCustomerData") == 0)
                                     {
                                         // The customer flag only sets the first value; an order
                                         // link in the calendar data below always switches the
@@ -1206,10 +1206,10 @@ namespace VorbestellAPP.ViewModels
 
                             if (DayData is not null)
                             {
-                                var kiostype = DayData.GetType().ToString();
-                                if (kiostype.CompareTo("VorbestellAPP.Ess_ResponseError") != 0)
+                                var classname = DayData.GetType().ToString();
+                                if (classname.CompareTo("VorbestellAPP.Ess_ResponseError") != 0)
                                 {
-                                    if (kiostype.CompareTo("VorbestellAPP.Ess_ResponserCalendarData") == 0)
+                                    if (classname.CompareTo("VorbestellAPP.Ess_ResponserCalendarData") == 0)
                                     {
                                         if(((Ess_ResponserCalendarData)DayData).order_link is not null)
                                         {

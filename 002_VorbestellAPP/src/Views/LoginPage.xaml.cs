@@ -332,7 +332,7 @@ public partial class LoginPage : ContentPage
 			// is shown.
 			if (status == PermissionStatus.Granted)
 			{
-				var defaultOrientation = new ZXing.Net.Maui.BarcodeReaderOptions
+				var barcodeReaderOptions = new ZXing.Net.Maui.BarcodeReaderOptions
 				{
 					Formats = BarcodeFormats.All,
 					AutoRotate = true,
@@ -923,18 +923,18 @@ public partial class LoginPage : ContentPage
             int sknrButtonHeigth = DeviceHelper.DeviceIsTablet() ? 68 : 34;
             Init_ShowInfo_Button(sknrButtonHeigth, _heigtrequest + 4);
 
-            double evButtonwh;
+            double sknrFontsize;
             if (DeviceHelper.DeviceIsTablet())
             {
-                evButtonwh = height < 1500 ? 44 : height < 2300 ? 50 : 68;
+                sknrFontsize = height < 1500 ? 44 : height < 2300 ? 50 : 68;
             }
             else
             {
-                evButtonwh = height < 1100 || width<1000 ? 17 : 22;
+                sknrFontsize = height < 1100 || width<1000 ? 17 : 22;
             }
             // On screens from 1300 high the button gets 4 extra units, matching the show-info
             // button.
-            Init_SKNr_Button(evButtonwh, height < 1300 ? _heigtrequest : _heigtrequest + 4);
+            Init_SKNr_Button(sknrFontsize, height < 1300 ? _heigtrequest : _heigtrequest + 4);
             ((LoginViewModel)BindingContext).SKNR_Button_OnOff = true;
 
             Init_BenutzernameEntry(_fontsize, _heigtrequest);
@@ -1268,14 +1268,11 @@ public partial class LoginPage : ContentPage
             {
                 string filPnr = CheckFunctions.FiltereBuchstabenUndZiffern(pnr); // STARTag (ND) mit evtl. sk nr
 
-                string pr;
                 if (filPnr.Length > 0)
                 {
                     // Only the first 20 filtered characters are kept. A 25-character value loses
                     // its last 5.
-                    pr = filPnr[..Math.Min(20, filPnr.Length)]; // Nur die ersten 20 Zeichen nehmen
-
-                    ProjektNrEntry.Text = pr;
+                    ProjektNrEntry.Text = filPnr[..Math.Min(20, filPnr.Length)]; // Nur die ersten 20 Zeichen nehmen
                     ProjektNrEntry.TextColor = EntryfieldTextColor;
                 }
                 else
@@ -1405,7 +1402,7 @@ public partial class LoginPage : ContentPage
 				ErrorLogger.ShowErrorLogAsync(true, VorbestellAPPRes.login_nologinqrcode, "Handle_OnScanResultProjektNr", "LoginPage-5");
 				return;
 			}
-			string projectNr2 = "";
+			string projectNr = "";
 			if (res.StartsWith('{'))
 			{
 				try
@@ -1449,13 +1446,13 @@ public partial class LoginPage : ContentPage
 					return;
 				}
 			}
-			string[] array = res.Split(new char[1] { '?' });
-			if (array.Length > 1)
+			string[] buffer = res.Split(new char[1] { '?' });
+			if (buffer.Length > 1)
 			{
-				string[] array2 = array[1].Split('&');
-				if (array2.Length != 0)
+				string[] urlParameters = buffer[1].Split('&');
+				if (urlParameters.Length != 0)
 				{
-					foreach (string p in array2)
+					foreach (string p in urlParameters)
 					{
 						string[] pararr = p.Split('=');
 						if (pararr.Length != 2)
@@ -1464,7 +1461,7 @@ public partial class LoginPage : ContentPage
 						}
 						if (pararr[0].Equals("PRJ"))
 						{
-							projectNr2 = pararr[1];
+							projectNr = pararr[1];
 						}
 						if (pararr[0].Equals("NAME"))
 						{
@@ -1482,25 +1479,25 @@ public partial class LoginPage : ContentPage
 							});
 						}
 					}
-					if (projectNr2.Length > 0)
+					if (projectNr.Length > 0)
 					{
 						await MainThread.InvokeOnMainThreadAsync(delegate
 						{
-							ProjektNrEntry.Text = projectNr2;
+							ProjektNrEntry.Text = projectNr;
 							ProjektNrEntry.TextColor = EntryfieldTextColor;
 						});
 					}
 					else
 					{
-						string projnr = array[0];
-						string userguid = projnr.Substring(projnr.LastIndexOf('/') + 1);
+						string shorturl = buffer[0];
+						string userguid = shorturl.Substring(shorturl.LastIndexOf('/') + 1);
 						await App._todoService.HoleProjectIDOfShorturl(userguid);
-						projectNr2 = App._todoService.GetRetString();
-						if (projectNr2.Length > 0)
+						projectNr = App._todoService.GetRetString();
+						if (projectNr.Length > 0)
 						{
 							await MainThread.InvokeOnMainThreadAsync(delegate
 							{
-								ProjektNrEntry.Text = projectNr2;
+								ProjektNrEntry.Text = projectNr;
 								ProjektNrEntry.TextColor = EntryfieldTextColor;
 							});
 						}
@@ -1518,28 +1515,28 @@ public partial class LoginPage : ContentPage
 				});
 				return;
 			}
-			array = res.Split(new char[1] { ';' });
-			if (array.Length >= 3)
+			buffer = res.Split(new char[1] { ';' });
+			if (buffer.Length >= 3)
 			{
-				if (array[1].ToUpperInvariant().StartsWith("PROJEKTNUMMER:") && array[2].ToUpperInvariant().StartsWith("TICKET="))
+				if (buffer[1].ToUpperInvariant().StartsWith("PROJEKTNUMMER:") && buffer[2].ToUpperInvariant().StartsWith("TICKET="))
 				{
-					await SetProjektnummerUndTicket(array[1], array[2], true);
+					await SetProjektnummerUndTicket(buffer[1], buffer[2], true);
 				}
-				else if (array[2].ToUpperInvariant().StartsWith("PROJEKTNUMMER:") && array[1].ToUpperInvariant().StartsWith("TICKET="))
+				else if (buffer[2].ToUpperInvariant().StartsWith("PROJEKTNUMMER:") && buffer[1].ToUpperInvariant().StartsWith("TICKET="))
 				{
-					await SetProjektnummerUndTicket(array[2], array[1], true);
+					await SetProjektnummerUndTicket(buffer[2], buffer[1], true);
 				}
 				return;
 			}
-			if (array.Length >= 2)
+			if (buffer.Length >= 2)
 			{
-				if (array[0].ToUpperInvariant().StartsWith("PROJEKTNUMMER:") && array[1].ToUpperInvariant().StartsWith("TICKET="))
+				if (buffer[0].ToUpperInvariant().StartsWith("PROJEKTNUMMER:") && buffer[1].ToUpperInvariant().StartsWith("TICKET="))
 				{
-					await SetProjektnummerUndTicket(array[0], array[1], true);
+					await SetProjektnummerUndTicket(buffer[0], buffer[1], true);
 				}
-				else if (array[1].ToUpperInvariant().StartsWith("PROJEKTNUMMER:") && array[0].ToUpperInvariant().StartsWith("TICKET="))
+				else if (buffer[1].ToUpperInvariant().StartsWith("PROJEKTNUMMER:") && buffer[0].ToUpperInvariant().StartsWith("TICKET="))
 				{
-					await SetProjektnummerUndTicket(array[1], array[0], true);
+					await SetProjektnummerUndTicket(buffer[1], buffer[0], true);
 				}
 				else
 				{
@@ -1553,9 +1550,7 @@ public partial class LoginPage : ContentPage
 				ErrorLogger.ShowErrorLogAsync(true, VorbestellAPPRes.login_nologinqrcode, "Handle_OnScanResultProjektNr", "LoginPage-4");
 				return;
 			}
-			string s3 = res;
-			string projnr2 = s3.Substring(14, s3.Length - 14).Trim();
-			SetProjektnummer(projnr2);
+			SetProjektnummer(res.Substring(14, res.Length - 14).Trim());
 			MainThread.BeginInvokeOnMainThread(delegate
 			{
 				BenutzernameEntry.Text = "";
@@ -1590,12 +1585,12 @@ public partial class LoginPage : ContentPage
 			{
 				if (schalter)
 				{
-					((VisualElement)ProjektNrScanView).IsVisible = schalter;
+					ProjektNrScanView.IsVisible = schalter;
 				}
 			}
 			else
 			{
-				ErrorLogger.ShowErrorLog(true, "ProjektNrScanView is null" + Environment.NewLine + "Anz=" + ((Layout)SLCamera).Children.Count(), "ScanWindowOnOut", "LoginPage");
+				ErrorLogger.ShowErrorLog(true, "ProjektNrScanView is null" + Environment.NewLine + "Anz=" + SLCamera.Children.Count(), "ScanWindowOnOut", "LoginPage");
 			}
 		}
 		catch (Exception ex)
