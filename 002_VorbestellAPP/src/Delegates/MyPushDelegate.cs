@@ -35,9 +35,9 @@ public class MyPushDelegate : IPushDelegate
             }
             else
             {
-                var x = "";
-                foreach (var _former in notification.Data)
-                    x = x + _former.Key + " : " + _former.Value + " \n\r";
+                var tDataText = "";
+                foreach (var _entry in notification.Data)
+                    tDataText = tDataText + _entry.Key + " : " + _entry.Value + " \n\r";
                 if (notification.Data.ContainsKey("body"))
                     MainThread.BeginInvokeOnMainThread(async () =>
                     {
@@ -74,8 +74,7 @@ public class MyPushDelegate : IPushDelegate
         try
         {
             // After unregistering, the permission check runs again. Failures are ignored.
-            var x = new App.PushRegistration();
-            await x.CheckPermission();
+            await new App.PushRegistration().CheckPermission();
         }
         catch (Exception)
         {
@@ -95,9 +94,9 @@ public class MyPushDelegate : IPushDelegate
             // the error is logged. The function and body handling below is then skipped as well.
             if (_pdata.ContainsKey("action_key"))
             {
-                var t = _pdata["action_key"];
+                var tActionKey = _pdata["action_key"];
                 tTitel = _pdata["title"];
-                if (t.Equals("OPEN_URL"))
+                if (tActionKey.Equals("OPEN_URL"))
                     if (_pdata.ContainsKey("action_data"))
                     {
                         // action_data carries JSON. If parsing fails, deserializedData is null and
@@ -191,9 +190,9 @@ public class MyPushDelegate : IPushDelegate
                     // Must run first, because _keys is null until then.
                     PushNotificationHelpers.SetKeys();
                     var Parm = new Dictionary<string, string>();
-                    foreach (string i in PushNotificationHelpers._keys)
-                        if (_pdata.ContainsKey(i))
-                            Parm.Add(i, _pdata[i].ToString());
+                    foreach (string tKey in PushNotificationHelpers._keys)
+                        if (_pdata.ContainsKey(tKey))
+                            Parm.Add(tKey, _pdata[tKey].ToString());
                     PushNotificationHelpers.UpdateCounter(Parm);
                     await Task.CompletedTask;
                 }

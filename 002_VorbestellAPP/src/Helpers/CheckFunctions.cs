@@ -103,10 +103,10 @@ namespace VorbestellAPP.Helpers
         /// Keeps only ASCII letters, digits and dots and drops everything else, e.g. "A-1.b!" gives
         /// "A1.b". A null argument throws.
         /// </summary>
-        public static string FiltereBuchstabenUndZiffern(string xx)
+        public static string FiltereBuchstabenUndZiffern(string text)
         {
             Regex r = new Regex("[a-zA-Z0-9.]+");
-            Match m = r.Match(xx);
+            Match m = r.Match(text);
             string result = "";
             while (m.Success)
             {

@@ -396,11 +396,11 @@ public static class DictionaryHelper
     /// Rebuilds the "Keys" list without the given name. If the last name is removed, "Keys" becomes
     /// an empty string and GetPreferenceKeys then returns null.
     /// </summary>
-    public static void DeletePreferenceKeys(String newkey)
+    public static void DeletePreferenceKeys(String deletekey)
     {
         try
         {
-            if (string.IsNullOrEmpty(newkey))
+            if (string.IsNullOrEmpty(deletekey))
             {
                 return;
             }
@@ -412,7 +412,7 @@ public static class DictionaryHelper
             string newKeys = String.Empty;
             foreach (var k in keys)
             {
-                if (!k.Equals(newkey))
+                if (!k.Equals(deletekey))
                 {
                     if (string.IsNullOrEmpty(newKeys))
                     {

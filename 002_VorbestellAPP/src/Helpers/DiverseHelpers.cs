@@ -683,8 +683,7 @@ namespace VorbestellAPP.Helpers
                 return (_userData.lastupdate);
             }
             // A null profile still returns one hour ago in UTC, without storing it.
-            DateTime today = DateTime.Now.AddHours(-1);
-            return today.ToUniversalTime().ToString("yyyy-MM-dd HH:mm:ss");
+            return DateTime.Now.AddHours(-1).ToUniversalTime().ToString("yyyy-MM-dd HH:mm:ss");
 
         } // SetLastUpdate()
 
@@ -699,8 +698,7 @@ namespace VorbestellAPP.Helpers
             // 11:49:00".
             if (String.IsNullOrEmpty(lupdate))
             {
-                DateTime today = DateTime.Now.ToUniversalTime();
-                dt = today.AddMinutes(-11);  // geänder am 13.05.2024
+                dt = DateTime.Now.ToUniversalTime().AddMinutes(-11);  // geänder am 13.05.2024
             }
             else
             {
@@ -861,15 +859,15 @@ namespace VorbestellAPP.Helpers
 
         public string GetExtension(string filename)
         {
-            string _filename = "";
+            string _extension = "";
             try
             {
-                _filename = Path.GetExtension(filename);
+                _extension = Path.GetExtension(filename);
             }
             catch (Exception /*ex*/)
             {
             }
-            return (_filename);
+            return (_extension);
         }
 
         public bool TestIfSDCard()
@@ -911,15 +909,13 @@ namespace VorbestellAPP.Helpers
             // Pattern is Crash_OS_security_yyyy-MM-dd[-version].log. IsLogFile and
             // IsLogFileFromToday split on "_" and "-" and depend on this layout, so the security
             // value must not contain "_".
-            String filename = "Crash" + delimeter
+            return "Crash" + delimeter
 
                 + GetOpSysShort() + delimeter
 
                 + App.security_value + delimeter
 
                 + day + version + ".log";
-
-            return (filename);
 
         } // CreateDaylyLogfilename()
 
@@ -999,7 +995,7 @@ namespace VorbestellAPP.Helpers
                             if (splits[0].Equals("Crash"))
                             {
                                 // den zweiten Code prüfen
-                                if ((bool)(splits[1].Equals(GetOpSysShort())))
+                                if (splits[1].Equals(GetOpSysShort()))
                                 {
                                     // die Timestamp hat immer '-' -Trennung der Wert, Prüfung auf das Datum, wurde bereits vorher gemacht
                                     return true;

@@ -120,7 +120,7 @@ public class HoleCustomerAutoLoginData
                 if (((Ess_ResponseLoginOK)AutoLoginData).guid.Length > 0)
                 {
                     string tChkUrl;
-                    var tChkUrl1 = "";
+                    var tToken = "";
                     var tParam = "";
 
                     switch (ArtURL)
@@ -139,9 +139,9 @@ public class HoleCustomerAutoLoginData
                         // is kept even when Param is empty, which gives "U?T&".
                         case (int)App.ArtUrl.CALENDAR:
                             tChkUrl = ((Ess_ResponseLoginOK)AutoLoginData).url;
-                            tChkUrl1 = ((Ess_ResponseLoginOK)AutoLoginData).token;
+                            tToken = ((Ess_ResponseLoginOK)AutoLoginData).token;
                             if (Param.Length > 0) tParam = Param;
-                            XURL = $"{tChkUrl}?{tChkUrl1}&{tParam}";
+                            XURL = $"{tChkUrl}?{tToken}&{tParam}";
                             Orderdata.lastupdate = DiverseHelpers.SetLastUpdate(Orderdata.lastupdate, -11);
                             break;
 
@@ -176,7 +176,7 @@ public class HoleCustomerAutoLoginData
 
                     // qrcardEnabled is stored as true only if the user chose to stay signed in and
                     // the server enables it.
-                    var chkDevice = Orderdata.staysigned && ((Ess_ResponseLoginOK)AutoLoginData).qrcardEnabled;
+                    var qrenabled = Orderdata.staysigned && ((Ess_ResponseLoginOK)AutoLoginData).qrcardEnabled;
                     // The auto-login answer has no version, day states, menu plan and image hash; they are
                     // carried over from the stored profile.
                     var stored = new SerializeJsonData<Ess_order>(DictionaryHelper.GetValueOfKey(Orderdata.Guid)).deserializedData ?? Orderdata;
@@ -200,7 +200,7 @@ public class HoleCustomerAutoLoginData
                     sb.Append("\"locationshort\":\"" + DictionaryHelper.JsonText(((Ess_ResponseLoginOK)AutoLoginData).locationshort) + "\",");
                     sb.Append("\"classname\":\"" + DictionaryHelper.JsonText(((Ess_ResponseLoginOK)AutoLoginData).classname) + "\",");
                     sb.Append("\"groupname\":\"" + DictionaryHelper.JsonText(((Ess_ResponseLoginOK)AutoLoginData).groupname) + "\",");
-                    sb.Append("\"qrcardEnabled\":\"" + chkDevice.ToString().ToLower() + "\",");
+                    sb.Append("\"qrcardEnabled\":\"" + qrenabled.ToString().ToLower() + "\",");
                     sb.Append("\"eBonEnabled\":\"" + ((Ess_ResponseLoginOK)AutoLoginData).eBonEnabled.ToString().ToLower() + "\",");
                     sb.Append("\"cardnr\":\"" + Orderdata.cardnr + "\",");
                     sb.Append("\"leasetimesec\":\"" + DictionaryHelper.JsonText(Orderdata.leasetimesec) + "\",");

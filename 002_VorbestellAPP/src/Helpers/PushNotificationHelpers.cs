@@ -44,9 +44,9 @@ public static class PushNotificationHelpers
             var tPath = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
             tPath = Path.Combine(tPath, "lunchtime");
             if (!Directory.Exists(tPath)) Directory.CreateDirectory(tPath);
-            var tPath1 = FileSystem.CacheDirectory;
+            var tCachePath = FileSystem.CacheDirectory;
             File.WriteAllText(Path.Combine(tPath, "token.txt"), token);
-            File.WriteAllText(Path.Combine(tPath1, "token.txt"), token);
+            File.WriteAllText(Path.Combine(tCachePath, "token.txt"), token);
         }
         catch (Exception tEx)
         {
@@ -85,24 +85,24 @@ public static class PushNotificationHelpers
             {
                 // Only these keys are forwarded, and keys that are missing are left out. Keep this
                 // list the same as the one in SetKeys.
-                var m = new ArrayList(20);
+                var tKeys = new ArrayList(20);
                 {
-                    m.Add("guid");
-                    m.Add("cntopenorder_today");
-                    m.Add("cntpendingorder");
-                    m.Add("cntreceipts_today");
-                    m.Add("cnt_notification_unread");
-                    m.Add("locationname");
-                    m.Add("classname");
-                    m.Add("bankbalance");
-                    m.Add("surname");
-                    m.Add("firstname");
-                    m.Add("credit");
+                    tKeys.Add("guid");
+                    tKeys.Add("cntopenorder_today");
+                    tKeys.Add("cntpendingorder");
+                    tKeys.Add("cntreceipts_today");
+                    tKeys.Add("cnt_notification_unread");
+                    tKeys.Add("locationname");
+                    tKeys.Add("classname");
+                    tKeys.Add("bankbalance");
+                    tKeys.Add("surname");
+                    tKeys.Add("firstname");
+                    tKeys.Add("credit");
                 }
                 var _pdata = new Dictionary<string, string>();
-                foreach (string i in m)
-                    if (d.ContainsKey(i))
-                        _pdata.Add(i, d[i].ToString());
+                foreach (string tKey in tKeys)
+                    if (d.ContainsKey(tKey))
+                        _pdata.Add(tKey, d[tKey].ToString());
                 UpdateCounter(_pdata);
             }
         }

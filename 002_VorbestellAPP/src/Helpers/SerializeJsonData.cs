@@ -11,13 +11,13 @@ public class SerializeJsonData<T>
     {
     }
 
-    public SerializeJsonData(string x)
+    public SerializeJsonData(string json)
     {
         try
         {
             // A null or malformed input is caught and logged. deserializedData then stays default,
             // which is null for reference types.
-            var memoryStream = new MemoryStream(Encoding.UTF8.GetBytes(x));
+            var memoryStream = new MemoryStream(Encoding.UTF8.GetBytes(json));
             var ser = new DataContractJsonSerializer(typeof(T));
             deserializedData = (T)ser.ReadObject(memoryStream);
         }

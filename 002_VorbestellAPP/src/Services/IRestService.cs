@@ -35,7 +35,7 @@ public interface IRestService<T>
     /// withPushnotifaction is passed through unchanged; its effect depends on the implementation.
     /// </summary>
     Task HoleCustomerData(string key, Ess_order xCommand, bool withPushnotifaction);
-    Task HoleLoginData(string sb);
+    Task HoleLoginData(string jsonBody);
     Task HoleCustomerPermissions(Ess_order xCommand);
     Task HoleCalendarData(Ess_order xCommand);
     Task SendFiles(ess_logsenden data);

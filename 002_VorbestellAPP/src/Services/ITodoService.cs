@@ -30,7 +30,7 @@ public interface ITodoService<T>
     Task HoleSmartCardData(GetKartenNrCommandPar xCommand);
     Task HoleCustomerAutoLoginData(Ess_order xCommand);
     Task HoleCustomerData(string key, Ess_order xCommand, bool withPushnotifaction);
-    Task HoleLoginData(string sb);
+    Task HoleLoginData(string jsonBody);
     Task HoleCustomerPermissions(Ess_order xCommand);
     Task HoleCalendarData(Ess_order xCommand);
     Task SaveAvatarToServer(SendAvatarCommandPars xCommand);

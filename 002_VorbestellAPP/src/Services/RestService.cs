@@ -495,14 +495,14 @@ namespace VorbestellAPP.Services
 
         }
         /// <summary>
-        /// sb is the whole JSON request body, already serialized by the caller.
+        /// jsonBody is the whole JSON request body, already serialized by the caller.
         /// </summary>
-        public async Task HoleLoginData(string sb  )
+        public async Task HoleLoginData(string jsonBody  )
         {
             try {
                 String strCommand = Constants.MTCnterUrl + Constants.Web_Create_Login;
 
-                HttpContent content = new StringContent(sb);
+                HttpContent content = new StringContent(jsonBody);
                 content.Headers.Add("ESS_KEY", Constants.ess_key);
                 content.Headers.ContentType = System.Net.Http.Headers.MediaTypeHeaderValue.Parse("application/json");
                 HttpResponseMessage response = await _client.PostAsync(strCommand, content);
@@ -802,15 +802,15 @@ namespace VorbestellAPP.Services
                                 String detail = ((Ess_ResponseError)deserializedData).detail;
                                 if (detail.Length > 0)
                                 {
-                                    SerializeJsonData<Error_detail> anlage = new SerializeJsonData<Error_detail>(detail);
+                                    SerializeJsonData<Error_detail> deserializeErrorDetail = new SerializeJsonData<Error_detail>(detail);
 
-                                    if (anlage.deserializedData != null)
+                                    if (deserializeErrorDetail.deserializedData != null)
                                     {
-                                        if (anlage.deserializedData != null)
+                                        if (deserializeErrorDetail.deserializedData != null)
                                         {
                                             // Only nested codes -1046 and -1047 show a message;
                                             // any other nested code shows nothing.
-                                            switch (anlage.deserializedData.code)
+                                            switch (deserializeErrorDetail.deserializedData.code)
                                             {
                                                 case -1047:
                                                     {
@@ -1003,16 +1003,13 @@ namespace VorbestellAPP.Services
                     s = s.Trim();
                     if((s.StartsWith("{") && s.EndsWith("}")) || (s.StartsWith("[") && s.EndsWith("]"))) 
                     {
-                        Type type = typeof(U);
                         // The text is encoded as UTF-16 because DataContractJsonSerializer detects
                         // the stream encoding from the bytes.
                         using (MemoryStream ms = new MemoryStream(Encoding.Unicode.GetBytes(s)))
                         {
-                            DataContractJsonSerializer serializer = new DataContractJsonSerializer(type);
+                            DataContractJsonSerializer serializer = new DataContractJsonSerializer(typeof(U));
 
-                            U? existing = (U)serializer.ReadObject(ms);
-
-                            return existing;
+                            return (U)serializer.ReadObject(ms);
                         }
                     }
                     else 
@@ -1025,7 +1022,7 @@ namespace VorbestellAPP.Services
             {
                 ErrorLogger.ShowErrorLog(true, ex.Message, "GetProjectData", "RestService");
             }
-            return default(U); ;
+            return default(U);
         }
         /// <summary>
         /// An HTML page, such as a server error page, is not parsed and gives default(U). Any other
@@ -1046,8 +1043,7 @@ namespace VorbestellAPP.Services
 
                 }
 
-                SerializeJsonData<U> delserialize = new SerializeJsonData<U>(ResponseData);
-                return delserialize.deserializedData;
+                return new SerializeJsonData<U>(ResponseData).deserializedData;
             }
             catch (Exception ex)
             {
@@ -1063,7 +1059,7 @@ namespace VorbestellAPP.Services
         private HttpStatusCode GetHttpStatusCode(WebException wx)
         {
             if (wx.Response is HttpWebResponse response)
-                return (HttpStatusCode)response.StatusCode;
+                return response.StatusCode;
 
             return HttpStatusCode.ExpectationFailed;
         }

@@ -61,9 +61,9 @@ namespace VorbestellApp.Services
 			return _restService.HoleCustomerPermissions(xCommand);
 		}
 
-		public Task HoleLoginData(string sb)
+		public Task HoleLoginData(string jsonBody)
 		{
-			return _restService.HoleLoginData(sb);
+			return _restService.HoleLoginData(jsonBody);
 		}
 
 		public Task HoleCalendarData(Ess_order xCommand)
