@@ -297,15 +297,14 @@ namespace VorbestellAPP
             Task.Run(async () => {
                 try
                 {
-                    var pendener = new PushRegistration();
-                    await pendener.CheckPermission();
+                    await new PushRegistration().CheckPermission();
                 }
                 catch
                 {
                 }
             });
 
-            TestCheckForNewVersion();
+            CheckForNewVersion();
 
 
         }
@@ -314,15 +313,14 @@ namespace VorbestellAPP
         /// async void: the caller cannot await this method, so every exception must be caught here.
         /// Without the catch, an exception would be raised with no caller to handle it.
         /// </summary>
-        private async void TestCheckForNewVersion()
+        private async void CheckForNewVersion()
         {
             try
             {
                 await _todoService.CheckForNewVersion();
                 if (_todoService.GetRetNewVersionInStore())
                 {
-                    string OSAppHelp = Microsoft.Maui.Devices.DeviceInfo.Platform.ToString();
-                    string os = GetDeviceType(OSAppHelp);
+                    string os = GetDeviceType(Microsoft.Maui.Devices.DeviceInfo.Platform.ToString());
                     // No store prompt is shown on Windows. iOS opens the Apple link, and every
                     // other platform opens the Google Play link.
                     if (!os.Equals("Windows"))
@@ -369,9 +367,9 @@ namespace VorbestellAPP
             return Task.FromResult<string?>(token);
         }
 
-        public static async Task<string> SendPasswordLinkToEmail(List<EmailMessage> v)
+        public static async Task<string> SendPasswordLinkToEmail(List<EmailMessage> messages)
         {
-            foreach (EmailMessage message in v)
+            foreach (EmailMessage message in messages)
                 await Email.Default.ComposeAsync(message);
             return "";
         }

@@ -94,7 +94,7 @@ public partial class AppShell : Shell
 public class MyFlyoutPage : FlyoutPage
 {
 
-    private BindableProperty qp = DrawerWidthProperty;
+    private BindableProperty _widthRatioProperty = DrawerWidthProperty;
 
     /// <summary>
     /// Registered under the name "WidthRatio" with type float and the default 0.2f.
@@ -127,12 +127,12 @@ public class MyFlyoutPage : FlyoutPage
 
     public BindableProperty WidthRatioProperty
     {
-        get { return qp; }
+        get { return _widthRatioProperty; }
         private set
         {
-            if (Equals(qp, value))
+            if (Equals(_widthRatioProperty, value))
                 return;
-            qp = value;
+            _widthRatioProperty = value;
             OnPropertyChanged("WidthRatio");
             OnPropertyChanged("WidthRatioProperty");
         }

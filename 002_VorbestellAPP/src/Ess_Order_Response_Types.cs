@@ -223,10 +223,10 @@ namespace VorbestellAPP
         /// Stores the given order by reference. Later changes to that Ess_order object are visible
         /// through this instance too.
         /// </summary>
-        public BestellCommandData(Ess_order x, string y)
+        public BestellCommandData(Ess_order order, string wkCounter)
         {
-            this.data_ess_order = x;
-            this.WKCounter = y;
+            this.data_ess_order = order;
+            this.WKCounter = wkCounter;
         }
     }
 

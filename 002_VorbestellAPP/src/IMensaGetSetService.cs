@@ -34,7 +34,7 @@ namespace VorbestellAPP
         /// build in IMensaGetSetService
         /// </summary>
         /// <returns></returns>
-        Task<string> SendPasswordLinkToEmail(List<EmailMessage> v);
+        Task<string> SendPasswordLinkToEmail(List<EmailMessage> messages);
 
         /// <summary>
         /// build in IMensaGetSetService

@@ -45,7 +45,7 @@ namespace VorbestellAPP
       {
         np = new NewNaviPage(page, iconName);
 
-        (np as Page).Title = "back";
+        np.Title = "back";
         switch (Application.Current.RequestedTheme)
         {
           case AppTheme.Light:
@@ -72,8 +72,7 @@ namespace VorbestellAPP
     /// </summary>
     public static int CountNameFontSize(int x)
     {
-      int width = Convert.ToInt32(Math.Abs(x * 1.1875));
-      return width;
+      return Convert.ToInt32(Math.Abs(x * 1.1875));
     }
   }
 }

@@ -43,10 +43,10 @@ namespace VorbestellAPP.Android
                                 Frame? innerGrid = content.FindByName<Frame>("LoginInnerGrid");
                                 if (innerGrid != null)
                                 {
-                                    FlexLayout? focus = innerGrid.FindByName<FlexLayout>("FLA1");
-                                    if (focus != null)
+                                    FlexLayout? flexLayout = innerGrid.FindByName<FlexLayout>("FLA1");
+                                    if (flexLayout != null)
                                     {
-                                        if (focus.FindByName<ImageButton>("SKNr_Button") != null)
+                                        if (flexLayout.FindByName<ImageButton>("SKNr_Button") != null)
                                         {
                                             ((LoginViewModel)sl.BindingContext).SKNR_Button_OnOff = HasCameraRights();
                                         }
@@ -153,8 +153,7 @@ namespace VorbestellAPP.Android
         /// </summary>
         public int GetBuild()
         {
-            int iRet = 1;
-            return iRet;
+            return 1;
         }
 
         public void SetStatusBarColors()

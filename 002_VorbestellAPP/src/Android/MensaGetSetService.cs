@@ -57,8 +57,7 @@ namespace VorbestellAPP.Android
                     strToken = strToken.TrimEnd();
                     strToken = strToken.TrimStart();
 
-                    Task<string?> tskRet = App.SendTokenToServerAsync(strToken); //Server Call
-                    string? strRet = await tskRet;
+                    string? strRet = await App.SendTokenToServerAsync(strToken); //Server Call
                     strRet = strRet != null ? strRet.Replace("\"", "") : ""; //Ok oder Fehler
                     // Id and token are stored only after the server call, so a failed call is
                     // sent again next time.
@@ -91,8 +90,7 @@ namespace VorbestellAPP.Android
                 }
                 if(bUpdate)
                 {
-                    Task<string?> tskRet = App.SendAgreementToServerAsync(); //Server Call
-                    strRet = await tskRet;
+                    strRet = await App.SendAgreementToServerAsync(); //Server Call
                     strRet = strRet.Replace("\"", ""); //Ok oder Fehler
                     // Stored only once an answer came; a failed request or a missing answer
                     // throws before this, so the agreement is sent again for this user.
@@ -148,10 +146,10 @@ namespace VorbestellAPP.Android
         /// build in IMensaGetSetService
         /// </summary>
         /// <returns></returns>
-        public async Task<string> SendPasswordLinkToEmail(List<EmailMessage> v)
+        public async Task<string> SendPasswordLinkToEmail(List<EmailMessage> messages)
         {
             // Exceptions from App pass through to the caller; no logging here.
-            return await App.SendPasswordLinkToEmail(v);
+            return await App.SendPasswordLinkToEmail(messages);
         }
 
 
@@ -163,9 +161,7 @@ namespace VorbestellAPP.Android
         public bool CheckLocation()
         {
             // Always false.
-            bool locOk = false;
-
-            return locOk;
+            return false;
         }
 
         /// <summary>

@@ -18,7 +18,7 @@ namespace VorbestellAPP.Android
             Intent intent = new Intent();
             intent.SetType("image/*");
             intent.SetAction(Intent.ActionGetContent);
-            ((global::Android.App.Activity?)MainActivity.Instance!).StartActivityForResult(Intent.CreateChooser(intent, "Select Photo"), MainActivity.PickImageId);
+            MainActivity.Instance!.StartActivityForResult(Intent.CreateChooser(intent, "Select Photo"), MainActivity.PickImageId);
 
             MainActivity.Instance.PickImageTaskCompletionSource = new TaskCompletionSource<Stream?>();
             return MainActivity.Instance.PickImageTaskCompletionSource.Task;
@@ -39,12 +39,12 @@ namespace VorbestellAPP.Android
         /// </summary>
         public void SetScaleFactor(Bitmap image, ref float maxH, ref float maxW)
         {
-            float scaleFactorW = (float)maxW / image.Width;
-            float scaleFactorH = (float)maxH / image.Height;
+            float scaleFactorW = maxW / image.Width;
+            float scaleFactorH = maxH / image.Height;
             float scale = (scaleFactorH > scaleFactorW) ? scaleFactorW : scaleFactorH;
 
-            maxW = (float)(image.Width * scale);
-            maxH = (float)(image.Height * scale);
+            maxW = image.Width * scale;
+            maxH = image.Height * scale;
         }
 
         public byte[]? ResizeImageAndroid(byte[]? imageData, float width, float height)
