@@ -167,7 +167,7 @@ namespace VorbestellAPP.ViewModels
                     {
                         FontSize = DeviceHelper.DeviceIsTablet() ? 24 :
                             PageWidth <= 640d ? 11 : 12,
-                        TextColor = DictionaryHelper.GetColor(((MensaOrderPage)((Shell)Application.Current.MainPage).CurrentPage),
+                        TextColor = DictionaryHelper.GetColor(((Shell)Application.Current.MainPage).CurrentPage,
                             "DefaultTextColor", App.DefaultTextColor), 
                         Text = t
                     };

@@ -176,7 +176,7 @@ namespace VorbestellAPP.ViewModels
                         FontSize = DeviceHelper.DeviceIsTablet() ? 24 :
                             PageWidth <= 640d ? 11 : 12,
                         TextColor =  DictionaryHelper.GetColor(
-                            ((MensaOrderPage)((Shell)Application.Current.MainPage).CurrentPage),
+                            ((Shell)Application.Current.MainPage).CurrentPage,
                             "DefaultTextColor", App.DefaultTextColor), 
                         Text = t
                     };
@@ -265,8 +265,7 @@ namespace VorbestellAPP.ViewModels
                     if (xprojectdata.nr.Equals(xprojectnr))
                     {
                         ProjectName = xprojectdata.name;
-                        var url = xprojectdata.url?.Split("/");
-                        ProjectUrl = FormateUrl(url, 20);
+                        ProjectUrl = FormateUrl(xprojectdata.url?.Split("/"), 20);
                     }
                     else
                     {

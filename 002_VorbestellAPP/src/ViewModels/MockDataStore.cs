@@ -344,18 +344,14 @@ namespace VorbestellAPP.ViewModels
                                 {
                                     try
                                     {
-                                        ImageSource imageSource;
                                         byte[] Base64Stream;
-                                        string _strParameter="";
                                         
                                         
-                                            _strParameter = sj.deserializedData.profilimage;
-                                            Base64Stream = Convert.FromBase64String(_strParameter);
+                                            Base64Stream = Convert.FromBase64String(sj.deserializedData.profilimage);
                                             // The lambda captures the decoded bytes, so every time
                                             // the image is loaded it reads from a new stream over
                                             // the same array.
-                                            imageSource = ImageSource.FromStream(() => new MemoryStream(Base64Stream));
-                                            uitem.AvatarSource = imageSource;
+                                            uitem.AvatarSource = ImageSource.FromStream(() => new MemoryStream(Base64Stream));
                                             uitem.ProfilImageHash = sj.deserializedData.profilimagehash;
                                         
                                     }
@@ -393,15 +389,11 @@ namespace VorbestellAPP.ViewModels
                                 {
                                     try
                                     {
-                                        ImageSource imageSource;
                                         byte[] Base64Stream;
-                                        string _strParameter = "";
 
 
-                                        _strParameter = sj.deserializedData.menuplanbuttonimage;
-                                        Base64Stream = Convert.FromBase64String(_strParameter);
-                                        imageSource = ImageSource.FromStream(() => new MemoryStream(Base64Stream));
-                                        uitem.ConsumerImageSource = imageSource;
+                                        Base64Stream = Convert.FromBase64String(sj.deserializedData.menuplanbuttonimage);
+                                        uitem.ConsumerImageSource = ImageSource.FromStream(() => new MemoryStream(Base64Stream));
 
                                     }
                                     catch (Exception)
@@ -709,15 +701,11 @@ namespace VorbestellAPP.ViewModels
                     {
                         try
                         {
-                            ImageSource imageSource;
                             byte[] Base64Stream;
-                            string _strParameter = "";
 
 
-                            _strParameter = image;
-                            Base64Stream = Convert.FromBase64String(_strParameter);
-                            imageSource = ImageSource.FromStream(() => new MemoryStream(Base64Stream));
-                            oldItem.AvatarSource = imageSource;
+                            Base64Stream = Convert.FromBase64String(image);
+                            oldItem.AvatarSource = ImageSource.FromStream(() => new MemoryStream(Base64Stream));
 
                         }
                         catch (Exception)

@@ -108,8 +108,8 @@ public partial class AvatarVerwaltenPage : PopupPage
             {
                 xdevice = Microsoft.Maui.Devices.DeviceInfo.Idiom;
                 Context c = global::Android.App.Application.Context;
-                App.ScreenWidth = (float)c.Resources.DisplayMetrics.WidthPixels;
-                App.ScreenHeight = (float)c.Resources.DisplayMetrics.HeightPixels;
+                App.ScreenWidth = c.Resources.DisplayMetrics.WidthPixels;
+                App.ScreenHeight = c.Resources.DisplayMetrics.HeightPixels;
             }
 
             //Device wurde gedreht!!!  - Deskop/Android

@@ -63,9 +63,7 @@ public partial class ForgotPW : ContentPage
 			// orientation, so landscape reports ScreenHeight as its width.
 			var tmpwidth = (DeviceHelper.BSIsIOS()) ? (App.ScreenScale * width) : ((orientation == (int)App.DeviceOrientations.Landscape) ? App.ScreenHeight : App.ScreenWidth);
 			var tmpheight = (DeviceHelper.BSIsIOS()) ? (App.ScreenScale * height) : ((orientation == (int)App.DeviceOrientations.Landscape) ? App.ScreenWidth : App.ScreenHeight);
-			var test_abBreakpointWidth_Landscape = (tmpwidth != this.width);
-			var test_abBreakpointHeight_Landscape = (tmpheight != this.height);
-			if (test_abBreakpointWidth_Landscape || test_abBreakpointHeight_Landscape)
+			if (tmpwidth != this.width || tmpheight != this.height)
 			{
 				// Store both values before rebuilding so the next call with the same size skips
 				// UpdateLayout.

@@ -202,7 +202,6 @@ namespace VorbestellAPP.Views
                     viewmodel.UebWR = App.appLanguage.TwoLetterISOLanguageName == "fr" || App.appLanguage.TwoLetterISOLanguageName == "en" ? 250 : 180;
                 }
                 viewmodel.TextcolorZB = xCommand.textColorZB;
-                string jsonString = String.Empty;
                 string save_pnr = string.Empty;
                 string save_user = string.Empty;
                 bool save_staysigned = true;
@@ -212,8 +211,7 @@ namespace VorbestellAPP.Views
                 {
                     if (DictionaryHelper.CheckIfParamExist(xCommand.Guid))
                     {
-                        jsonString = DictionaryHelper.GetValueOfKey(xCommand.Guid);
-                        _userData = new SerializeJsonData<Ess_order>(jsonString);
+                        _userData = new SerializeJsonData<Ess_order>(DictionaryHelper.GetValueOfKey(xCommand.Guid));
                         if (_userData != null && _userData.deserializedData != null)
                         {
                             save_pnr = _userData.deserializedData.pnr;

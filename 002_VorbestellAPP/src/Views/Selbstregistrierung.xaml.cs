@@ -546,14 +546,13 @@ public partial class Selbstregistrierung : ContentPage
     private bool StarteBrowserPageExtern()
     {
         ScanWindowOnOut(false);
-        bool retvalue = true;
         //Browser-Seite starten
         if(!AppShell.BrowserPageExtern_IsOpen)
         {
             AppShell.BrowserPageExtern_IsOpen = true;
             Microsoft.Maui.Controls.Shell.Current.GoToAsync($"BrowserPageExtern");
         }
-        return retvalue;
+        return true;
     }
     /// <summary>
     /// Preview-Fenster und anderes eingabe-Steuerelemente ein- bzw ausschalten
@@ -580,8 +579,7 @@ public partial class Selbstregistrierung : ContentPage
             }
             else
             {
-                int anz = SLCamera.Children.Count();
-                ErrorLogger.ShowErrorLog(true, "ProjektNrScanView is null" + Environment.NewLine + "Anz=" + anz.ToString(), "ScanWindowOnOut", "Selbstregistrierung");
+                ErrorLogger.ShowErrorLog(true, "ProjektNrScanView is null" + Environment.NewLine + "Anz=" + SLCamera.Children.Count().ToString(), "ScanWindowOnOut", "Selbstregistrierung");
             }
         }
 
